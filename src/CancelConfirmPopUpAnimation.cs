@@ -1,0 +1,10 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; both swoosh sounds come from PopUpAnimationBase.
+/// </summary>
+public class CancelConfirmPopUpAnimation : PopUpAnimationBase
+{
+ 
+}

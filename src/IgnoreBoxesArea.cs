@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// While a ball is inside, layer 9 stops colliding with layers 12 and 30; leaving restores both.
+/// </summary>
+public class IgnoreBoxesArea : TrickBehaviour2D {
+
+
+	//------------------------------------------
+	private void OnTriggerEnter2D(Collider2D collider) {
+		if (collider.CompareTag("BALL")) {
+			// These are global layer settings, not per ball, so one ball leaving re-enables them
+			// for all balls.
+			Physics2D.IgnoreLayerCollision(9,12,true);
+			Physics2D.IgnoreLayerCollision(9,30,true);
+		}
+ 	}
+	//------------------------------------------
+
+	//------------------------------------------
+	private void OnTriggerExit2D(Collider2D collider) {
+		if (collider.CompareTag("BALL")) {
+			Physics2D.IgnoreLayerCollision(9,12,false);
+			Physics2D.IgnoreLayerCollision(9,30,false);
+		}
+	}
+	//------------------------------------------
+
+}

@@ -1,0 +1,9 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; both swoosh sounds come from PopUpAnimationBase.
+/// </summary>
+public class LostGamePopUpAnimation : PopUpAnimationBase
+{
+}
