@@ -1,0 +1,7 @@
+/// <summary>
+/// A manager that its interactable parts (for example an InteractableLight) tell when something
+/// touches them.
+/// </summary>
+public interface IInteractable {
+    void RaiseInteractionEvent();
+}
