@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using Com.LuisPedroFonseca.ProCamera2D;
 using DG.Tweening;
 using UnityEngine;
@@ -34,6 +35,7 @@ public class CameraZoom : TrickBehaviour2D {
     /// </summary>
     private int _zoomNumber;
     private float _orthoSizeBeforeZoom;
+    private List<Transform> _targetsBeforeZoom;
     private Camera _camera;
     private ProCamera2D _proCamera;
 
@@ -46,6 +48,7 @@ public class CameraZoom : TrickBehaviour2D {
         set {
             _doCameraPan = value;
             _panRequested = true;
+            enabled = true;
         }
     }
 
@@ -87,8 +90,10 @@ public class CameraZoom : TrickBehaviour2D {
     }
 
     private IEnumerator KillCam(int zoomNumber, GameObject target, float duration, CoreEnemy followAfterImpact) {
-        if (!_isZooming)
+        if (!_isZooming) {
             _orthoSizeBeforeZoom = _camera.orthographicSize;
+            RememberTargets();
+        }
         _isZooming = true;
 
         Follow(target.transform);
@@ -120,18 +125,48 @@ public class CameraZoom : TrickBehaviour2D {
     }
 
     /// <summary>
-    /// Puts time and view back and follows whatever is in play.
+    /// Puts time, view and followed targets back as they were before the zoom.
     /// </summary>
     private void EndZoom() {
         if (_isZooming) {
             Time.timeScale = 1f;
             _camera.DOKill();
             _camera.orthographicSize = _orthoSizeBeforeZoom;
+            RestoreTargets();
         }
 
         _isZooming = false;
-        FollowBalls();
         enabled = false;
+    }
+
+    private void RememberTargets() {
+        _targetsBeforeZoom = new List<Transform>();
+        if (_proCamera == null)
+            return;
+
+        for (int i = 0; i < _proCamera.CameraTargets.Count; i++)
+            _targetsBeforeZoom.Add(_proCamera.CameraTargets[i].TargetTransform);
+    }
+
+    /// <summary>
+    /// A target lost during the zoom (a ball that drained) is left out; with none left the camera
+    /// follows the balls in play.
+    /// </summary>
+    private void RestoreTargets() {
+        if (_proCamera == null)
+            return;
+
+        _proCamera.RemoveAllCameraTargets();
+        if (_targetsBeforeZoom != null) {
+            for (int i = 0; i < _targetsBeforeZoom.Count; i++) {
+                var target = _targetsBeforeZoom[i];
+                if (target != null && target.gameObject.activeInHierarchy)
+                    _proCamera.AddCameraTarget(target);
+            }
+        }
+
+        if (_proCamera.CameraTargets.Count == 0)
+            FollowBalls();
     }
 
     private IEnumerator CameraPan() {
