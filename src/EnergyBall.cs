@@ -42,7 +42,7 @@ public class EnergyBall : TrickBehaviour2D {
         var colors = PinballCadetMissionManager.Instance != null
             ? PinballCadetMissionManager.Instance.EnergyBallColors
             : null;
-        if (colors != null && colors.Length > 0)
+        if (colors != null && colors.Length > 0 && spriteRenderer != null)
             spriteRenderer.color = colors[Mathf.Max(0, level - 1) % colors.Length];
 
         // Hidden and not collectable until it has appeared.
