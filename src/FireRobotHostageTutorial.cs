@@ -1,7 +1,6 @@
 using System.Collections;
 using DG.Tweening;
 using MovementEffects;
-using Tacticsoft;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

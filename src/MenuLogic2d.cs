@@ -5,7 +5,6 @@ using DG.Tweening;
 using MovementEffects;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Animations;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Assertions.Comparers;
 
 /// <summary>
 /// Small plunger that, when activated, kicks every ball currently in its trigger and can move them

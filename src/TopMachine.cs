@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Windows;
 
 public class TopMachine : TrickBehaviour2D {
 	//---------------------------------------------------------

@@ -1,0 +1,37 @@
+// The host's commands: each stands for what a player or the engine would deliver.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Commands {
+    public static string Run(string line) {
+        var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string arg = parts.Length > 1 ? parts[1] : null;
+        switch (parts[0]) {
+            case "tap": return Tap(arg);
+            case "type": {
+                var field = Find(arg).GetComponent<TMPro.TMP_InputField>();
+                field.text = parts.Length > 2 ? parts[2] : "";
+                return arg + " = " + field.text;
+            }
+            case "wait":
+                Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                return "t = " + Time.unscaledTime.ToString("F1", CultureInfo.InvariantCulture) + " s";
+            case "state": return State.Describe();
+            case "prefs": return string.Join("\n", PlayerPrefs.All.OrderBy(p => p.Key).Select(p => p.Key + " = " + p.Value));
+            default: return "unknown command: " + parts[0];
+        }
+    }
+
+    public static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
+
+    public static string Tap(string name) {
+        var button = Find(name).GetComponent<Button>() ?? throw new ArgumentException(name + " has no button");
+        if (!button.Click()) return name + " is not clickable now";
+        Engine.Run(0.1f);
+        return "tapped " + name;
+    }
+}

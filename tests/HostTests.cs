@@ -1,0 +1,10 @@
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class HostTests {
+    [Fact]
+    public void StartOpensTheMainMenu() {
+        Program.Start(null);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+}
