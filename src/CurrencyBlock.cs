@@ -1,20 +1,17 @@
-using System.Collections.Generic;
-using MovementEffects;
 using UnityEngine;
 
 /// <summary>
 /// A group of coins on the board. The coins (put under it by their CoinSpawnPoints) appear one
-/// after another when the level starts; once the ball has collected every one of them the whole
-/// group comes back RespawnDelay seconds later.
+/// after another when the level starts. Each collected coin goes back to the pool for good; when
+/// the last one of the group is collected the mission state is brought up to date at once, so a
+/// "Collect all the coins" objective completes with that coin.
 /// </summary>
 public class CurrencyBlock : TrickBehaviour2D {
     [Tooltip("Seconds between one coin of the group appearing and the next")]
     public float CoinAppearInterval = .1f;
-    [Tooltip("Seconds after the last coin is collected before the group appears again")]
-    public float RespawnDelay = 10f;
 
     private Coin2d[] _coins;
-    private bool _isRespawning;
+    private bool _isFinished;
 
     /// <summary>
     /// Start, not Awake: the coins are created and moved under this block by the spawn points'
@@ -22,19 +19,19 @@ public class CurrencyBlock : TrickBehaviour2D {
     /// </summary>
     private void Start() {
         _coins = GetComponentsInChildren<Coin2d>();
-        _isRespawning = false;
+        _isFinished = false;
 
-        for (int i = 0; i < _coins.Length; i++)
+        for (int i = 0; i < _coins.Length; i++) {
             _coins[i].Manager = this;
-
-        ShowCoins();
+            _coins[i].Initialize(i * CoinAppearInterval);
+        }
     }
 
     /// <summary>
-    /// Called by each coin as it is collected; the last one starts the respawn.
+    /// Called by each coin as it is collected.
     /// </summary>
     public void CheckIfGroupIsFinished() {
-        if (_isRespawning)
+        if (_isFinished)
             return;
 
         for (int i = 0; i < _coins.Length; i++) {
@@ -42,29 +39,7 @@ public class CurrencyBlock : TrickBehaviour2D {
                 return;
         }
 
-        _isRespawning = true;
-        _coroutineHandles.Add(Timing.RunCoroutine(_RespawnIn(RespawnDelay)));
-    }
-
-    private IEnumerator<float> _RespawnIn(float delay) {
-        yield return Timing.WaitForSeconds(delay);
-
-        ShowCoins();
-        _isRespawning = false;
-    }
-
-    /// <summary>
-    /// A collected coin was handed back to the pool, so it is taken out again, under this block.
-    /// </summary>
-    private void ShowCoins() {
-        for (int i = 0; i < _coins.Length; i++) {
-            var coin = _coins[i];
-            if (coin == null)
-                continue;
-
-            coin.transform.SetParent(transform);
-            coin.gameObject.SetActive(true);
-            coin.Initialize(i * CoinAppearInterval);
-        }
+        _isFinished = true;
+        MissionSystem.SetGoalState(false);
     }
 }
