@@ -107,7 +107,7 @@ public class BallGenerator2d : TrickBehaviour2D {
 
             PowerPanelController.SaverBallRoot
                 .SetActive(false);
-            GameLogic2d.Instance.GameOver(GameOverReason.GameOverUIClassic);
+            GameLogic2d.Instance.GameOver((int)GameOverReason.GameOverUIClassic);
         }
 
         return _activeBalls;

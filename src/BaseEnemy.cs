@@ -281,7 +281,7 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
         SetGravityScale(GlobalDeclarations.EnemyGravity);
     }
 
-    public void CreateTargetLock(GameObject start, Ease easeType)
+    public void CreateTargetLock(GameObject start, Ease easeType = Ease.OutQuad)
     {
         _targetLock = TrickPoolManager.Instance.GetTargetLock();
 
@@ -865,7 +865,7 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
             DisablePhysics();
         }
 
-        var gMult = ballScript.GetScoreMultiplier();
+        var gMult = ballScript.GetScoreMultiplier(1);
         // The score is added immediately, but the popup in _DeathSequence uses the global
         // multiplier. The shown and awarded values can differ when the ball has its own
         // multiplier.

@@ -15,6 +15,17 @@ public class BoardStateManager : TrickBehaviour2D
     /// </summary>
     public static BoardStateManager Instance;
 
+    /// <summary>
+    /// The board's colour stages by name, in the order of the stage numbers 0 to 3.
+    /// </summary>
+    public enum BoardBaseState
+    {
+        GreenState,
+        YellowState,
+        RedState,
+        BlueState
+    }
+
     [HideInInspector] public int MaxLife;
     [HideInInspector] public int CurrentForcesOnGrid;
 

@@ -23,7 +23,7 @@ public class BonusLevelManager : TrickBehaviour2D
     {
         switch (_bonusLevelType)
         {
-            case (GlobalDeclarations.BonusLevelType.COINSHOWER):
+            case (GlobalDeclarations.BonusLevelType.CoinShower):
                 return CoinShower;
         }
         return CoinShower;

@@ -95,7 +95,7 @@ public class CollateralDamageManager : TrickBehaviour2D {
 			enemy.CollateralDamage = true;
 			// Add this coroutine to the list to control if needed
 			_coroutineHandles.Add(MovementEffects.Timing.RunCoroutine(enemy._DeathSequence(Vector3.left, explosionPosition,
-				Ball2d.GlobalScoreMultiplier, GlobalDeclarations.DeathType.NormalDeath)));
+				Ball2d.GlobalScoreMultiplier, GlobalDeclarations.DeathType.NormalDeath, 0f, GlobalDeclarations.ProjectileForceMagnitude)));
 		}
 
 		foreach (GameObject go in otherTargets) {

@@ -2375,6 +2375,42 @@ public static class GlobalDeclarations
         Missions
     }
 
+    /// <summary>
+    /// Index of each store item's icon in StoreIcons.StoreIconsSprites, in the order the items
+    /// first appear in ShopConfig. The second and third slots share SecondTripleSlot.
+    /// </summary>
+    public enum StoreIdsIndex
+    {
+        CreditPack1,
+        CreditPack2,
+        CreditPack3,
+        CreditPack4,
+        CreditPack5,
+        InfiniteCredits,
+        HolyBall,
+        SaverBall,
+        FireBall,
+        IceBall,
+        HealBall,
+        CreditsRefill,
+        SecondTripleSlot,
+        BaseLevelTwo,
+        BaseLevelThree,
+        BaseLevelFour,
+        Continue
+    }
+
+    /// <summary>
+    /// The board's colour stages, also the first four entries of the mission icons.
+    /// </summary>
+    public enum BoardLevels
+    {
+        Green,
+        Yellow,
+        Red,
+        Blue
+    }
+
     public enum StoreFramesIndexColors
     {
         /// <summary>

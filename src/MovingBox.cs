@@ -31,7 +31,7 @@ public class MovingBox : TrickBehaviour2D
         // Only the first contact point is used, for placing the sparkle and shard effects.
         ContactPoint2D hit = collision.contacts[0];
 
-        PinballCadetMissionManager.IncreaseTotalBoxes();
+        PinballCadetMissionManager.IncreaseTotalBoxes(1);
 
         //Sparkle Impact GFX
         GameObject sparkles = TrickPoolManager.Instance.GetLaserImpactSparkles();
@@ -45,7 +45,7 @@ public class MovingBox : TrickBehaviour2D
 
         //Get Proper Shatter based on Base Color
         GameObject shatter = null;
-        switch (BoardStateManager.Instance.GetBaseState())
+        switch ((BoardStateManager.BoardBaseState)BoardStateManager.Instance.GetBaseState())
         {
             case BoardStateManager.BoardBaseState.GreenState:
                 shatter = TrickPoolManager.Instance.GetGreenShards();

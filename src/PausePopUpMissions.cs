@@ -38,7 +38,7 @@ public class PausePopUpMissions : BasePopUpMissions
 
 				break;
 
-			case GlobalDeclarations.VictoryType.DefeatEveryone:
+			case GlobalDeclarations.VictoryType.KillAll:
 				// Defeat-everyone uses only slot 1 and shows the share of enemies defeated.
 				_missionLabels[1].transform.parent.gameObject.SetActive(true);
 				_missionLabels[1].text = GlobalStrings.GenericGoalText;

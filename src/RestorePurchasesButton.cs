@@ -31,7 +31,7 @@ public class RestorePurchasesButton : TrickBehaviour2D
         }
         else if (MenuLogic2d.Instance != null)
         {
-            MenuLogic2d.Instance.OpenPurchaseStatusPopUp(result);
+            MenuLogic2d.Instance.OpenPurchaseStatusPopUp(result, null);
         }
         else if (PinballCadetMainMenuManager.Instance != null)
         {
