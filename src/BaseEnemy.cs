@@ -281,7 +281,7 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
         SetGravityScale(GlobalDeclarations.EnemyGravity);
     }
 
-    public void CreateTargetLock(GameObject start, Ease easeType = Ease.OutQuad)
+    public void CreateTargetLock(GameObject start, Ease easeType = Ease.Linear)
     {
         _targetLock = TrickPoolManager.Instance.GetTargetLock();
 
