@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 
 public static partial class Program {
     public static int Main(string[] args) {
-        string prefsDir = args.SkipWhile(a => a != "--prefs").Skip(1).FirstOrDefault() ?? Path.Combine(Directory.GetCurrentDirectory(), "prefs");
-        Start(Path.Combine(prefsDir, "playerprefs.json"));
+        string prefsDir = args.SkipWhile(a => a != "--prefs").Skip(1).FirstOrDefault() ?? System.IO.Path.Combine(Directory.GetCurrentDirectory(), "prefs");
+        Start(System.IO.Path.Combine(prefsDir, "playerprefs.json"));
         Console.WriteLine("Commands: tap NAME | type NAME TEXT | touch left|right|both|none | hold | release | hit NAME | enter NAME | leave NAME | wait SECONDS | state | prefs | quit");
         string line;
         while ((line = Console.ReadLine()) != null) {

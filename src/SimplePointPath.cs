@@ -122,7 +122,7 @@ public class SimplePointPath : TrickBehaviour2D, IFollowPath
                     .SetEase(Ease.Linear)
                     .SetLoops(Loop ? -1 : 1)
                     .OnComplete(NotifyObservers)
-                    .SetId<TweenerCore<Vector3, Path, PathOptions>>(PathWalker.GetInstanceID() + "move");
+                    .SetId(PathWalker.GetInstanceID() + "move");
             }
             catch (Exception)
             {

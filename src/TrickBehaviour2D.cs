@@ -16,10 +16,10 @@ public class TrickBehaviour2D : MonoBehaviour
     // MEC handles started by the script; StopMyCoroutines and OnDestroy kill them.
     protected List<CoroutineHandle> _coroutineHandles = new List<CoroutineHandle>();
 
-    public Animator animator { get { if (_animator == null) _animator = GetComponent<Animator>(); return _animator; } }
-    public SpriteRenderer spriteRenderer { get { if (_spriteRenderer == null) _spriteRenderer = GetComponent<SpriteRenderer>(); return _spriteRenderer; } }
-    public Rigidbody2D rigidbody2D { get { if (_rigidbody2D == null) _rigidbody2D = GetComponent<Rigidbody2D>(); return _rigidbody2D; } }
-    public Collider2D collider2D { get { if (_collider2D == null) _collider2D = GetComponent<Collider2D>(); return _collider2D; } }
+    public Animator animator { get { if (_animator == null) _animator = GetComponent<Animator>(); return _animator; } set { _animator = value; } }
+    public SpriteRenderer spriteRenderer { get { if (_spriteRenderer == null) _spriteRenderer = GetComponent<SpriteRenderer>(); return _spriteRenderer; } set { _spriteRenderer = value; } }
+    public Rigidbody2D rigidbody2D { get { if (_rigidbody2D == null) _rigidbody2D = GetComponent<Rigidbody2D>(); return _rigidbody2D; } set { _rigidbody2D = value; } }
+    public Collider2D collider2D { get { if (_collider2D == null) _collider2D = GetComponent<Collider2D>(); return _collider2D; } set { _collider2D = value; } }
 
     public virtual void Awake()
     {

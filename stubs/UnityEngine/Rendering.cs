@@ -55,6 +55,12 @@ namespace UnityEngine {
     public partial class ParticleSystem : Component {
         public bool isPlaying { get; private set; }
         public Color startColor = Color.white;
+        internal bool emitting = true;
+        public struct EmissionModule {
+            internal ParticleSystem system;
+            public bool enabled { get => system.emitting; set => system.emitting = value; }
+        }
+        public EmissionModule emission => new EmissionModule { system = this };
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
