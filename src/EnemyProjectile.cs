@@ -31,7 +31,7 @@ public class EnemyProjectile : TrickBehaviour2D {
     /// Same as BaseEnemy.CreateTargetLock: a lock appears where the incoming projectile is and
     /// slides onto this shot, which carries it until it explodes.
     /// </summary>
-    public void CreateTargetLock(GameObject start, Ease easeType = Ease.OutQuad) {
+    public void CreateTargetLock(GameObject start, Ease easeType = Ease.Linear) {
         _targetLock = TrickPoolManager.Instance.GetTargetLock();
 
         _targetLock.SetActive(true);
