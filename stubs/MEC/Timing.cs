@@ -40,7 +40,6 @@ namespace MovementEffects
 
         private static readonly List<Running> _running = new List<Running>();
         private static int _nextId;
-        private static int _frame;
         private static bool _hooked;
 
         /// <summary>Scaled seconds counted by this runner; WaitForSeconds is measured against it.</summary>
@@ -61,7 +60,7 @@ namespace MovementEffects
                 Handle = new CoroutineHandle(++_nextId),
                 Routine = coroutine,
                 Tag = tag,
-                StartedOnFrame = _frame
+                StartedOnFrame = Time.frameCount
             };
             _running.Add(running);
             // MEC runs the first step at once, up to the first yield.
@@ -129,10 +128,10 @@ namespace MovementEffects
         {
             LocalTime += Time.deltaTime;
 
-            // Coroutines started during this pass join the list but wait for the next frame.
+            // Coroutines started during this frame (or this pass) wait for the next frame.
             var snapshot = _running.ToArray();
             foreach (var running in snapshot) {
-                if (running.Killed || running.StartedOnFrame == _frame)
+                if (running.Killed || running.StartedOnFrame == Time.frameCount)
                     continue;
                 if (running.WaitUntil > LocalTime)
                     continue;
@@ -140,7 +139,6 @@ namespace MovementEffects
             }
 
             _running.RemoveAll(r => r.Killed);
-            _frame++;
         }
 
         private static void Step(Running running)

@@ -102,7 +102,7 @@ namespace PathologicalGames
                 instance = free[free.Count - 1];
                 free.RemoveAt(free.Count - 1);
             } else {
-                instance = Object.Instantiate(prefab);
+                instance = Object.Instantiate(prefab, pos, rot);
                 instance.name = prefab.name;
                 instance.SetParent(group);
             }

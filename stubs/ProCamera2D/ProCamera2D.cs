@@ -1,10 +1,12 @@
 // Stand-in for the ProCamera2D camera plugin: keeps the camera targets, shake requests and
 // numeric boundaries it is given; nothing moves or draws.
 using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
 {
+    [Serializable]
     public class CameraTarget
     {
         public Transform TargetTransform;
@@ -43,7 +45,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public static ProCamera2DShake Instance {
             get {
                 if (_instance == null)
-                    _instance = Object.FindObjectOfType<ProCamera2DShake>();
+                    _instance = FindObjectOfType<ProCamera2DShake>();
                 return _instance;
             }
         }

@@ -1,9 +1,11 @@
 // Stand-in for Pigeon Coop Toolkit's trail renderer (SmoothTrail): keeps its trail settings and
 // whether it emits; no trail is drawn.
+using System;
 using UnityEngine;
 
 namespace PigeonCoopToolkit.Effects.Trails
 {
+    [Serializable]
     public class PCTrailRendererData
     {
         public Material TrailMaterialPrefab;

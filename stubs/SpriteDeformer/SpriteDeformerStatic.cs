@@ -1,10 +1,12 @@
 // Stand-in for Medvedya's Sprite Deformer (SpriteDeformerStatic): keeps the deform points and their
 // offsets; no mesh is rebuilt or drawn.
 using System.Collections.Generic;
+using System;
 using UnityEngine;
 
 namespace Medvedya.SpriteDeformerTools
 {
+    [Serializable]
     public class SpritePoint
     {
         public Vector2 spritePosition;
