@@ -26,7 +26,9 @@ public static class Commands {
         }
     }
 
-    public static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
+    public static GameObject Find(string name) => GameObject.Find(name) ?? FindPath(name) ?? throw new ArgumentException("no active object named " + name);
+    // "Parent/Child" anywhere in the scene, as Unity's GameObject.Find takes a path that doesn't start with '/'.
+    static GameObject FindPath(string path) => path.Contains('/') ? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.Find(path.Substring(path.IndexOf('/') + 1)) is Transform c && t.name == path.Split('/')[0] && c.gameObject.activeInHierarchy ? c.gameObject : null).FirstOrDefault(g => g != null) : null;
 
     public static string Tap(string name) {
         var button = Find(name).GetComponent<Button>() ?? throw new ArgumentException(name + " has no button");

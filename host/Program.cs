@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 
 public static partial class Program {
     public static int Main(string[] args) {
-        string prefsDir = args.SkipWhile(a => a != "--prefs").Skip(1).FirstOrDefault() ?? Path.Combine(Directory.GetCurrentDirectory(), "prefs");
-        Start(Path.Combine(prefsDir, "playerprefs.json"));
+        string prefsDir = args.SkipWhile(a => a != "--prefs").Skip(1).FirstOrDefault() ?? System.IO.Path.Combine(Directory.GetCurrentDirectory(), "prefs");
+        Start(System.IO.Path.Combine(prefsDir, "playerprefs.json"));
         Console.WriteLine("Commands: tap NAME | type NAME TEXT | touch left|right|both|none | hold | release | hit NAME | enter NAME | leave NAME | wait SECONDS | state | prefs | quit");
         string line;
         while ((line = Console.ReadLine()) != null) {
@@ -27,10 +27,20 @@ public static partial class Program {
     // Sets up what Unity and the outside services would: PlayerPrefs file, scenes, the first scene loaded.
     public static void Start(string prefsFile) {
         PlayerPrefs.FilePath = prefsFile;
+        leaderboard = new StandIns.LeaderboardServer();
+        leaderboard.AddUser(LeaderboardUser, LeaderboardPassword);
+        GlobalDeclarations.ApiEndpoint = leaderboard.Start();
         Scenes.Register();
         SceneManager.Load("MainMenu");
         Engine.Run(0.1f);
     }
 
-    public static void Stop() { }
+    // The leaderboard server stand-in and the one player registered on it.
+    static StandIns.LeaderboardServer leaderboard;
+    public const string LeaderboardUser = "cadet", LeaderboardPassword = "pinball";
+
+    public static void Stop() {
+        leaderboard?.Stop();
+        leaderboard = null;
+    }
 }
