@@ -39,7 +39,8 @@ public static class MainMenuScene {
         cameraGo.AddComponent<Camera>();
         cameraGo.AddComponent<MapCamera>().BottomY = 0f;
         var music = Obj("MusicManager").AddComponent<MusicManager>();
-        music.ButtonPressedSound = Clip("ButtonPressed");
+        // Blank sounds for every clip the scene assigns.
+        foreach (var field in typeof(MusicManager).GetFields().Where(f => f.FieldType == typeof(AudioClip))) field.SetValue(music, Clip(field.Name));
         Obj("InventoryManager").AddComponent<InventoryManager>();
         Obj("IAPManager").AddComponent<IAPManager>();
         Obj("AdManager").AddComponent<AdManager>();

@@ -26,7 +26,10 @@ public static partial class State {
             .Concat(Object.FindObjectsOfType<BaseTutorial>().Select(t => t.gameObject))
             .Concat(Object.FindObjectsOfType<ConfigurePowerUpList>().Select(c => c.gameObject))
             .Concat(Object.FindObjectsOfType<PinballCadetMissionUI>().Select(c => c.gameObject));
-        foreach (var go in open.Distinct()) sb.AppendLine("open: " + go.name + Texts(go));
+        foreach (var go in open.Distinct()) {
+            var stars = go.GetComponent<LevelPanelManager>()?.Stars;
+            sb.AppendLine("open: " + go.name + (stars != null && stars.Length > 0 ? " | stars=" + stars.Count(s => s.activeSelf) : "") + Texts(go));
+        }
     }
 
     // The texts shown under an object, "Name=text", in hierarchy order.
