@@ -21,7 +21,8 @@ public static partial class State {
         sb.AppendLine("max unlocked level: " + maxLevel + ", stars: "
             + string.Join(" ", Enumerable.Range(1, maxLevel).Select(l => l + ":" + progress.LoadLevelStarsCount(l) + (progress.LoadLevelScore(l) > 0 ? "/" + progress.LoadLevelScore(l) : ""))));
         var slots = Enumerable.Range(1, InventoryManager.GetNumSlots()).Select(s => "Slot" + s + "=" + InventoryManager.GetEquipmentForSlot(s));
-        sb.AppendLine("slots: " + string.Join(" ", slots));
+        sb.AppendLine("slots: " + string.Join(" ", slots) + ", rewarded video loaded: " + (AdManager.Instance != null && AdManager.Instance.IsRewardedVideoAvailable() ? "yes" : "no")
+            + ", logged in: " + (LeaderboardsController.Instance != null && LeaderboardsController.Instance.IsPlayerLoggedIn() ? PlayerPrefs.GetString(GlobalDeclarations.PlayerNameKey) : "no"));
         var open = Object.FindObjectsOfType<LevelPanelManager>().Select(p => p.gameObject)
             .Concat(Object.FindObjectsOfType<BaseTutorial>().Select(t => t.gameObject))
             .Concat(Object.FindObjectsOfType<ConfigurePowerUpList>().Select(c => c.gameObject))
