@@ -30,6 +30,7 @@ public static partial class Program {
         leaderboard = new StandIns.LeaderboardServer();
         leaderboard.AddUser(LeaderboardUser, LeaderboardPassword);
         GlobalDeclarations.ApiEndpoint = leaderboard.Start();
+        SeedLeaderboard();
         Scenes.Register();
         SceneManager.Load("MainMenu");
         Engine.Run(0.1f);
@@ -38,6 +39,24 @@ public static partial class Program {
     // The leaderboard server stand-in and the one player registered on it.
     static StandIns.LeaderboardServer leaderboard;
     public const string LeaderboardUser = "cadet", LeaderboardPassword = "pinball";
+
+    // Other players' scores on the server, posted the way the game posts (log in, then PostScore with id and token).
+    static void SeedLeaderboard() {
+        foreach (var (name, score) in new[] { ("ace", 91000), ("orbit", 64000), ("nova", 42000), ("comet", 17000) }) {
+            leaderboard.AddUser(name, name);
+            var login = new WWWForm();
+            login.AddField("username", name);
+            login.AddField("password", name);
+            var ids = SimpleJSON.JSON.Parse(new WWW(GlobalDeclarations.ApiEndpoint + GlobalDeclarations.ApiLoginMethod, login).text)["values"].AsArray;
+            var post = new WWWForm();
+            post.AddField("username", ids[0].Value);
+            post.AddField("password", ids[1].Value);
+            post.AddField("platform", GlobalDeclarations.APIPlatform);
+            post.AddField("leaderboard", GlobalDeclarations.PostScoreLeaderboardName);
+            post.AddField("score", score);
+            new WWW(GlobalDeclarations.ApiEndpoint + GlobalDeclarations.ApiPostScoreMethod, post);
+        }
+    }
 
     public static void Stop() {
         leaderboard?.Stop();

@@ -19,7 +19,8 @@ public static partial class State {
             + (MapHudController.Instance != null ? " (" + MapHudController.Instance.CreditCountdown.text + ")" : "")
             + ", tokens: " + InventoryManager.Instance.GetCreditsAmount() + ", coins: " + InventoryManager.Instance.GetCoinAmount());
         sb.AppendLine("max unlocked level: " + maxLevel + ", stars: "
-            + string.Join(" ", Enumerable.Range(1, maxLevel).Select(l => l + ":" + progress.LoadLevelStarsCount(l) + (progress.LoadLevelScore(l) > 0 ? "/" + progress.LoadLevelScore(l) : ""))));
+            + string.Join(" ", Enumerable.Range(1, maxLevel).Select(l => l + ":" + progress.LoadLevelStarsCount(l) + (progress.LoadLevelScore(l) > 0 ? "/" + progress.LoadLevelScore(l) : "")))
+            + (Object.FindObjectOfType<FillPath>() is FillPath path ? ", path filled: " + path.GetComponent<UnityEngine.UI.Image>().fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : ""));
         var slots = Enumerable.Range(1, InventoryManager.GetNumSlots()).Select(s => "Slot" + s + "=" + InventoryManager.GetEquipmentForSlot(s));
         sb.AppendLine("slots: " + string.Join(" ", slots) + ", rewarded video loaded: " + (AdManager.Instance != null && AdManager.Instance.IsRewardedVideoAvailable() ? "yes" : "no")
             + ", logged in: " + (LeaderboardsController.Instance != null && LeaderboardsController.Instance.IsPlayerLoggedIn() ? PlayerPrefs.GetString(GlobalDeclarations.PlayerNameKey) : "no"));
