@@ -123,7 +123,12 @@ public static class MainMenuScene {
         mapUi.LevelStartPopUp = levelStart;
         mapUi.LevelMissions = missionsGo.AddComponent<MapPopUpMissions>();
         Btn("PlayButton", levelStart, () => MapLevelUIManager.Instance.PlayLevel());
-        Btn("LevelStartClose", levelStart, () => levelPanel.ClosePanel());
+        var levelStartClose = Btn("LevelStartClose", levelStart, () => levelPanel.ClosePanel());
+        var cancelEnabler = levelStart.AddComponent<MissionTutorialCancelButtonEnabler>();
+        cancelEnabler.CancelButtons = new[] { levelStartClose };
+        cancelEnabler.UIArrowMap = Obj("LevelStartMapArrow", levelStart);
+        cancelEnabler.UIArrowMenu = Obj("LevelStartPlayArrow", levelStart);
+        cancelEnabler.TutorialExitAnimator = Anim(Obj("LevelStartTutorialExit", levelStart), 1);
 
         var powerUpListConfig = powerUpList.AddComponent<ConfigurePowerUpList>();
         for (int slot = 1; slot <= 3; slot++) {
