@@ -20,6 +20,12 @@ public static class Commands {
             case "wait":
                 Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
                 return "t = " + Time.unscaledTime.ToString("F1", CultureInfo.InvariantCulture) + " s";
+            case "touch": return BoardCommands.Touch(arg);
+            case "hold": return BoardCommands.Hold();
+            case "release": return BoardCommands.Release();
+            case "hit": return BoardCommands.Hit(arg, parts.Length > 2 ? parts[2] : null);
+            case "enter": return BoardCommands.Trigger(arg, parts.Length > 2 ? parts[2] : null, true);
+            case "leave": return BoardCommands.Trigger(arg, parts.Length > 2 ? parts[2] : null, false);
             case "state": return State.Describe();
             case "prefs": return string.Join("\n", PlayerPrefs.All.OrderBy(p => p.Key).Select(p => p.Key + " = " + p.Value));
             default: return "unknown command: " + parts[0];

@@ -1,4 +1,6 @@
 // The host's `state` command: what the game shows now.
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -7,6 +9,58 @@ public static class State {
     public static string Describe() {
         var sb = new StringBuilder();
         sb.AppendLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Chapter1BaseBoard") BoardState(sb);
         return sb.ToString().TrimEnd();
+    }
+
+    // The board scene's panels and popups the player may see (open when active).
+    static readonly string[] BoardPanels = {
+        "Level1Tutorial", "ControlsTutorial", "PausePanel", "ConfirmPanel", "MissionFailedPanel", "WinPanel",
+        "OutOfCreditsPopUp", "MiniShopPopUp", "PurchaseStatusPopUp", "HolyBallPopUp", "ResumeCountdown", "SceneTransition"
+    };
+
+    public static IEnumerable<string> OpenBoardPanels() => BoardPanels.Where(n => GameObject.Find(n) != null);
+
+    // The board: score, balls, coins, level, mission goal, multiplier, flippers, launcher and the open panels with
+    // their texts and the buttons that can be tapped.
+    public static void BoardState(StringBuilder sb) {
+        var level = SceneLevelManager.Instance;
+        if (level != null) sb.AppendLine("level: " + level.GetCurrentLevel());
+        if (ScoreManager.Instance != null) sb.AppendLine("score: " + ScoreManager.Instance.GetCurrentScore() + " (best for this level " + ScoreManager.GetScoreForLevel(level != null ? level.GetCurrentLevel() : 1) + ")");
+        var logic = GameLogic2d.Instance;
+        if (logic != null) {
+            sb.AppendLine("balls left: " + logic.GetRemainingBalls() + " of " + logic.InitialNumberOfBalls + ", in play: " + (BallGenerator2d.Instance != null ? BallGenerator2d.Instance.GetNumActiveBalls() : 0)
+                          + (BallGenerator2d.Instance != null && BallGenerator2d.Instance.IsMultiBall ? " (multiball)" : ""));
+            sb.AppendLine("game state: " + logic.State + ", time scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture)
+                          + (GameLogic2d.AreFlippersDisabled ? ", flippers disabled" : "") + (PauseMenuEnabled.IsPauseMenuEnabled ? "" : ", pause disabled"));
+        }
+        if (GameHudController.Instance != null)
+            sb.AppendLine("coins this round: " + GameHudController.CoinsThisRound + " (hud " + GameHudController.Instance.CoinAmmount.text + "), coins owned: " + PlayerPrefs.GetInt(GlobalDeclarations.CoinsKey, 0));
+        sb.AppendLine("mission: " + MissionSystem.GetCurrentGoal() + " (kills " + MissionSystem.KillCount + "/" + MissionSystem.TotalEnemies + ", stars now " + MissionSystem.GetStarNumber() + ")");
+        sb.AppendLine("multiplier: " + Ball2d.GlobalScoreMultiplier + "x" + (BoardStateManager.Instance != null ? ", board stage " + BoardStateManager.Instance.GetBaseState() : ""));
+        var menu = MenuLogic2d.Instance;
+        if (menu != null) sb.AppendLine("energy: " + menu.EnergyFillPercentage.text + "%, targets left: " + menu.TotalRemainingEnemiesLabel.text + ", camera shake " + (MenuLogic2d.CamShakeEnabled ? "on" : "off"));
+        var board = BoardStateManager.Instance;
+        if (board != null) sb.AppendLine("flippers: left " + (board.FlipperLeft.IsUp() ? "up" : "down") + ", right " + (board.FlipperRight.IsUp() ? "up" : "down"));
+        var arm = Object.FindObjectOfType<RobotArmAnimation>();
+        if (arm != null) sb.AppendLine("launcher: out, ball in hand (hold / release)");
+        if (BallGenerator2d.Instance != null) {
+            var ball = BallGenerator2d.Instance.GetMainBall();
+            if (ball != null) sb.AppendLine("ball: at " + ball.transform.position.x.ToString("0.#", CultureInfo.InvariantCulture) + ", " + ball.transform.position.y.ToString("0.#", CultureInfo.InvariantCulture)
+                                            + ", velocity " + ball.GetComponent<Rigidbody2D>().velocity.magnitude.ToString("0.#", CultureInfo.InvariantCulture));
+        }
+        if (PowerPanelController.SaverBallRoot != null && PowerPanelController.SaverBallRoot.activeInHierarchy) sb.AppendLine("ball saver: on");
+        if (GameHudController.Instance != null && GameHudController.Instance.MissionText.text != "") sb.AppendLine("hud text: " + GameHudController.Instance.MissionText.text);
+        if (MissionOverlay.Instance != null && MissionOverlay.Instance.TheText.text != "") sb.AppendLine("mission overlay: " + MissionOverlay.Instance.TheText.text);
+        foreach (var name in OpenBoardPanels()) {
+            var panel = GameObject.Find(name);
+            var texts = panel.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text)
+                             .Concat(panel.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text))
+                             .Where(t => !string.IsNullOrEmpty(t)).Select(t => "\"" + t.Trim() + "\"");
+            var stars = panel.GetComponent<LevelPanelManager>()?.Stars;
+            var buttons = panel.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.interactable).Select(b => b.name);
+            sb.AppendLine("open: " + name + (stars != null ? " (stars " + stars.Count(s => s.activeSelf) + "/" + stars.Length + ")" : "")
+                          + ": " + string.Join(" ", texts) + (buttons.Any() ? " [tap: " + string.Join(", ", buttons) + "]" : ""));
+        }
     }
 }

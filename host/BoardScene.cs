@@ -1,0 +1,931 @@
+// The "Chapter1BaseBoard" scene (the board), built in code: the project's own components on named GameObjects with
+// the fields the scene sets, buttons wired to the handlers its OnClick entries call, and the prefabs
+// SceneLevelManager loads from Resources ("LevelResources/Level{n}_1", "BoardBaseResources/<base board>",
+// "BoardResources/<level board>"), the ball and the pooled effects. Art is blank (empty sprites, clips with a length).
+//
+// Names the player types:
+//   hud:        PauseButton, TiltLeft, TiltRight, PowerSlot1..PowerSlot3, HolyBallButton
+//   pause:      ResumeButton, RestartButton, MapButton, CameraShakeButton
+//   confirm:    ConfirmButton, CancelButton
+//   lost:       ContinueButton, RetryButton, PlayAgainButton, FailedMapButton
+//   won:        NextButton, DoubleCoinsButton
+//   popups:     OutOfCreditsClose, OutOfCreditsShop, MiniShopClose, PurchaseStatusOk, HolyBallPopUpClose
+//   tutorials:  IntroNext, IntroYes, IntroNo, IntroSkip, IntroLeftFlipper, IntroRightFlipper (Level1Tutorial),
+//               TutorialNext, TutorialLeftFlipper, TutorialRightFlipper, TutorialPause, TutorialSkip (ControlsTutorial)
+//   board (hit/enter/leave): Bumper1..Bumper3, SlingshotLeft, SlingshotRight, Switch1..Switch3, Target1..Target24,
+//               Coin1..Coin5, Seat1..Seat3, Star1..Star3, MovingBox, MultiBallGate, SecondFloorEntrance,
+//               SecondFloorExit, MiniPlungerLeft, MiniPlungerRight, LeftFlipperZone, RightFlipperZone,
+//               FlipperLeft, FlipperRight, DeadZone, BaseGameOver, Invader1..InvaderN
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Com.LuisPedroFonseca.ProCamera2D;
+using Medvedya.SpriteDeformerTools;
+using PathologicalGames;
+using PigeonCoopToolkit.Effects.Trails;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static partial class Scenes {
+    static partial void Board() => BoardScene.Build();
+}
+
+public static class BoardScene {
+    const int Levels = 16; // MissionConfig.LevelConfiguration holds 16 levels
+
+    static bool _prefabsBuilt;
+    static GameObject _ballPrefab, _starPrefab, _enemyTemplate;
+    static readonly Dictionary<string, GameObject> _poolPrefabs = new Dictionary<string, GameObject>();
+
+    static GameObject O(string name, GameObject parent = null, string tag = null) => Scenes.Obj(name, parent, tag);
+
+    public static void Build() {
+        BuildPrefabs();
+
+        // Camera: follows the ball (ProCamera2D), zooms for the kill cam and pans at the start.
+        var cameraCenter = O("CameraCenter");
+        var cam = O("Main Camera");
+        cam.AddComponent<Camera>().orthographicSize = GlobalDeclarations.BottomFloorOrthoSize;
+        cam.AddComponent<ProCamera2D>();
+        cam.AddComponent<ProCamera2DNumericBoundaries>();
+        cam.AddComponent<ProCamera2DShake>();
+        cam.AddComponent<CameraZoom>().CameraCenter = cameraCenter;
+        cam.AddComponent<CameraSmoothness>();
+
+        var grid = O("VectorGrid");
+        grid.AddComponent<VectorGrid>();
+        grid.AddComponent<MeshRenderer>();
+        var gridAppearance = grid.AddComponent<GridAppearance>();
+        var secondFloor = O("SecondFloor");
+        secondFloor.SetActive(false);
+
+        // Pools the board's effects come from.
+        var pool = PoolManager.Pools.Create(GlobalDeclarations.MainPoolName);
+        foreach (var prefab in _poolPrefabs.Values) pool.CreatePrefabPool(new PrefabPool(prefab.transform));
+
+        var managers = O("Managers");
+        var music = BuildMusic(managers);
+        O("InventoryManager", managers).AddComponent<InventoryManager>();
+        O("SceneLevelManager").AddComponent<SceneLevelManager>();
+        var gameLogic = O("GameLogic", managers).AddComponent<GameLogic2d>();
+        gameLogic.AutoStart = true;
+        gameLogic.MaxEnergy = 100;
+        O("TrickPoolManager", managers).AddComponent<TrickPoolManager>();
+        O("CollateralDamageManager", managers).AddComponent<CollateralDamageManager>();
+        O("TapInput", managers).AddComponent<TapInput>();
+        O("FreezeLogic", managers).AddComponent<FreezeLogic>();
+        O("EnableForMultiball", managers).AddComponent<EnableForMultiball>();
+        O("DisableAfterIntro", managers).AddComponent<DisableAfterIntro>();
+        O("InGameTutorialsManager", managers).AddComponent<InGameTutorialsManager>();
+        O("StarController", managers).AddComponent<StarController>();
+        O("SeatController", managers).AddComponent<SeatController>();
+        var effector = O("BaseAreaEffector", managers);
+        effector.AddComponent<BoxCollider2D>().isTrigger = true;
+        effector.AddComponent<BaseAreaEffector>();
+
+        var prefabs = O("PrefabManager", managers).AddComponent<PrefabManager>();
+        prefabs.RockDamageSprites = Sprites(3);
+        prefabs.NormalBallTextures = Sprites(4);
+        prefabs.FireBallTexture = new Sprite();
+        prefabs.IceBallTexture = new Sprite();
+        prefabs.SonicBallTexture = new Sprite();
+        prefabs.HolyBallTexture = new Sprite();
+        prefabs.BlockSprites = Sprites(4);
+        prefabs.BlockDamageSprites = Sprites(4);
+        prefabs.IceDamageSprites = Sprites(4);
+
+        var enemies = O("EnemyManager", managers).AddComponent<EnemyManager>();
+        int invaderTypes = Enum.GetValues(typeof(GlobalDeclarations.InvaderType)).Length;
+        enemies.GlowSprites = Sprites(invaderTypes);
+        enemies.GlowParticleSprites = Sprites(invaderTypes);
+        enemies.BurntSprites = Sprites(invaderTypes);
+        enemies.AsteroidSprites = Sprites(3);
+        enemies.EnemySplatters = Enumerable.Range(0, invaderTypes).Select(i => new EnemySplatterConfig { EnemyType = (GlobalDeclarations.InvaderType)i, Splatters = Sprites(2) }).ToArray();
+        enemies.EnemyAnimations = Enumerable.Range(0, invaderTypes).Select(i => Controller("Invader" + i, "Idle", "Hit", "Shoot")).ToArray();
+        enemies.AsteroidIceBreak = Controller("AsteroidIce", "Break");
+        enemies.InvaderMainColors = Enumerable.Range(0, invaderTypes).Select(i => Color.white).ToArray();
+        enemies.EnemyTemplate = _enemyTemplate;
+        enemies.InvaderLayerMask = 1 << 11;
+
+        var missions = O("PinballCadetMissionManager", managers).AddComponent<PinballCadetMissionManager>();
+        missions.EnergyBallColors = Colors(4);
+        missions.MissionIcons = Sprites(12);
+
+        var score = O("ScoreManager", managers).AddComponent<ScoreManager>();
+        score.Numbers = Sprites(10);
+        score.Multipliers = Sprites(10);
+        score.Multiplier = new Sprite();
+
+        // Flippers and the board state (colours, sprites the board swaps as its stage rises).
+        var flippers = O("Flippers");
+        var left = Flipper("FlipperLeft", "LeftFlipperZone", flippers, false, new Vector3(-3f, -14f, 0f));
+        var right = Flipper("FlipperRight", "RightFlipperZone", flippers, true, new Vector3(3f, -14f, 0f));
+        var board = O("BoardStateManager", managers).AddComponent<BoardStateManager>();
+        board.FlipperLeft = left;
+        board.FlipperRight = right;
+        board.Grid = gridAppearance;
+        board.BaseStateColors = Colors(4);
+        board.BallLightColors = Colors(4);
+        board.InteractableGridColors = Colors(4);
+        board.InteractableGrid = new Material();
+        board.GridLight = new Material();
+        board.SecondFloorMaterials = new[] { new Material() };
+        board.SecondFloorRoot = secondFloor;
+        board.TrailParticles = Sprites(4);
+        board.SmoothTrailSprites = Sprites(4);
+        board.GlowColor = Colors(4);
+        board.TrailColor = Colors(4);
+        board.Slingshots = new SpriteRenderer[0];
+        board.SlingshotLights = Sprites(4);
+        board.YellowActive = new Sprite(); board.YellowInactive = new Sprite();
+        board.RedActive = new Sprite(); board.RedInactive = new Sprite();
+        board.BlueActive = new Sprite(); board.BlueInactive = new Sprite();
+        board.MiniPlungerActive = new Sprite(); board.MiniPlungerInactive = new Sprite();
+        board.CircularMiniPlungerActive = new Sprite(); board.CircularMiniPlungerInactive = new Sprite();
+        board.BrokenSeatSprite = new Sprite(); board.RedSeatSprite = new Sprite(); board.GoldenSeatSprite = new Sprite();
+        board.LaneLightSprites = Sprites(4);
+        board.BoxSprites = Sprites(4);
+        board.BalloonActivatedBG = new Sprite(); board.BalloonDeactivatedBG = new Sprite();
+        board.NeonSprites = Sprites(4);
+        board.GreenMultiplierGlows = Sprites(2);
+        board.RedMultiplierGlows = Sprites(2);
+        board.YellowMultiplierGlows = Sprites(2);
+        board.BlueMultiplierGlows = Sprites(2);
+        board.MultiplierColors = Colors(11);
+        board.TargetAnimators = Enumerable.Range(0, 4).Select(i => Controller("Target" + i, "Idle", "Down", "Hit", "Up")).ToArray();
+        board.StarPrefab = _starPrefab;
+
+        // The ball: spawned by BallGenerator2d, launched by the robot arm.
+        var spawnPoint = O("BallSpawnPoint");
+        spawnPoint.transform.position = new Vector3(6f, -10f, 0f);
+        var generatorGo = O("BallGenerator", managers);
+        var inHand = O("BallInHand", generatorGo).AddComponent<SpriteRenderer>();
+        var generator = generatorGo.AddComponent<BallGenerator2d>();
+        generator.spawnPoints = new[] { spawnPoint.transform };
+        generator.ballPrefab = _ballPrefab;
+        generator.BallInHandSprite = inHand;
+
+        var animations = O("Animations");
+        var arm = O("RobotArm", animations);
+        Anim(arm, "Idle", "Throw");
+        var launchPoint = O("LaunchPoint", arm);
+        launchPoint.transform.position = new Vector3(6f, -10f, 0f);
+        arm.AddComponent<RobotArmAnimation>().LaunchPoint = launchPoint.transform;
+        arm.SetActive(false);
+        var radar = O("RadarAnimation", animations);
+        radar.SetActive(false);
+        var saverAnimation = O("SaverBallAnimation", animations);
+        Anim(saverAnimation, "Entrance");
+        saverAnimation.SetActive(false);
+        var animationsManager = O("AnimationsManager", managers).AddComponent<AnimationsManager>();
+        animationsManager.BallEntrance = arm;
+        animationsManager.RadarAnimation = radar;
+        animationsManager.SaverBallAnimation = saverAnimation;
+
+        BuildUi(music);
+        foreach (var root in new[] { cameraCenter, cam, grid, secondFloor, managers, flippers, spawnPoint, animations, GameObject.Find("Canvas"), GameObject.Find("SceneLevelManager") })
+            SerializedDefaults(root);
+    }
+
+    // What loading a scene or prefab gives a script's serialized fields it was not given: empty lists, arrays and
+    // strings rather than null.
+    static void SerializedDefaults(GameObject root) {
+        foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true)) {
+            for (var type = mb.GetType(); type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType) {
+                foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)) {
+                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), false).Length == 0) || f.GetValue(mb) != null) continue;
+                    if (f.FieldType == typeof(string)) f.SetValue(mb, "");
+                    else if (f.FieldType.IsArray) f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(f.FieldType));
+                }
+            }
+        }
+    }
+
+    static MusicManager BuildMusic(GameObject managers) {
+        var go = O("MusicManager", managers);
+        var levelMusic = O("LevelMusic", go);
+        levelMusic.SetActive(false);
+        var gameplay = O("GameplayMusic", levelMusic);
+        gameplay.AddComponent<AudioSource>();
+        var gameplayMusic = gameplay.AddComponent<GameplayMusicManager>();
+        gameplayMusic.GameplayThemes = new[] { Clip("Theme1"), Clip("Theme2") };
+        gameplayMusic.MusicActivationDelay = 1f;
+        var failed = O("MissionFailedMusic", levelMusic);
+        failed.AddComponent<AudioSource>();
+        failed.SetActive(false);
+        var music = go.AddComponent<MusicManager>();
+        music.LevelMusic = levelMusic;
+        music.GameplayMusicAudio = gameplay;
+        music.MissionFailedAudio = failed;
+        // Every sound the manager plays: blank clips with a length.
+        foreach (var f in typeof(MusicManager).GetFields()) {
+            if (f.FieldType == typeof(AudioClip)) f.SetValue(music, Clip(f.Name));
+            else if (f.FieldType == typeof(AudioClip[])) f.SetValue(music, Enumerable.Range(1, 4).Select(i => Clip(f.Name + i)).ToArray());
+        }
+        return music;
+    }
+
+    // The HUD, the panels and popups (MenuLogic2d), the power panel, the mission overlay.
+    static void BuildUi(MusicManager music) {
+        var canvas = O("Canvas");
+        canvas.AddComponent<Canvas>();
+
+        var transition = O("SceneTransition", canvas);
+        transition.AddComponent<Image>();
+        var sceneTransition = transition.AddComponent<SceneTransition>();
+        transition.SetActive(false);
+
+        // Game panel: score, balls left, energy, multiplier, pause and tilt.
+        var gamePanel = O("GamePanel", canvas);
+        var scoreText = Label("ScoreText", gamePanel, "0");
+        var ballsRoot = O("BallIcons", gamePanel);
+        var ballSprites = new GameObject[8];
+        for (int i = 0; i < ballSprites.Length; i++) {
+            var icon = O("BallIcon" + (i + 1), ballsRoot);
+            icon.transform.localPosition = new Vector3(i * 40f, 0f, 0f);
+            var ball = O("Ball", icon);
+            ball.AddComponent<CircleCollider2D>();
+            O("Sphere", ball).AddComponent<Image>();
+            ballSprites[i] = icon;
+        }
+        var ballHolderFront = O("BallHolderFront", gamePanel);
+        var killCam = O("KillCam", gamePanel);
+        killCam.SetActive(false);
+        var energyGo = O("EnergyBar", gamePanel);
+        var energyImage = energyGo.AddComponent<Image>();
+        energyImage.fillAmount = 0f;
+        energyGo.AddComponent<EnergyBar>();
+        var energyGlow = O("EnergyBarGlow", gamePanel);
+        energyGlow.SetActive(false);
+        var energyFill = Label("EnergyFillPercentage", gamePanel, "0");
+        var remaining = Label("RemainingTargets", gamePanel);
+        var life = Label("Life", gamePanel);
+
+        var pauseButton = Btn("PauseButton", gamePanel, () => MenuLogic2d.Instance.PressPauseButton());
+        pauseButton.AddComponent<PauseMenuEnabled>();
+        O("TiltBar", gamePanel).AddComponent<TiltBar>();
+        Btn("TiltLeft", gamePanel, () => MenuLogic2d.Instance.PressInvadersTiltButton(new Vector3(-1f, 1f, 0f)));
+        Btn("TiltRight", gamePanel, () => MenuLogic2d.Instance.PressInvadersTiltButton(new Vector3(1f, 1f, 0f)));
+
+        var multiplierGo = O("MultiplierDisplay", gamePanel);
+        var multiplier = multiplierGo.AddComponent<MultiplierDisplay>();
+        multiplier.MultiplierLabel = O("MultiplierLabel", multiplierGo);
+        multiplier.MultiplierLabel.AddComponent<TextMeshProUGUI>().text = "1X";
+        multiplier.MultiplierGlow = O("MultiplierGlow", multiplierGo);
+        multiplier.MultiplierGlow.AddComponent<Image>();
+        multiplier.IsCircular = true;
+
+        var goalLabel = O("GoalLabel", gamePanel);
+        goalLabel.AddComponent<TextMeshPro>();
+        goalLabel.AddComponent<GoalLabelDisplay>();
+
+        // The power-up panel and the ball saver it shows.
+        var powerGo = O("PowerPanel", gamePanel);
+        var saverRoot = O("SaverBallRoot", powerGo);
+        saverRoot.AddComponent<SaverBall>();
+        saverRoot.SetActive(false);
+        var power = powerGo.AddComponent<PowerPanelController>();
+        power.SaverBallRootObject = saverRoot;
+        power.SlotButtons = new Button[3];
+        power.SlotQuantities = new Text[3];
+        for (int i = 0; i < 3; i++) {
+            int slot = i + 1;
+            var slotGo = Btn("PowerSlot" + slot, powerGo, () => PowerPanelController.Instance.UsePowerUp(slot));
+            power.SlotButtons[i] = slotGo.GetComponent<Button>();
+            power.SlotQuantities[i] = Label("PowerSlot" + slot + "Quantity", slotGo);
+            slotGo.SetActive(false);
+        }
+
+        // The holy-ball offer.
+        var holyPopUp = Popup("HolyBallPopUp", canvas);
+        var holyGo = Btn("HolyBallButton", gamePanel, null);
+        Anim(holyGo, "Idle", "Open", "Opened", "Close", "Dismiss");
+        var holy = holyGo.AddComponent<HolyBallButton>();
+        holy.HolyButton = holyGo.GetComponent<Button>();
+        holy.HolyBallPopUp = holyPopUp;
+        holy.HolyButton.onClick.AddListener(holy.HolyBallButtonPressed);
+        Btn("HolyBallPopUpClose", holyPopUp, holy.ClosePopUpButtonPressed);
+        holyPopUp.AddComponent<AutoCloseHolyBallPopUp>().HollyBallButton = holy;
+
+        // The HUD's centre: coins (energy) and the mission text.
+        var hudGo = O("GameHud", canvas);
+        Anim(O("CenterHud", hudGo), "ToFront", "ToBack");
+        var hud = hudGo.AddComponent<GameHudController>();
+        hud.HealthBar = O("HealthBar", hudGo);
+        hud.Coins = O("Coins", hudGo);
+        hud.Coins.SetActive(false);
+        hud.CoinAmmount = Label("CoinAmount", hud.Coins, "0%");
+        hud.MissionText = Label("MissionText", hudGo);
+
+        var overlayGo = O("MissionOverlay", canvas);
+        Anim(overlayGo, "Entrance", "Exit");
+        var overlay = overlayGo.AddComponent<MissionOverlay>();
+        overlay.TheText = O("MissionOverlayText", overlayGo).AddComponent<TextMeshProUGUI>();
+        overlay.MissionIcon = O("MissionOverlayIcon", overlayGo).AddComponent<Image>();
+
+        // Panels and popups (hidden until opened).
+        var pausePanel = Popup("PausePanel", canvas, withTexts: true);
+        Btn("ResumeButton", pausePanel, () => MenuLogic2d.Instance.PressCancelButton());
+        Btn("RestartButton", pausePanel, () => MenuLogic2d.Instance.PressRefreshButton());
+        Btn("MapButton", pausePanel, () => MenuLogic2d.Instance.PressMenuButton()).AddComponent<MapButtonStatus>();
+        var shakeButton = Btn("CameraShakeButton", pausePanel, () => MenuLogic2d.Instance.ChangeCameraShakeState()).AddComponent<CameraShakeButton>();
+        shakeButton.ButtonOn = new Sprite { name = "ShakeOn" };
+        shakeButton.ButtonOff = new Sprite { name = "ShakeOff" };
+        var pauseMissions = O("PauseMissions", pausePanel);
+        for (int i = 1; i <= 3; i++) {
+            var mission = O("Mission" + i, pauseMissions);
+            Label("Label", mission);
+            O("Tick", mission);
+            O("BlockFill", mission).AddComponent<Image>();
+        }
+        pauseMissions.AddComponent<PausePopUpMissions>();
+
+        var confirmPanel = O("ConfirmPanel", canvas);
+        Anim(confirmPanel, "Open", "Close");
+        var dialogText = Label("DialogText", confirmPanel);
+        Btn("ConfirmButton", confirmPanel, () => MenuLogic2d.Instance.PressConfirmButton());
+        Btn("CancelButton", confirmPanel, () => MenuLogic2d.Instance.PressCancelButton());
+        confirmPanel.SetActive(false);
+
+        var failedPanel = Popup("MissionFailedPanel", canvas, withTexts: true);
+        var continueGo = Btn("ContinueButton", failedPanel, null);
+        O("Label", continueGo).AddComponent<TextMeshProUGUI>();
+        var purchaseContinue = continueGo.AddComponent<PurchaseContinue>();
+        continueGo.GetComponent<Button>().onClick.AddListener(purchaseContinue.OnPurchaseContinue);
+        Btn("RetryButton", failedPanel, () => MenuLogic2d.Instance.PressRefreshButton());
+        Btn("PlayAgainButton", failedPanel, () => MenuLogic2d.Instance.PressGameOverButtonRestart());
+        Btn("FailedMapButton", failedPanel, () => MenuLogic2d.Instance.PressMenuButton());
+
+        var winPanel = Popup("WinPanel", canvas, withTexts: true);
+        var winPanelManager = winPanel.GetComponent<LevelPanelManager>();
+        winPanelManager.Coins = Label("CoinsText", winPanel);
+        winPanelManager.Stars = new GameObject[3];
+        for (int i = 0; i < 3; i++) winPanelManager.Stars[i] = O("WinStar" + (i + 1), winPanel);
+        Btn("NextButton", winPanel, () => MenuLogic2d.Instance.PressNextButton());
+        Btn("DoubleCoinsButton", winPanel, () => MenuLogic2d.Instance.DuplicateCoinReward());
+
+        var outOfCredits = Popup("OutOfCreditsPopUp", canvas);
+        Btn("OutOfCreditsClose", outOfCredits, () => MenuLogic2d.Instance.CloseOutOfCreditsPopUp());
+        Btn("OutOfCreditsShop", outOfCredits, () => MenuLogic2d.Instance.OpenMiniShopPopUp());
+        var miniShop = Popup("MiniShopPopUp", canvas);
+        Btn("MiniShopClose", miniShop, () => MenuLogic2d.Instance.CloseMiniShopPopUp());
+        var purchaseStatus = Popup("PurchaseStatusPopUp", canvas);
+        var result = purchaseStatus.AddComponent<PurchaseResultDialog>();
+        result.SuccessGraphic = O("SuccessGraphic", purchaseStatus);
+        result.FailedGraphics = O("FailedGraphics", purchaseStatus);
+        result.Title = Label("PurchaseStatusTitle", purchaseStatus);
+        result.Description = Label("PurchaseStatusDescription", purchaseStatus);
+        Btn("PurchaseStatusOk", purchaseStatus, () => purchaseStatus.GetComponent<LevelPanelManager>().ClosePanel());
+
+        var blocking = O("BlockingLayer", canvas);
+        var countdown = O("ResumeCountdown", canvas);
+        Anim(countdown, "Countdown");
+
+        var menuGo = O("MenuLogic", canvas);
+        var menu = menuGo.AddComponent<MenuLogic2d>();
+        menu.SceneTransitionScreen = sceneTransition;
+        menu.gamePanel = gamePanel;
+        menu.gameCurrentScore = scoreText;
+        menu.BallSprites = ballSprites;
+        menu.Life = life;
+        menu.HealthBarWarning = Color.yellow;
+        menu.HealthBarDanger = Color.red;
+        menu.KillCam = killCam;
+        menu.EnergyBar = energyImage;
+        menu.EnergyBarGlow = energyGlow;
+        menu.TotalRemainingEnemiesLabel = remaining;
+        menu.PauseButton = pauseButton;
+        menu.EnergyFillPercentage = energyFill;
+        menu.BallHolderFront = ballHolderFront;
+        menu.gameOverNoRestartsPanel = failedPanel;
+        menu.winPanel = winPanel;
+        menu.pausePanel = pausePanel;
+        menu.CancelConfirmPanel = confirmPanel;
+        menu.OutOfCreditsPopUp = outOfCredits;
+        menu.MiniShopPopUp = miniShop;
+        menu.BlockingLayer = blocking;
+        menu.PurchaseStatusPopUp = purchaseStatus;
+        menu.ResumeCountdown = countdown;
+        menu.DialogText = dialogText;
+    }
+
+    static Flipper2d Flipper(string name, string zoneName, GameObject parent, bool right, Vector3 position) {
+        var go = O(name, parent);
+        go.transform.position = position;
+        var sprite = O("Sprite", go).AddComponent<SpriteRenderer>();
+        var placeholder = O("Placeholder", go).AddComponent<SpriteRenderer>();
+        placeholder.gameObject.SetActive(false);
+        var top = O("Top", go);
+        var tip = O("Tip", go);
+        tip.transform.localPosition = new Vector3(right ? -2.5f : 2.5f, 0f, 0f);
+        var collider = O("Collider", go, "FLIPPER");
+        collider.AddComponent<PolygonCollider2D>().sharedMaterial = new PhysicsMaterial2D { name = "Flipper" };
+        var inactive = O("InactiveCollider", go);
+        var active = O("ActiveCollider", go);
+        active.transform.localRotation = Quaternion.Euler(0f, 0f, right ? -40f : 40f);
+        active.AddComponent<PolygonCollider2D>();
+        active.SetActive(false);
+        var flipper = go.AddComponent<Flipper2d>();
+        flipper.canPlaySound = true;
+        flipper.FlipperSprite = sprite;
+        flipper.PlaceholderActiveSprite = placeholder;
+        flipper.ActiveSprite = new Sprite { name = "FlipperActive" };
+        flipper.InactiveSprite = new Sprite { name = "FlipperInactive" };
+        flipper.RightFlipper = right;
+        flipper.TopPoint = top;
+        flipper.TipPoint = tip;
+        flipper.Collider = collider.GetComponent<Collider2D>();
+        flipper.InactiveCollider = inactive;
+        flipper.ActiveCollider = active;
+        var zone = O(zoneName, go);
+        zone.AddComponent<PolygonCollider2D>().isTrigger = true;
+        zone.AddComponent<ImpactTrigger>().AssignedToFlipper = flipper;
+        return flipper;
+    }
+
+    // ------------------------------------------------------------------ prefabs (Resources and pools)
+
+    static void BuildPrefabs() {
+        if (_prefabsBuilt) return;
+        _prefabsBuilt = true;
+        using (Engine.Loading()) {
+            _ballPrefab = Engine.MakePrefab(BallPrefab());
+            SerializedDefaults(_ballPrefab);
+            _starPrefab = Engine.MakePrefab(StarObject("Star", null));
+            _enemyTemplate = Engine.MakePrefab(EnemyTemplate());
+            SerializedDefaults(_starPrefab);
+            SerializedDefaults(_enemyTemplate);
+            PoolPrefabs();
+            foreach (var prefab in _poolPrefabs.Values) SerializedDefaults(Engine.MakePrefab(prefab));
+            for (int level = 1; level <= Levels; level++)
+                Resources.Register(GlobalDeclarations.LevelResourcesFolder + "/Level" + level + "_1", Prefab(LevelPrefab(level)));
+            foreach (GlobalDeclarations.BaseBoardNames name in Enum.GetValues(typeof(GlobalDeclarations.BaseBoardNames)))
+                Resources.Register(GlobalDeclarations.BoardBaseFolder + "/" + name, Prefab(BaseBoardPrefab(name.ToString())));
+            foreach (GlobalDeclarations.LevelBoardNames name in Enum.GetValues(typeof(GlobalDeclarations.LevelBoardNames)))
+                Resources.Register(GlobalDeclarations.BoardResourcesFolder + "/" + name, Prefab(LevelBoardPrefab(name.ToString())));
+        }
+    }
+
+    static GameObject Prefab(GameObject go) {
+        SerializedDefaults(go);
+        return Engine.MakePrefab(go);
+    }
+
+    static GameObject BallPrefab() {
+        var go = O("Ball", (GameObject)null, "BALL");
+        go.layer = 12;
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<CircleCollider2D>().radius = 0.5f;
+        var normal = O("NormalSprite", go);
+        normal.AddComponent<SpriteRenderer>();
+        var trail = O("EmissionTrail", normal).AddComponent<SmoothTrail>();
+        trail.TrailData.TrailMaterialPrefab = new Material();
+        O("NormalBallEmission", normal).AddComponent<SpriteRenderer>();
+        var particles = O("Particles", normal.transform.Find("NormalBallEmission").gameObject);
+        particles.AddComponent<ParticleSystem>();
+        particles.AddComponent<ParticleSystemRenderer>();
+        var ballTrail = O("BallTrail", normal);
+        ballTrail.AddComponent<ParticleSystem>();
+        ballTrail.AddComponent<ParticleBasedTrail>();
+        Anim(O("InnerGlow", go), "Glow");
+        var maskedRoot = O("MaskedSpriteRoot", go);
+        var masked = O("MaskedSprite", maskedRoot);
+        masked.AddComponent<SpriteRenderer>();
+        masked.AddComponent<MaskedSpriteOffset>();
+        go.AddComponent<Ball2d>();
+        return go;
+    }
+
+    static GameObject StarObject(string name, GameObject parent) {
+        var go = O(name, parent);
+        go.AddComponent<CircleCollider2D>().isTrigger = true;
+        var sprite = O("StarSprite", go);
+        sprite.AddComponent<SpriteRenderer>();
+        Anim(sprite, "Collect", "Spawn", "Idle", "Twinkle");
+        var shadow = O("StarShadow", go).AddComponent<SpriteRenderer>();
+        var star = go.AddComponent<Star2d>();
+        star.StarSprite = sprite;
+        star.StarShadow = shadow;
+        return go;
+    }
+
+    // What EnemyManager.EnemyTemplate holds and SpawnPointSettings.SpawnEnemy copies: a root with the invader's
+    // physics and logic ("PhysicsAndLogic") and its graphics below it.
+    static GameObject EnemyTemplate() {
+        var root = O("Invader");
+        var logic = O("PhysicsAndLogic", root, "TARGET");
+        logic.layer = 11;
+        logic.AddComponent<Rigidbody2D>();
+        logic.AddComponent<CircleCollider2D>().radius = 0.5f;
+        var graphics = O("GraphicsRoot", logic);
+        graphics.AddComponent<MeshRenderer>();
+        var deformer = graphics.AddComponent<SpriteDeformerStatic>();
+        for (int y = 0; y < 3; y++)
+            for (int x = 0; x < 3; x++)
+                deformer.points.Add(new SpritePoint(new Vector2(x * 0.5f, y * 0.5f)));
+        graphics.AddComponent<SpriteDeformer>();
+        var trail = O("Trail", graphics);
+        trail.AddComponent<ParticleSystem>();
+        trail.AddComponent<ParticleSystemRenderer>();
+        O("ShadowFront", graphics).AddComponent<SpriteRenderer>();
+        var frozen = O("FrozenGraphicsRoot", logic);
+        frozen.AddComponent<SpriteRenderer>();
+        Anim(frozen, "Shine", "Break", "Idle", "Melt");
+        var fire = O("FireGraphicsRoot", logic);
+        fire.AddComponent<SpriteRenderer>();
+        var effects = O("EffectsRoot", logic);
+        var death = O("DeathParticles", logic);
+        death.AddComponent<SpriteRenderer>();
+        death.AddComponent<DeathGlow>().SubParticleSystems = new GameObject[0];
+        death.SetActive(false);
+        var invader = logic.AddComponent<DeformableInvader>();
+        invader.GraphicsRoot = graphics;
+        invader.FrozenGraphicsRoot = frozen;
+        invader.FireGraphicsRoot = fire;
+        invader.EffectsRoot = effects;
+        root.SetActive(false);
+        return root;
+    }
+
+    // The pooled effects TrickPoolManager hands out, by the names GlobalDeclarations gives them.
+    static void PoolPrefabs() {
+        string[] plain = {
+            GlobalDeclarations.BaseExplosion, GlobalDeclarations.BasePieces, GlobalDeclarations.BaseShortCircuit,
+            GlobalDeclarations.BlockLifeBase + "0", GlobalDeclarations.BlockLifeBase + "1", GlobalDeclarations.BlockLifeBase + "2",
+            GlobalDeclarations.BlockLifeBase + "3", GlobalDeclarations.IceBlockPrefab, GlobalDeclarations.IceBlockMelt,
+            GlobalDeclarations.BurnPrefab, GlobalDeclarations.CoinAppearanceParticles, GlobalDeclarations.FireBallTransformation,
+            GlobalDeclarations.CoinCollectParticles, GlobalDeclarations.FlyingCoinParticles, GlobalDeclarations.GrabStarEffect,
+            GlobalDeclarations.ImpactSparklesLarge, GlobalDeclarations.ImpactSparklesMedium, GlobalDeclarations.ImpactSparklesSmall,
+            GlobalDeclarations.LaserImpactSparkleGreen, GlobalDeclarations.LaserImpactSparkleRed, GlobalDeclarations.LaserImpactSparkleYellow,
+            GlobalDeclarations.LaserImpactSparkleBlue, GlobalDeclarations.InteractableLightsActivate, GlobalDeclarations.NormalBallVsEnemy,
+            GlobalDeclarations.RockHitEffect, GlobalDeclarations.RockHitSplatter, GlobalDeclarations.SpitExplosionParticles,
+            GlobalDeclarations.SpitParticles, GlobalDeclarations.StarExplosionParticles, GlobalDeclarations.TargetLockPrefab,
+            GlobalDeclarations.WormPrefab
+        };
+        foreach (var name in plain) {
+            var go = O(name);
+            go.AddComponent<ParticleSystem>();
+            go.AddComponent<ParticleSystemRenderer>();
+            _poolPrefabs[name] = go;
+        }
+
+        var explosion = O(GlobalDeclarations.BallExplosionAnimation);
+        Anim(explosion, "Explode");
+        _poolPrefabs[explosion.name] = explosion;
+
+        var scoreRoot = O(GlobalDeclarations.ScoreRootPrefab);
+        var digits = Enumerable.Range(0, 7).Select(i => O("Digit" + i, scoreRoot).AddComponent<SpriteRenderer>()).ToArray();
+        scoreRoot.AddComponent<Score>().Digits = digits;
+        _poolPrefabs[scoreRoot.name] = scoreRoot;
+
+        var multiplierRoot = O(GlobalDeclarations.MultiplierRootPrefab);
+        Anim(O("ScoreAnimation", multiplierRoot), "Show");
+        var multiplier = multiplierRoot.AddComponent<Multiplier>();
+        multiplier.MultiplierSprite = O("MultiplierSprite", multiplierRoot).AddComponent<SpriteRenderer>();
+        multiplier.ParticleEffectsRoot = O("Particles", multiplierRoot);
+        multiplier.ParticleEffectsRoot.AddComponent<ParticleSystem>();
+        _poolPrefabs[multiplierRoot.name] = multiplierRoot;
+
+        var splatter = O(GlobalDeclarations.SplatterPrefab);
+        splatter.AddComponent<SpriteRenderer>();
+        splatter.AddComponent<Splatter>();
+        _poolPrefabs[splatter.name] = splatter;
+
+        var starParticle = O(GlobalDeclarations.StarCollectParticle);
+        Anim(starParticle, "Fly", "Burst");
+        starParticle.AddComponent<StarParticle>();
+        _poolPrefabs[starParticle.name] = starParticle;
+
+        var spit = O(GlobalDeclarations.SpitShot, (GameObject)null, "ENEMYPROJECTILE");
+        Anim(spit, "Fly");
+        spit.AddComponent<Rigidbody2D>();
+        spit.AddComponent<CircleCollider2D>();
+        _poolPrefabs[spit.name] = spit;
+
+        foreach (var coinName in new[] { GlobalDeclarations.CoinPrefab, GlobalDeclarations.RedCoinPrefab })
+            _poolPrefabs[coinName] = CoinObject(coinName, null);
+
+        var box = O(GlobalDeclarations.BoxPrefab, (GameObject)null, "DESTRUCTIBLE");
+        box.AddComponent<SpriteRenderer>();
+        box.AddComponent<BoxCollider2D>();
+        box.AddComponent<MovingBox>();
+        _poolPrefabs[box.name] = box;
+
+        var energyBall = O(GlobalDeclarations.EnergyBallPrefab);
+        energyBall.AddComponent<SpriteRenderer>();
+        energyBall.AddComponent<CircleCollider2D>().isTrigger = true;
+        energyBall.AddComponent<EnergyBall>();
+        _poolPrefabs[energyBall.name] = energyBall;
+    }
+
+    static GameObject CoinObject(string name, GameObject parent) {
+        var go = O(name, parent);
+        go.AddComponent<SpriteRenderer>();
+        O("Shadow", go).AddComponent<SpriteRenderer>();
+        go.AddComponent<CircleCollider2D>().isTrigger = true;
+        go.AddComponent<Coin2d>();
+        return go;
+    }
+
+    // "LevelResources/Level{n}_1": the LevelController, its intro UI (tutorials) and the level's elements (invaders).
+    static GameObject LevelPrefab(int level) {
+        var config = MissionConfig.LevelConfiguration[level - 1];
+        var root = O("Level" + level + "_1");
+        var levelUi = O("LevelUI", root);
+        levelUi.SetActive(false);
+        var elements = O("LevelElements", root);
+        elements.SetActive(false);
+        var controller = root.AddComponent<LevelController>();
+        controller.LevelUI = levelUi;
+        controller.LevelElements = elements;
+        controller.BaseBoardName = GlobalDeclarations.BaseBoardNames.PinballCadetBase;
+        controller.LevelBoardName = GlobalDeclarations.LevelBoardNames.PinballCadetBoard;
+
+        if (level == GlobalDeclarations.ControlsTutorialLevel) {
+            // Level 1 opens with the story intro; the controls tutorial comes with the level's elements.
+            controller.ShowIntroUI = true;
+            Level1Tutorial(levelUi, controller);
+            ControlsTutorial(elements, controller);
+        } else {
+            // Other levels show the (short, already seen) controls intro when the first ball comes.
+            ControlsTutorial(levelUi, controller);
+        }
+
+        // The invaders: spawn points the level's group fills when the elements come in.
+        int count = config.TotalEnemies;
+        if (count > 0) {
+            var groupGo = O("Invaders", elements);
+            for (int i = 0; i < count; i++) {
+                var point = O("SpawnPoint" + (i + 1), groupGo);
+                point.transform.localPosition = new Vector3(-6f + (i % 6) * 2.4f, 4f + (i / 6) * 2f, 0f);
+                var settings = point.AddComponent<SpawnPointSettings>();
+                settings.InvaderType = (GlobalDeclarations.InvaderType)(1 + i % 8);
+                settings.EnemyEntranceDelay = 0.1f * i;
+            }
+            var group = groupGo.AddComponent<BoardEnemyGroup>();
+            group.CountsTowardsWinning = true;
+        }
+        return root;
+    }
+
+    static void Level1Tutorial(GameObject parent, LevelController controller) {
+        var go = O("Level1Tutorial", parent);
+        Anim(go, "Enter", "Exit");
+        var dialog = O("IntroDialogBubble", go);
+        Anim(dialog, "Idle", "Open");
+        var bubble = dialog.AddComponent<Image>();
+        var tutorialBubble = O("IntroTutorialBubble", go);
+        Anim(tutorialBubble, "Idle", "Open");
+        var hello = O("IntroHello", go);
+        Anim(hello, "Idle", "Wave", "Point");
+        var t = go.AddComponent<Level1Tutorial>();
+        t.LevelController = controller;
+        t.TutorialText = O("IntroTutorialText", tutorialBubble).AddComponent<TextMeshProUGUI>();
+        t.NormalText = O("IntroText", dialog).AddComponent<TextMeshProUGUI>();
+        t.SpikyText = O("IntroSpikyText", dialog).AddComponent<TextMeshProUGUI>();
+        t.TextBubble = bubble;
+        t.NormalTextBubble = new Sprite { name = "NormalBubble" };
+        t.SpikyTextBubble = new Sprite { name = "SpikyBubble" };
+        t.DialogBubble = dialog;
+        t.TutorialDialogBubble = tutorialBubble;
+        t.HelloGraphics = hello;
+        t.PointingGraphics = O("IntroPointing", go);
+        t.ScaredGraphics = O("IntroScared", go);
+        t.SadGraphics = O("IntroSad", go);
+        t.ApologeticGraphics = O("IntroApologetic", go);
+        var choice = O("IntroChoice", go);
+        t.ChoiceGraphics = choice;
+        t.Alarm = O("IntroAlarm", go);
+        t.Alarm.SetActive(false);
+        t.ButtonPlay = Btn("IntroNext", go, () => Live<Level1Tutorial>()?.AdvanceText());
+        t.RightFlipperButton = Btn("IntroRightFlipper", go, () => Live<Level1Tutorial>()?.AdvanceText());
+        t.LeftFlipperButton = Btn("IntroLeftFlipper", go, () => Live<Level1Tutorial>()?.AdvanceText());
+        t.PauseTutorial = O("IntroPause", go);
+        t.SkipButton = Btn("IntroSkip", go, () => Live<Level1Tutorial>()?.SkipTutorial());
+        t.YesButton = Label("Label", Btn("IntroYes", choice, () => Live<Level1Tutorial>()?.YesTutorial()));
+        t.NoButton = Label("Label", Btn("IntroNo", choice, () => Live<Level1Tutorial>()?.NoTutorial()));
+    }
+
+    static void ControlsTutorial(GameObject parent, LevelController controller) {
+        var go = O("ControlsTutorial", parent);
+        Anim(go, "Enter", "Exit");
+        var dialog = O("TutorialDialogBubble", go);
+        Anim(dialog, "Idle", "Open");
+        var bubble = dialog.AddComponent<Image>();
+        var tutorialBubble = O("TutorialFlipperBubble", go);
+        Anim(tutorialBubble, "Idle", "Open");
+        var t = go.AddComponent<ControlsTutorial>();
+        t.LevelController = controller;
+        t.TutorialText = O("TutorialText", tutorialBubble).AddComponent<TextMeshProUGUI>();
+        t.NormalText = O("TutorialNormalText", dialog).AddComponent<TextMeshProUGUI>();
+        t.TextBubble = bubble;
+        t.NormalTextBubble = new Sprite { name = "NormalBubble" };
+        t.DialogBubble = dialog;
+        t.TutorialDialogBubble = tutorialBubble;
+        t.ButtonPlay = Btn("TutorialNext", go, () => Live<ControlsTutorial>()?.AdvanceText());
+        t.LeftFlipperButton = Btn("TutorialLeftFlipper", go, () => Live<ControlsTutorial>()?.AdvanceText());
+        Anim(O("Hand", t.LeftFlipperButton), "Tap");
+        t.RightFlipperButton = Btn("TutorialRightFlipper", go, () => Live<ControlsTutorial>()?.AdvanceText());
+        Anim(O("Hand", t.RightFlipperButton), "Tap");
+        t.PauseTutorial = Btn("TutorialPause", go, () => Live<ControlsTutorial>()?.PressPauseButton());
+        t.SkipButton = Btn("TutorialSkip", go, () => Live<ControlsTutorial>()?.ButtonSkipPressed());
+        t.NextTextArrow = O("TutorialNextArrow", go);
+        t.ResumeArrow = O("TutorialResumeArrow", go);
+    }
+
+    // "BoardBaseResources/<name>": the board's frame: settings, dead zone, slingshots, mini plungers, the base line.
+    static GameObject BaseBoardPrefab(string name) {
+        var root = O(name);
+        var settings = root.AddComponent<BoardSettings>();
+        settings.DoCameraPan = true;
+        settings.CameraPanDelay = 0.5f;
+        settings.CameraPanDuration = 1f;
+        settings.CameraPanReturnDelay = 0.5f;
+        settings.CameraPanAmount = new Vector3(0f, 10f, 0f);
+
+        var dead = O("DeadZone", root, "DEADZONE");
+        dead.transform.position = new Vector3(0f, -20f, 0f);
+        dead.AddComponent<BoxCollider2D>().isTrigger = true;
+        dead.AddComponent<GameOverZone>();
+
+        var baseLine = O("BaseGameOver", root, "BASEGAMEOVER");
+        baseLine.transform.position = new Vector3(0f, -12f, 0f);
+        baseLine.AddComponent<BoxCollider2D>().isTrigger = true;
+
+        Bumper("SlingshotLeft", root, new Vector3(-4f, -10f, 0f), slingshot: true);
+        Bumper("SlingshotRight", root, new Vector3(4f, -10f, 0f), slingshot: true);
+
+        foreach (var (plungerName, x) in new[] { ("MiniPlungerLeft", -6f), ("MiniPlungerRight", 6f) }) {
+            var plunger = O(plungerName, root);
+            plunger.transform.position = new Vector3(x, -8f, 0f);
+            plunger.AddComponent<SpriteRenderer>();
+            plunger.AddComponent<BoxCollider2D>().isTrigger = true;
+            plunger.AddComponent<MiniPlunger>().PlungerForceVector = new Vector2(0f, 1f);
+        }
+
+        var area = O("BallInArea", root);
+        area.AddComponent<BoxCollider2D>().isTrigger = true;
+        area.AddComponent<BallInAreaTrigger>();
+        return root;
+    }
+
+    // "BoardResources/<name>": the playfield: bumpers, switches and the multiball gate, targets, coins, seats,
+    // stars, a moving box and the second floor's entrance and exit.
+    static GameObject LevelBoardPrefab(string name) {
+        var root = O(name);
+        for (int i = 1; i <= 3; i++) Bumper("Bumper" + i, root, new Vector3(-3f + 3f * (i - 1), 6f, 0f), slingshot: false);
+
+        var switches = O("SwitchGroup", root);
+        var bonus = O("SwitchGroupBonus", switches);
+        bonus.SetActive(false);
+        for (int i = 1; i <= 3; i++) {
+            var sw = O("Switch" + i, switches);
+            sw.transform.position = new Vector3(-2f + 2f * (i - 1), 10f, 0f);
+            sw.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "SwitchUp" };
+            sw.AddComponent<BoxCollider2D>();
+            sw.AddComponent<Switch>().PressedSprite = new Sprite { name = "SwitchDown" };
+        }
+        switches.AddComponent<SwitchGroup>().EnableOnDeath = bonus;
+
+        var gateGo = O("MultiBallGate", root);
+        gateGo.transform.position = new Vector3(0f, 14f, 0f);
+        gateGo.AddComponent<BoxCollider2D>().isTrigger = true;
+        var blocker = O("GateBlocker", gateGo);
+        blocker.AddComponent<BoxCollider2D>();
+        var lights = Enumerable.Range(1, 3).Select(i => Anim(O("GateLight" + i, gateGo), "On")).ToList();
+        var extraSpawn = O("ExtraBallSpawn", gateGo);
+        var gate = gateGo.AddComponent<MultiBallGate>();
+        gate.GateBlocker = blocker;
+        gate.GateLights = lights;
+        gate.ExtraBallSpawnPoints = new[] { extraSpawn.transform };
+        gate.ExtraBallForce = new Vector2(0f, -5f);
+
+        var targets = O("Targets", root);
+        targets.AddComponent<ShootingTargetGroup>();
+        for (int row = 0; row < 4; row++) {
+            var rowGo = O("TargetRow" + (row + 1), targets);
+            for (int i = 0; i < 6; i++) {
+                int n = row * 6 + i + 1;
+                var target = O("Target" + n, rowGo, "TARGET");
+                target.transform.position = new Vector3(-5f + i * 2f, 16f + row * 1.5f, 0f);
+                Anim(target, "Idle", "Down", "Hit", "Up");
+                target.AddComponent<BoxCollider2D>();
+                target.AddComponent<ShootingTarget>();
+            }
+        }
+
+        var coins = O("Coins", root);
+        for (int i = 1; i <= 5; i++) CoinObject("Coin" + i, coins).transform.position = new Vector3(-4f + 2f * (i - 1), 0f, 0f);
+        coins.AddComponent<CurrencyBlock>();
+
+        var seats = O("Seats", root);
+        for (int i = 1; i <= 3; i++) {
+            var seat = O("Seat" + i, seats);
+            seat.transform.position = new Vector3(-2f + 2f * (i - 1), 22f, 0f);
+            seat.AddComponent<SpriteRenderer>();
+            seat.AddComponent<BoxCollider2D>();
+            seat.AddComponent<Seat>().IsGold = i == 2;
+        }
+
+        var stars = O("Stars", root);
+        for (int i = 1; i <= 3; i++) StarObject("Star" + i, stars).transform.position = new Vector3(-3f + 3f * (i - 1), 3f, 0f);
+
+        var box = O("MovingBox", root, "DESTRUCTIBLE");
+        box.transform.position = new Vector3(0f, 12f, 0f);
+        box.AddComponent<SpriteRenderer>();
+        box.AddComponent<BoxCollider2D>();
+        box.AddComponent<MovingBox>();
+
+        var entrance = O("SecondFloorEntrance", root);
+        entrance.AddComponent<BoxCollider2D>().isTrigger = true;
+        entrance.AddComponent<SecondFloorEntrance>();
+        var exit = O("SecondFloorExit", root);
+        exit.AddComponent<BoxCollider2D>().isTrigger = true;
+        exit.AddComponent<SecondFloorExit>();
+        return root;
+    }
+
+    static void Bumper(string name, GameObject parent, Vector3 position, bool slingshot) {
+        var go = O(name, parent, "BUMPER");
+        go.transform.position = position;
+        go.AddComponent<CircleCollider2D>();
+        var sprite = O("BumperSprite", go);
+        sprite.AddComponent<SpriteRenderer>();
+        Anim(sprite, "Hit", "SoftHit");
+        var bumper = go.AddComponent<Bumper2d>();
+        bumper.bumperSprite = sprite;
+        bumper.IsSlingshot = slingshot;
+    }
+
+    // ------------------------------------------------------------------ small builders
+
+    // The live (scene) instance of T: a prefab's button reaches the copy the level made of it.
+    static T Live<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(i => new Sprite { name = "Sprite" + i }).ToArray();
+    static Color[] Colors(int n) => Enumerable.Range(0, n).Select(i => Color.white).ToArray();
+    static AudioClip Clip(string name) => new AudioClip { name = name, length = 0.3f };
+
+    static RuntimeAnimatorController Controller(string prefix, params string[] clips) =>
+        new RuntimeAnimatorController { name = prefix, animationClips = clips.Select(c => new AnimationClip { name = prefix + c, length = 0.5f }).ToArray() };
+
+    static Animator Anim(GameObject go, params string[] clips) {
+        var animator = go.AddComponent<Animator>();
+        animator.runtimeAnimatorController = Controller(go.name, clips);
+        return animator;
+    }
+
+    static Text Label(string name, GameObject parent, string text = "") {
+        var label = O(name, parent).AddComponent<Text>();
+        label.text = text;
+        return label;
+    }
+
+    static GameObject Btn(string name, GameObject parent, UnityAction onClick) {
+        var go = O(name, parent);
+        go.AddComponent<Image>();
+        var button = go.AddComponent<Button>();
+        if (onClick != null) button.onClick.AddListener(onClick);
+        return go;
+    }
+
+    // A popup: LevelPanelManager with its opening and closing clips, hidden until opened.
+    static GameObject Popup(string name, GameObject parent, bool withTexts = false) {
+        var go = O(name, parent);
+        Anim(go, "Open", "Close");
+        var panel = go.AddComponent<LevelPanelManager>();
+        if (withTexts) {
+            panel.Title = Label(name + "Title", go);
+            panel.Score = Label(name + "Score", go);
+        }
+        go.SetActive(false);
+        return go;
+    }
+}
+
+// Stands in for the invader group controller the level prefabs carry in Unity (an EnemyControllerBase that makes
+// its spawn points spawn their invaders); no such subclass is in src/. It spawns each child SpawnPointSettings'
+// invader when the level's elements come in and names it after its spawn point's number (Invader1, Invader2...).
+public class BoardEnemyGroup : EnemyControllerBase {
+    private void Start() {
+        var points = GetComponentsInChildren<SpawnPointSettings>();
+        for (int i = 0; i < points.Length; i++) {
+            var enemy = points[i].SpawnEnemy(transform);
+            enemy.MyManager = this;
+            enemy.CountsTowardsWinning = CountsTowardsWinning;
+            enemy.transform.parent.name = "Invader" + (i + 1);
+        }
+    }
+
+    public override void NotifyDeath(BaseEnemy enemy) { }
+    public override void CloneIfNeeded(BaseEnemy enemy) { }
+    public override void ChangeDirection() { }
+    public override void Freeze() { }
+    public override void Unfreeze() { }
+    public override void RegisterWithFreezeManager() { }
+}
