@@ -524,6 +524,7 @@ public static class BoardScene {
         logic.AddComponent<CircleCollider2D>().radius = 0.5f;
         var graphics = O("GraphicsRoot", logic);
         graphics.AddComponent<MeshRenderer>();
+        Anim(graphics, "Idle", "Hit", "Shoot");
         var deformer = graphics.AddComponent<SpriteDeformerStatic>();
         for (int y = 0; y < 3; y++)
             for (int x = 0; x < 3; x++)
