@@ -55,7 +55,7 @@ public static class BoardCommands {
         var direction = (b - a).sqrMagnitude > 0.0001f ? (b - a).normalized : Vector2.up;
         Engine.Collide(mover, target, (a + b) / 2f, direction * 15f);
         Engine.Run(0.3f);
-        return Join(mover.name + " hit " + name, Changes(before, Snapshot()));
+        return Join((byName ?? "ball") + " hit " + name, Changes(before, Snapshot()));
     }
 
     // A trigger overlap between the ball (or BY) and NAME: OnTriggerEnter2D / OnTriggerExit2D on both sides.
@@ -65,7 +65,7 @@ public static class BoardCommands {
         var before = Snapshot();
         Engine.Trigger(mover, target, enter ? "OnTriggerEnter2D" : "OnTriggerExit2D");
         Engine.Run(0.1f);
-        return Join(mover.name + (enter ? " entered " : " left ") + name, Changes(before, Snapshot()));
+        return Join((byName ?? "ball") + (enter ? " entered " : " left ") + name, Changes(before, Snapshot()));
     }
 
     static RobotArmAnimation Arm() => UnityEngine.Object.FindObjectOfType<RobotArmAnimation>();

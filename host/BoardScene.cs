@@ -86,6 +86,13 @@ public static class BoardScene {
         effector.AddComponent<BoxCollider2D>().isTrigger = true;
         effector.AddComponent<BaseAreaEffector>();
 
+        var coinShower = O("CoinShower", managers);
+        var spawner = coinShower.AddComponent<CoinSpawner>();
+        spawner.CoinPrefab = _poolPrefabs[GlobalDeclarations.CoinPrefab];
+        spawner.XDelta = 4f;
+        coinShower.SetActive(false);
+        O("BonusLevelManager", managers).AddComponent<BonusLevelManager>().CoinShower = coinShower;
+
         var prefabs = O("PrefabManager", managers).AddComponent<PrefabManager>();
         prefabs.RockDamageSprites = Sprites(3);
         prefabs.NormalBallTextures = Sprites(4);
@@ -841,6 +848,48 @@ public static class BoardScene {
         box.AddComponent<SpriteRenderer>();
         box.AddComponent<BoxCollider2D>();
         box.AddComponent<MovingBox>();
+
+        // Blocks, an ice block, a ring rope and the letter balloons.
+        var block = O("Block1", root, "DESTRUCTIBLE");
+        block.transform.position = new Vector3(-5f, 8f, 0f);
+        block.AddComponent<SpriteRenderer>();
+        block.AddComponent<BoxCollider2D>();
+        block.AddComponent<InteractableBlock>().Life = 2;
+        var ice = O("IceBlock1", root, "DESTRUCTIBLE");
+        ice.transform.position = new Vector3(5f, 8f, 0f);
+        ice.AddComponent<SpriteRenderer>();
+        Anim(ice, "Crack");
+        ice.AddComponent<BoxCollider2D>();
+        ice.AddComponent<IceBlock>().Life = 2;
+        var rope = O("RingRope1", root, "BUMPER");
+        rope.transform.position = new Vector3(-6f, 2f, 0f);
+        Anim(rope, "Idle", "Hit");
+        rope.AddComponent<EdgeCollider2D>();
+        rope.AddComponent<RingRope>();
+        var letters = O("Letters", root);
+        string word = "ACE";
+        for (int i = 0; i < word.Length; i++) {
+            var letter = O("Letter" + word[i], letters);
+            letter.transform.position = new Vector3(-2f + 2f * i, 18f, 0f);
+            letter.AddComponent<CircleCollider2D>();
+            O("ActivatedCharacter", letter).AddComponent<TextMeshPro>();
+            Anim(O("DropperGraphics", letter), "Inflate", "Idle", "Explode");
+            O("Background", letter).AddComponent<SpriteRenderer>();
+            letter.AddComponent<Dropper>().Text = word[i].ToString();
+        }
+
+        // An extra flipper that only flips with a ball near it, and its post.
+        var extraRoot = O("ExtraFlipperRoot", root);
+        var extra = Flipper("ExtraFlipper", "ExtraFlipperZone", extraRoot, true, new Vector3(6f, 4f, 0f));
+        extra.gameObject.AddComponent<ExtraFlipper>();
+        var vicinity = O("ExtraFlipperVicinity", extraRoot);
+        vicinity.AddComponent<CircleCollider2D>().isTrigger = true;
+        vicinity.AddComponent<FlipperVicinity>().AffectedFlippers = new List<Flipper2d> { extra };
+        var post = O("ExtraFlipperPost", extraRoot, "BOARD");
+        post.AddComponent<CircleCollider2D>();
+        var postPass = post.AddComponent<PostPass>();
+        postPass.AssignedToFlipper = extra;
+        postPass.ForceVector = new Vector2(-10f, 20f);
 
         var entrance = O("SecondFloorEntrance", root);
         entrance.AddComponent<BoxCollider2D>().isTrigger = true;

@@ -19,7 +19,9 @@ public static class State {
         "OutOfCreditsPopUp", "MiniShopPopUp", "PurchaseStatusPopUp", "HolyBallPopUp", "ResumeCountdown", "SceneTransition"
     };
 
-    public static IEnumerable<string> OpenBoardPanels() => BoardPanels.Where(n => GameObject.Find(n) != null);
+    // A tutorial counts as open while it shows text (its animator would hide it otherwise).
+    public static IEnumerable<string> OpenBoardPanels() => BoardPanels.Where(n => GameObject.Find(n) is GameObject go
+        && (!n.EndsWith("Tutorial") || go.GetComponentsInChildren<TMPro.TMP_Text>().Any(t => !string.IsNullOrEmpty(t.text))));
 
     // The board: score, balls, coins, level, mission goal, multiplier, flippers, launcher and the open panels with
     // their texts and the buttons that can be tapped.
