@@ -48,8 +48,13 @@ public static class State {
         if (arm != null) sb.AppendLine("launcher: out, ball in hand (hold / release)");
         if (BallGenerator2d.Instance != null) {
             var ball = BallGenerator2d.Instance.GetMainBall();
-            if (ball != null) sb.AppendLine("ball: at " + ball.transform.position.x.ToString("0.#", CultureInfo.InvariantCulture) + ", " + ball.transform.position.y.ToString("0.#", CultureInfo.InvariantCulture)
+            if (ball != null) sb.AppendLine("ball: " + ball.GetComponent<Ball2d>().GetBallType() + " at " + ball.transform.position.x.ToString("0.#", CultureInfo.InvariantCulture) + ", " + ball.transform.position.y.ToString("0.#", CultureInfo.InvariantCulture)
                                             + ", velocity " + ball.GetComponent<Rigidbody2D>().velocity.magnitude.ToString("0.#", CultureInfo.InvariantCulture));
+        }
+        if (level != null) {
+            var slots = new[] { level.PowerUp1, level.PowerUp2, level.PowerUp3 }.Select((p, i) => (p, i))
+                .Where(x => x.p != GlobalDeclarations.PowerUps.NormalBall).Select(x => "PowerSlot" + (x.i + 1) + " " + x.p + " x" + InventoryManager.GetBallAmount(x.p));
+            if (slots.Any()) sb.AppendLine("power-ups: " + string.Join(", ", slots));
         }
         if (PowerPanelController.SaverBallRoot != null && PowerPanelController.SaverBallRoot.activeInHierarchy) sb.AppendLine("ball saver: on");
         if (GameHudController.Instance != null && GameHudController.Instance.MissionText.text != "") sb.AppendLine("hud text: " + GameHudController.Instance.MissionText.text);
