@@ -1,0 +1,324 @@
+// One test for each job of the main menu and map, the shop, ads, leaderboards and the map tutorials
+// (shared/jobs.md 25-40, 42): the "MainMenu" scene built and opened as the host does, the job driven with the
+// host's commands, its result read from the game's own state.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[CollectionDefinition("game", DisableParallelization = true)]
+public class GameCollection { }
+
+[Collection("game")]
+public class MapJobTests : IDisposable {
+    // Saved progress the job needs, then the host's start: in-memory PlayerPrefs, "MainMenu" opened.
+    static void Open(Action prefs = null) {
+        PlayerPrefs.FilePath = null;
+        PlayerPrefs.DeleteAll();
+        prefs?.Invoke();
+        Program.Start(null);
+    }
+
+    public void Dispose() => Program.Stop();
+
+    static void Run(params string[] lines) {
+        foreach (var line in lines) Commands.Run(line);
+    }
+
+    // Levels before `level` won with one star, so the map unlocks up to `level`.
+    static void UnlockTo(int level) {
+        var progress = new PlayerPrefsMapProgressManager();
+        for (int l = 1; l < level; l++) progress.SaveLevelStarsCount(l, 1);
+    }
+
+    // Active in the scene; "Parent/Child" as the host's commands take it.
+    static bool Shown(string name) {
+        try { return Commands.Find(name) != null; } catch (ArgumentException) { return false; }
+    }
+    static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+    static string Tmp(string name) => GameObject.Find(name).GetComponent<TMPro.TMP_Text>().text;
+    static int Pref(string key) => PlayerPrefs.GetInt(key, -1);
+    static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+    // Taps, each round, the first of the buttons that shows, until the dialog has closed.
+    static void TapThrough(string dialog, params string[] buttons) {
+        for (int i = 0; i < 60 && Shown(dialog); i++) {
+            var button = buttons.FirstOrDefault(Shown);
+            if (button != null) Commands.Run("tap " + button);
+            Commands.Run("wait 1");
+        }
+    }
+
+    [Fact]
+    public void Job25_SelectLevelShowsItsMissionsAndPlayLoadsTheBoard() {
+        Open();
+        Run("tap Level2");
+        Assert.False(Shown("LevelStartPopUp")); // locked
+
+        Run("tap Level1");
+        Assert.Equal("MISSION 1", Text("LevelTitle"));
+        Assert.Contains(GlobalStrings.GenericGoalText, GameObject.Find("LevelMissions").GetComponentsInChildren<Text>().Select(t => t.text));
+
+        Run("tap PlayButton", "wait 3");
+        Assert.Equal(1, Pref("LevelNumber"));
+        Assert.Equal(4, Pref("CredQty"));
+        Assert.Equal("Chapter1BaseBoard", Scene);
+    }
+
+    [Fact]
+    public void Job26_CreditsComeBackWhileTheMapIsOpen() {
+        Open(() => {
+            PlayerPrefs.SetInt("CredQty", 2);
+            PlayerPrefs.SetString("CredTime", DateTime.Now.AddMinutes(-15).Ticks.ToString());
+        });
+        Run("wait 0.1");
+        Assert.Equal(4, Pref("CredQty"));
+        Assert.Equal("4", Text("CreditAmount"));
+        Assert.StartsWith("Next In: 6:", Text("CreditCountdown"));
+    }
+
+    [Fact]
+    public void Job27_OutOfCreditsPlaysWithATokenOrOpensTheMiniShop() {
+        Open(() => {
+            PlayerPrefs.SetInt("CredQty", 0);
+            PlayerPrefs.SetString("CredTime", DateTime.Now.Ticks.ToString());
+            PlayerPrefs.SetInt("CredTokenQty", 1);
+        });
+        Run("tap Level1", "tap PlayButton");
+        Assert.True(Shown("OutOfCreditsPopUp"));
+        Assert.Equal("MainMenu", Scene);
+
+        Run("tap OutOfCreditsMiniShop");
+        Assert.True(Shown("MiniShopPopUp"));
+
+        Run("tap MiniShopClose", "wait 1", "tap PlayWithCreditButton", "wait 3");
+        Assert.Equal(0, Pref("CredTokenQty"));
+        Assert.Equal(0, Pref("CredQty"));
+        Assert.Equal(1, Pref("LevelNumber"));
+        Assert.Equal("Chapter1BaseBoard", Scene);
+    }
+
+    [Fact]
+    public void Job28_EquipAPowerUpIntoASlotBeforeALevel() {
+        Open(() => UnlockTo(5));
+        Run("tap Level5", "tap Slot1Assign");
+        Assert.True(Shown("PowerUpSelectionPopUp"));
+
+        Run("tap SaverBall/EquipButton", "tap PowerUpListClose");
+        Assert.Equal((int)GlobalDeclarations.PowerUps.SaverBall, Pref("Slot1"));
+        Assert.True(Shown("Slot1Change")); // the level-start slot shows the equipped ball
+    }
+
+    [Fact]
+    public void Job29_MissionStatsShowTheSavedCounts() {
+        Open(() => {
+            PlayerPrefs.SetInt(GlobalDeclarations.CollectStars, 3);
+            PlayerPrefs.SetInt(GlobalDeclarations.DefeatWorm, 2);
+        });
+        Run("tap MissionStatsButton");
+        Assert.Equal("3", Tmp("CollectStars"));
+        Assert.Equal("2", Tmp("DefeatWorm"));
+        Assert.Equal("0", Tmp("HitTargets"));
+    }
+
+    [Fact]
+    public void Job30_StoreTabsListWhatTheReachedLevelUnlocks() {
+        Open(() => UnlockTo(4));
+        Run("tap ShopButton");
+        Assert.True(Shown("CPack1/BuyButton"));
+
+        Run("tap RedeemTabButton");
+        Assert.False(Shown("ShopTab"));
+        Assert.True(Shown("RefCredits/BuyButton"));
+        Assert.True(Shown("RefSaverBall/BuyButton"));
+        Assert.False(Shown("RefHealBall/BuyButton")); // unlocks at level 11
+
+        Run("tap UpgradesTabButton");
+        Assert.True(Shown("UpgSaverBallQty/BuyButton"));
+        Assert.False(Shown("UpgFireBallQty/BuyButton")); // unlocks at level 17
+    }
+
+    [Fact]
+    public void Job31_RealMoneyPurchaseIsRefusedAndTheFailurePopupShows() {
+        Open();
+        Run("tap ShopButton", "tap CPack1/BuyButton");
+        Assert.True(Shown("FailedGraphic"));
+        Assert.False(Shown("SuccessGraphic"));
+        Assert.Equal(GlobalStrings.PurchaseNotFundedTitle, Text("PurchaseTitle"));
+        Assert.Equal(-1, Pref("CredTokenQty"));
+    }
+
+    [Fact]
+    public void Job32_CoinPurchaseRefillsCreditsAndTakesTheCoins() {
+        Open(() => {
+            UnlockTo(4);
+            PlayerPrefs.SetInt("CoinAmmount", 500);
+            PlayerPrefs.SetInt("CredQty", 2);
+            PlayerPrefs.SetString("CredTime", DateTime.Now.Ticks.ToString());
+        });
+        Run("tap ShopButton", "tap RedeemTabButton", "tap RefCredits/BuyButton");
+        Assert.Equal(5, Pref("CredQty"));
+        Assert.Equal(300, Pref("CoinAmmount"));
+        Assert.True(Shown("SuccessGraphic"));
+    }
+
+    [Fact]
+    public void Job33_RestoreAnswersWithTheResultPopupAndRestoresNothingUnbought() {
+        Open();
+        Run("tap ShopButton", "tap RestorePurchasesButton");
+        Assert.True(Shown("SuccessGraphic"));
+        Assert.True(Commands.Find("RestorePurchasesButton").GetComponent<Button>().interactable);
+        Assert.Equal(-1, Pref("InfCredPurch"));
+        Assert.Equal(-1, Pref("HolyPurch"));
+    }
+
+    [Fact]
+    public void Job34_PurchaseResultPopupTellsOfMissingCoinsAndCloses() {
+        Open(() => {
+            UnlockTo(4);
+            PlayerPrefs.SetInt("CoinAmmount", 100);
+            PlayerPrefs.SetInt("CredQty", 2);
+            PlayerPrefs.SetString("CredTime", DateTime.Now.Ticks.ToString());
+        });
+        Run("tap ShopButton", "tap RedeemTabButton", "tap RefCredits/BuyButton");
+        Assert.Equal(GlobalStrings.PurchaseNotEnoughCoinsTitle, Text("PurchaseTitle"));
+        Assert.True(Shown("FailedGraphic"));
+        Assert.Equal(2, Pref("CredQty"));
+
+        Run("tap PurchaseStatusOk", "wait 1");
+        Assert.False(Shown("PurchaseStatusPopUp"));
+    }
+
+    [Fact]
+    public void Job35_RobodexShowsEntriesUpToTheReachedLevel() {
+        Open(() => UnlockTo(4));
+        Run("tap ShopButton", "tap RobodexTabButton");
+        Assert.True(Shown("RobodexSaverBall/ItemBg"));
+        Assert.True(Shown("RobodexHealBall/LockIcon"));
+        Assert.False(Shown("RobodexHealBall/ItemBg"));
+
+        Run("tap SpecialBallsTabButton");
+        Assert.False(Shown("PowerBallsTab"));
+        Assert.True(Shown("RobodexHolyBall/ItemBg"));
+    }
+
+    [Fact]
+    public void Job36_TheMapLoadsARewardedVideo() {
+        Open();
+        Assert.True(AdManager.Instance.IsRewardedVideoAvailable());
+    }
+
+    [Theory]
+    [InlineData(Program.LeaderboardPassword, true)]
+    [InlineData("wrong", false)]
+    public void Job38_LogInKeepsThePlayerOnlyWithTheRightPassword(string password, bool loggedIn) {
+        Open();
+        Run("tap LeaderboardButton", "tap LeaderboardLogIn", "type UsernameInput " + Program.LeaderboardUser,
+            "type PasswordInput " + password, "tap LoginButton", "wait 1");
+        Assert.Equal(loggedIn, PlayerPrefs.HasKey("PId") && PlayerPrefs.HasKey("PToken"));
+        if (loggedIn) Assert.Equal(Program.LeaderboardUser, PlayerPrefs.GetString("PName"));
+        Assert.Equal(!loggedIn, Shown("LogInPopUp"));
+        if (!loggedIn) Assert.Equal(GlobalStrings.EmailOrPassIncorrect, Tmp("LoginError"));
+    }
+
+    // The first row's name and score on the leaderboard page shown.
+    static (string name, string score) FirstRow() {
+        var row = GameObject.Find("Page1").transform.Cast<Transform>().First(t => t.name == "RankEntry");
+        return (row.Find("Title").GetComponent<TMPro.TMP_Text>().text, row.Find("Score").GetComponent<TMPro.TMP_Text>().text);
+    }
+
+    [Fact]
+    public void Job39_LeaderboardsShowTheServersScores() {
+        Open();
+        Run("tap LeaderboardButton", "wait 3");
+        Assert.False(Shown("LeaderboardLoading"));
+        Assert.Equal(("ace", "91000"), FirstRow());
+
+        Run("tap WeeklyButton");
+        Assert.False(Shown("Page1"));
+        Run("wait 6");
+        Assert.Equal(("ace", "91000"), FirstRow());
+    }
+
+    [Fact]
+    public void Job40_HighScoreIsPostedAfterLogInAndShowsOnTheBoard() {
+        Open(() => {
+            PlayerPrefs.SetInt("SScores", 50000);
+            PlayerPrefs.SetInt("MaxScoreNoCont", 50000);
+            PlayerPrefs.SetInt("MSCoreNoContDirty", 1);
+        });
+        Run("tap LeaderboardButton", "tap LeaderboardLogIn", "type UsernameInput " + Program.LeaderboardUser,
+            "type PasswordInput " + Program.LeaderboardPassword, "tap LoginButton", "wait 6");
+        Assert.Equal(0, Pref("MSCoreNoContDirty"));
+
+        Run("tap LeaderboardRefresh", "wait 3");
+        var rows = GameObject.Find("Page1").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf)
+            .Select(t => t.Find("Title").GetComponent<TMPro.TMP_Text>().text + " " + t.Find("Score").GetComponent<TMPro.TMP_Text>().text);
+        Assert.Contains(Program.LeaderboardUser + " 50000", rows);
+        Assert.Equal("#3", Tmp("PlayerRank"));
+    }
+
+    [Fact]
+    public void Job42_MissionSelectTutorialLeadsFromTheWonFirstLevelToTheNext() {
+        Open(() => {
+            UnlockTo(2);
+            PlayerPrefs.SetInt("T1CC", 1);
+        });
+        Run("wait 3");
+        Assert.Equal(GlobalStrings.MissionSelectTutorial[0], Tmp("MissionSelectText").Trim());
+
+        for (int i = 0; i < 12; i++) {
+            Run("wait 1");
+            if (Shown("MissionSelectNext")) Run("tap MissionSelectNext");
+        }
+        Assert.Equal(GlobalStrings.MissionSelectTutorial.Last(), Tmp("MissionSelectText").Trim());
+        Run("tap Level2", "wait 1.5");
+        Assert.True(Shown("LevelStartPopUp"));
+        Assert.False(Shown("LevelStartClose")); // only Play leads on
+        Assert.True(Shown("LevelStartPlayArrow"));
+    }
+
+    [Fact]
+    public void Job42_MissionExplainTutorialRunsOnLevelSevensPopup() {
+        Open(() => UnlockTo(7));
+        Run("tap Level7", "wait 1.5");
+        Assert.True(Shown("MissionExplainTutorial"));
+
+        TapThrough("MissionExplainTutorial", "MissionExplainNext");
+        Assert.False(Shown("MissionExplainTutorial"));
+        Assert.Equal(1, Pref("T4MEC"));
+    }
+
+    [Fact]
+    public void Job42_PowerUpEquipTutorialEquipsTheSaverBall() {
+        Open(() => {
+            UnlockTo(11);
+            PlayerPrefs.SetInt("T5HBU", 1);
+        });
+        Run("tap Level11", "wait 0.5");
+        Assert.True(Shown("PowerUpEquipTutorial"));
+        Assert.Equal((int)GlobalDeclarations.PowerUps.HealBall, Pref("Slot1"));
+
+        // The arrow points at the list's equip button once the tutorial waits for it.
+        for (int i = 0; i < 40 && Shown("PowerUpEquipTutorial"); i++) {
+            var button = Shown("PowerUpTutorialEquipArrow") ? "SaverBall/EquipButton" : new[] { "PowerUpTutorialNext", "PowerUpTutorialOpenList" }.FirstOrDefault(Shown);
+            if (button != null) Run("tap " + button);
+            Run("wait 1");
+        }
+        Assert.False(Shown("PowerUpEquipTutorial"));
+        Assert.Equal(1, Pref("T6PUE"));
+        Assert.Equal((int)GlobalDeclarations.PowerUps.SaverBall, Pref("Slot1"));
+    }
+
+    [Fact]
+    public void Job42_FireRobotThanksStoryShowsOnceLevelSixteenIsReached() {
+        Open(() => UnlockTo(16));
+        Run("wait 4");
+        Assert.Equal(GlobalStrings.FireRobotThanks[0], Tmp("FireRobotText").Trim());
+
+        TapThrough("FireRobotThanksStoryDialog", "FireRobotNext");
+        Assert.False(Shown("FireRobotThanksStoryDialog"));
+        Assert.Equal(1, Pref("SFRT"));
+    }
+}
