@@ -1,5 +1,5 @@
 // Shared setup for the rule tests: in-memory PlayerPrefs emptied, an empty scene before and after each test (the
-// game keeps static state, so the tests run one at a time), and objects built the way a scene is loaded.
+// game keeps static state, so the tests run one at a time and no mission or multiplier is left running), and objects built the way a scene is loaded.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,6 +15,8 @@ public abstract class GameTest : IDisposable {
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1f;
+        MissionSystem.Missions = null;
+        Ball2d.GlobalScoreMultiplier = 1;
     }
 
     public void Dispose() {

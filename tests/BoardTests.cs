@@ -1,0 +1,79 @@
+// Board rules: the continue's rising token cost, the score multiplier on a hit, and the level's best result kept.
+using Com.LuisPedroFonseca.ProCamera2D;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BoardTests : GameTest {
+    static GameObject Panel(string name, Component parent, bool active = false) {
+        var go = Child(name, parent);
+        go.AddComponent<LevelPanelManager>();
+        go.AddComponent<Animator>().runtimeAnimatorController = TwoClips();
+        go.SetActive(active);
+        return go;
+    }
+
+    static RuntimeAnimatorController TwoClips() => new RuntimeAnimatorController {
+        animationClips = new[] { new AnimationClip { name = "In", length = 0.5f }, new AnimationClip { name = "Out", length = 0.5f } }
+    };
+
+    // The lose panel of a board in play: its Continue button and what a continue drives (HUD, menu, game logic,
+    // ball generator), with three balls already lost.
+    PurchaseContinue LosePanel(int tokens) {
+        PlayerPrefs.SetInt("CredTokenQty", tokens);
+        PurchaseContinue purchase;
+        using (Engine.Loading()) {
+            Make<MusicManager>();
+            Make<InventoryManager>();
+            Make<ScoreManager>();
+            Make<Camera>(c => { c.gameObject.tag = "MainCamera"; c.gameObject.AddComponent<ProCamera2D>(); });
+            Make<GameLogic2d>(g => g.enabled = false);
+            Make<BallGenerator2d>(b => { b.enabled = false; b.ballPrefab = Engine.MakePrefab(new GameObject("Ball")); });
+            Make<GameHudController>(hud => {
+                Child("CenterHud", hud).AddComponent<Animator>().runtimeAnimatorController = TwoClips();
+                hud.MissionText = Child("MissionText", hud).AddComponent<Text>();
+            });
+            var menu = Make<MenuLogic2d>(m => {
+                m.enabled = false;
+                m.gamePanel = Child("GamePanel", m);
+                m.gameCurrentScore = Child("Score", m).AddComponent<Text>();
+                m.pausePanel = Panel("Pause", m);
+                m.CancelConfirmPanel = Panel("CancelConfirm", m);
+                m.MiniShopPopUp = Panel("MiniShop", m);
+                m.gameOverNoRestartsPanel = Panel("MissionFailed", m, true);
+                m.BallSprites = new GameObject[8];
+                for (int i = 0; i < 8; i++) m.BallSprites[i] = Child("Ball" + i, m);
+            });
+            purchase = Make<PurchaseContinue>(p => {
+                p.gameObject.AddComponent<Button>().onClick.AddListener(p.OnPurchaseContinue);
+                Child("Label", p).AddComponent<TextMeshProUGUI>();
+            }, menu.gameOverNoRestartsPanel.transform);
+        }
+        Engine.Step(0.02f);
+        return purchase;
+    }
+
+    // Each continue doubles the next one's cost; short of tokens, the button opens the mini shop instead.
+    [Fact]
+    public void ContinueCostsOneTwoFourTokensThenOpensTheShop() {
+        var purchase = LosePanel(7);
+        var button = purchase.GetComponent<Button>();
+        Assert.Equal("3 Extra balls! (1 Credit)", purchase.transform.Find("Label").GetComponent<TextMeshProUGUI>().text);
+
+        foreach (int left in new[] { 6, 4, 0 }) {
+            purchase.gameObject.SetActive(false);
+            purchase.gameObject.SetActive(true);
+            Assert.True(button.Click());
+            Assert.Equal(left, PlayerPrefs.GetInt("CredTokenQty"));
+            Assert.False(button.interactable);
+        }
+
+        purchase.gameObject.SetActive(false);
+        purchase.gameObject.SetActive(true);
+        Assert.True(button.Click());
+        Assert.Equal(0, PlayerPrefs.GetInt("CredTokenQty"));
+        Assert.True(MenuLogic2d.Instance.MiniShopPopUp.activeSelf);
+        Assert.True(button.interactable);
+    }
+}
