@@ -41,9 +41,16 @@ public class BoardTests : GameTest {
                 m.pausePanel = Panel("Pause", m);
                 m.CancelConfirmPanel = Panel("CancelConfirm", m);
                 m.MiniShopPopUp = Panel("MiniShop", m);
+                m.BlockingLayer = Child("BlockingLayer", m);
+                m.BallHolderFront = Child("BallHolderFront", m);
                 m.gameOverNoRestartsPanel = Panel("MissionFailed", m, true);
                 m.BallSprites = new GameObject[8];
-                for (int i = 0; i < 8; i++) m.BallSprites[i] = Child("Ball" + i, m);
+                for (int i = 0; i < 8; i++) {
+                    m.BallSprites[i] = Child("Ball" + i, m);
+                    var ball = Child("Ball", m.BallSprites[i].transform);
+                    ball.AddComponent<CircleCollider2D>();
+                    Child("Sphere", ball.transform);
+                }
             });
             purchase = Make<PurchaseContinue>(p => {
                 p.gameObject.AddComponent<Button>().onClick.AddListener(p.OnPurchaseContinue);
