@@ -83,4 +83,47 @@ public class BoardTests : GameTest {
         Assert.True(MenuLogic2d.Instance.MiniShopPopUp.activeSelf);
         Assert.True(button.interactable);
     }
+
+    // Points from a hit are the object's score times the chain multiplier in force when it is hit.
+    [Fact]
+    public void HitScoresTimesTheMultiplier() {
+        Make<MusicManager>();
+        var score = Make<ScoreManager>();
+        var ring = Make<RingRope>(r => {
+            r.gameObject.AddComponent<Animator>().runtimeAnimatorController = TwoClips();
+            r.gameObject.AddComponent<CircleCollider2D>();
+        });
+        var ball = Make<TrickBehaviour2D>(b => {
+            b.gameObject.tag = "BALL";
+            b.gameObject.AddComponent<Rigidbody2D>();
+            b.gameObject.AddComponent<CircleCollider2D>();
+            b.transform.position = Vector3.up;
+        });
+
+        Engine.Collide(ring.collider2D, ball.collider2D, Vector2.up * 0.5f, Vector2.down * 10f);
+        Engine.Run(0.3f);
+        Assert.Equal(GlobalDeclarations.BumperScore, score.GetCurrentScore());
+
+        Ball2d.GlobalScoreMultiplier = 3;
+        Engine.Collide(ring.collider2D, ball.collider2D, Vector2.up * 0.5f, Vector2.down * 10f);
+        Engine.Run(0.3f);
+        Assert.Equal(4 * GlobalDeclarations.BumperScore, score.GetCurrentScore());
+    }
+
+    [Fact]
+    public void CompletingALevelKeepsItsBestStarsAndScore() {
+        PlayerPrefs.SetInt("LevelNumber", 3);
+        var levels = Make<SceneLevelManager>();
+        var progress = new PlayerPrefsMapProgressManager();
+
+        levels.CompleteLevel(2, 1500);
+        levels.CompleteLevel(1, 2000);
+        Assert.Equal(2, progress.LoadLevelStarsCount(3));
+        Assert.Equal(2000, progress.LoadLevelScore(3));
+
+        levels.CompleteLevel(3, 100);
+        Assert.Equal(3, progress.LoadLevelStarsCount(3));
+        Assert.Equal(2000, progress.LoadLevelScore(3));
+        Assert.Equal(0, progress.LoadLevelStarsCount(1));
+    }
 }
