@@ -58,6 +58,7 @@ public class MissionTests : GameTest {
         Assert.True(MissionSystem.IsMissionAccomplished());
         Assert.False(MissionSystem.IsObjectiveComplete(1));
         Assert.Equal(1, MissionSystem.GetStarNumber());
+        Assert.Equal(GlobalStrings.MissionCompleteText, MissionSystem.GetCurrentGoal());
 
         ScoreManager.Instance.AddScore(40000);
         Assert.True(MissionSystem.IsObjectiveComplete(1));
