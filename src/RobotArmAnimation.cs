@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 
 /// <summary>
@@ -97,14 +96,6 @@ public class RobotArmAnimation : TrickBehaviour2D {
 
         MusicManager.Instance.PlayBallSpawn();
         BallGenerator2d.Instance.SpawnBallAtPosition(position, force);
-
-        // The camera held still during the entrance; now it follows the new ball.
-        var ball = BallGenerator2d.Instance.GetMainBall();
-        var proCamera = Camera.main.GetComponent<ProCamera2D>();
-        if (ball != null && proCamera != null) {
-            proCamera.RemoveAllCameraTargets();
-            proCamera.AddCameraTarget(ball.transform);
-        }
 
         BallLaunchedCallback?.Invoke(string.Empty);
 
