@@ -19,7 +19,7 @@ public class BoardTests : GameTest {
     };
 
     // The lose panel of a board in play: its Continue button and what a continue drives (HUD, menu, game logic,
-    // ball generator), with three balls already lost.
+    // ball generator), its balls all lost.
     PurchaseContinue LosePanel(int tokens) {
         PlayerPrefs.SetInt("CredTokenQty", tokens);
         PurchaseContinue purchase;
