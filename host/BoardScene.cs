@@ -878,6 +878,16 @@ public static class BoardScene {
             letter.AddComponent<Dropper>().Text = word[i].ToString();
         }
 
+        // Energy balls (the rainbow road's orbs).
+        var energy = O("EnergyBalls", root);
+        for (int i = 1; i <= 4; i++) {
+            var orb = O("Energy" + i, energy);
+            orb.transform.position = new Vector3(-3f + 2f * (i - 1), 24f, 0f);
+            orb.AddComponent<SpriteRenderer>();
+            orb.AddComponent<CircleCollider2D>().isTrigger = true;
+            orb.AddComponent<EnergyBall>();
+        }
+
         // An extra flipper that only flips with a ball near it, and its post.
         var extraRoot = O("ExtraFlipperRoot", root);
         var extra = Flipper("ExtraFlipper", "ExtraFlipperZone", extraRoot, true, new Vector3(6f, 4f, 0f));
