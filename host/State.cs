@@ -33,8 +33,17 @@ public static partial class State {
             .Concat(Object.FindObjectsOfType<PinballCadetMissionUI>().Select(c => c.gameObject));
         foreach (var go in open.Distinct()) {
             var stars = go.GetComponent<LevelPanelManager>()?.Stars;
-            sb.AppendLine("open: " + go.name + (stars != null && stars.Length > 0 ? " | stars=" + stars.Count(s => s.activeSelf) : "") + Texts(go));
+            sb.AppendLine("open: " + go.name + (stars != null && stars.Length > 0 ? " | stars=" + stars.Count(s => s.activeSelf) : "") + Texts(go) + Taps(go));
         }
+        var hud = GameObject.Find("Hud");
+        sb.AppendLine("map: [tap: Level1" + (maxLevel > 1 ? "..Level" + maxLevel : "") + (hud != null ? Taps(hud).Replace(" [tap: ", ", ") : "]"));
+    }
+
+    // The buttons under an object that a tap reaches now (list entries as Entry/Button).
+    static string Taps(GameObject go) {
+        var names = go.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.interactable)
+            .Select(b => b.name == "BuyButton" || b.name == "EquipButton" ? b.transform.parent.name + "/" + b.name : b.name);
+        return names.Any() ? " [tap: " + string.Join(", ", names) + "]" : "";
     }
 
     // The texts shown under an object, "Name=text", in hierarchy order.
