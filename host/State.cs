@@ -35,6 +35,8 @@ public static partial class State {
             var stars = go.GetComponent<LevelPanelManager>()?.Stars;
             sb.AppendLine("open: " + go.name + (stars != null && stars.Length > 0 ? " | stars=" + stars.Count(s => s.activeSelf) : "") + Texts(go) + Taps(go));
         }
+        var robodex = Object.FindObjectsOfType<RobodexEntryEnabler>();
+        if (robodex.Length > 0) sb.AppendLine("robodex: " + string.Join(", ", robodex.Select(r => r.name + (r.transform.Find("ItemBg").gameObject.activeSelf ? " shown" : " locked"))));
         var hud = GameObject.Find("Hud");
         sb.AppendLine("map: [tap: Level1" + (maxLevel > 1 ? "..Level" + maxLevel : "") + (hud != null ? Taps(hud).Replace(" [tap: ", ", ") : "]"));
     }
