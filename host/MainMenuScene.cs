@@ -175,12 +175,12 @@ public static class MainMenuScene {
         outOfCredits.AddComponent<AutoCloseOutOfCreditsPopUp>();
         var playWithCredit = Btn("PlayWithCreditButton", outOfCredits, null).AddComponent<PlayWithCredit>();
         playWithCredit.GetComponent<Button>().onClick.AddListener(() => playWithCredit.OnPlayWithCredit());
-        ShopItemButton("OutOfCreditsRefill", outOfCredits, "RefCredits", true);
+        ShopItemButton("OutOfCreditsRefill", outOfCredits, "RefCredits", true, coins: true);
         Btn("OutOfCreditsMiniShop", outOfCredits, () => PinballCadetMainMenuManager.Instance.OpenMiniShopPopUp());
         Btn("OutOfCreditsClose", outOfCredits, () => MapLevelUIManager.Instance.CloseOutOfCreditsPopUp());
 
-        ShopItemButton("MiniShopCPack1", miniShop, "CPack1", false);
-        ShopItemButton("MiniShopRefCredits", miniShop, "RefCredits", false);
+        ShopItemButton("MiniShopCPack1", miniShop, "CPack1", false, coins: false);
+        ShopItemButton("MiniShopRefCredits", miniShop, "RefCredits", false, coins: true);
         Btn("MiniShopClose", miniShop, () => Panel(miniShop).ClosePanel());
 
         var dialog = purchaseStatus.AddComponent<PurchaseResultDialog>();
@@ -287,7 +287,7 @@ public static class MainMenuScene {
         front.ShopTab = Obj("ShopTab", frontGo);
         var shopTab = front.ShopTab.AddComponent<ConfigureShopTab>();
         shopTab.RowPrefab = RowPrefab();
-        var shopItem = ItemPrefab("ShopItem", withPurchased: true);
+        var shopItem = ItemPrefab("ShopItem", withPurchased: true, coins: false);
         var updater = shopItem.AddComponent<UpdateShopEntry>();
         updater.BuyButton = shopItem.transform.Find("BuyButton").gameObject;
         updater.PurchasedButton = shopItem.transform.Find("PurchasedButton").gameObject;
@@ -297,7 +297,7 @@ public static class MainMenuScene {
         front.RedeemTab.SetActive(false);
         var redeemTab = front.RedeemTab.AddComponent<ConfigureRedeemTab>();
         redeemTab.RowPrefab = RowPrefab();
-        var redeemItem = ItemPrefab("RedeemItem", withPurchased: true);
+        var redeemItem = ItemPrefab("RedeemItem", withPurchased: true, coins: true);
         redeemItem.transform.Find("ItemQty").gameObject.AddComponent<UpdateConsumableQuantity>();
         redeemItem.AddComponent<UpdateSlotUpgrade>();
         redeemTab.ItemPrefab = Engine.MakePrefab(redeemItem);
@@ -306,7 +306,7 @@ public static class MainMenuScene {
         front.UpgradesTab.SetActive(false);
         var upgradeTab = front.UpgradesTab.AddComponent<ConfigureUpgradeTab>();
         upgradeTab.RowPrefab = RowPrefab();
-        var upgradeItem = ItemPrefab("UpgradeItem", withPurchased: true);
+        var upgradeItem = ItemPrefab("UpgradeItem", withPurchased: true, coins: true);
         Label("Description", upgradeItem);
         var bar = Obj("UpgradeBar", upgradeItem);
         int levels = new[] { GlobalDeclarations.DefaultUpgradeMaxLevel, GlobalDeclarations.BallDurationUpgradeMaxLevel, GlobalDeclarations.BallMaxQtyUpgradeMaxLevel, GlobalDeclarations.HealBallUpgradeMaxLevel, GlobalDeclarations.MaxBaseUpgradeLevel }.Max();
@@ -402,7 +402,9 @@ public static class MainMenuScene {
         row.AddComponent<ShopRow>();
         return Engine.MakePrefab(row);
     }
-    static GameObject ItemPrefab(string name, bool withPurchased) {
+    // Real-money entries start a store purchase (DoPurchase); coin entries award the item at once, the
+    // OnClick entry passing an empty string to PurchaseSuccessCallback (InventoryManager checks the coins).
+    static GameObject ItemPrefab(string name, bool withPurchased, bool coins) {
         var item = Obj(name);
         item.AddComponent<Image>();
         Label("Title", item);
@@ -413,19 +415,21 @@ public static class MainMenuScene {
         buy.AddComponent<Button>();
         var purchase = buy.AddComponent<PurchaseItem>();
         Label("BuyText", buy);
-        Call(buy, purchase, nameof(PurchaseItem.DoPurchase));
+        if (coins) Call(buy, purchase, nameof(PurchaseItem.PurchaseSuccessCallback), "");
+        else Call(buy, purchase, nameof(PurchaseItem.DoPurchase));
         if (withPurchased) Label("PurchasedText", Obj("PurchasedButton", item));
         item.AddComponent<EntryName>();
         return item;
     }
 
     // A button that buys one ShopConfig item (PurchaseItem with SetShopItem, as placed in a scene).
-    static GameObject ShopItemButton(string name, GameObject parent, string itemId, bool redirectToGame) {
+    static GameObject ShopItemButton(string name, GameObject parent, string itemId, bool redirectToGame, bool coins) {
         var go = Btn(name, parent, null);
         var purchase = go.AddComponent<PurchaseItem>();
         purchase.IsRedirectToGame = redirectToGame;
         go.AddComponent<SetShopItem>().ShopItemId = itemId;
-        go.GetComponent<Button>().onClick.AddListener(() => purchase.DoPurchase());
+        if (coins) go.GetComponent<Button>().onClick.AddListener(() => purchase.PurchaseSuccessCallback(""));
+        else go.GetComponent<Button>().onClick.AddListener(() => purchase.DoPurchase());
         return go;
     }
 
@@ -472,10 +476,11 @@ public static class MainMenuScene {
     }
 
     // A persistent OnClick entry on a prefab's button (see PersistentCall).
-    static void Call(GameObject buttonGo, Component target, string method) {
+    static void Call(GameObject buttonGo, Component target, string method, string argument = null) {
         var call = buttonGo.AddComponent<PersistentCall>();
         call.Target = target;
         call.Method = method;
+        call.Argument = argument;
     }
 
     public static Text Label(string name, GameObject parent, string text = "") {

@@ -8,14 +8,16 @@ using UnityEngine.UI;
 public class PersistentCall : MonoBehaviour {
     public Component Target;
     public string Method;
+    // The entry's string argument (null: the method takes none).
+    public string Argument;
 
     void Awake() {
         var button = GetComponent<Button>();
         // The copied Button shares the prefab's event object: give the copy its own.
         button.onClick = new Button.ButtonClickedEvent();
         Component target = Target;
-        string method = Method;
-        button.onClick.AddListener(() => Engine.Send(target, method));
+        string method = Method, argument = Argument;
+        button.onClick.AddListener(() => { if (argument == null) Engine.Send(target, method); else Engine.Send(target, method, argument); });
     }
 }
 
