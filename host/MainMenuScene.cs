@@ -270,8 +270,8 @@ public static class MainMenuScene {
         tutorialsManager.MissionSelectTutorial = select.go;
         tutorialsManager.PowerUpEquipTutorial = equipTutorial.go;
         tutorialsManager.FireRobotThanksStoryDialog = thanks.go;
-        // Nothing in the code switches the story on: the scene shows it when the manager's query says so.
-        thanks.go.SetActive(tutorialsManager.ShouldEnableFireRobotThanks());
+        // MapTutorialsManager.Start shows the story when its query says so.
+        thanks.go.SetActive(false);
     }
 
     // The store: four tabs whose lists are built from ShopConfig, restore, and the credit timer.

@@ -38,6 +38,7 @@ public class MapTutorialsManager : TrickBehaviour2D {
 			LevelsMap.Instance.MapCamera.IsScrollEnabled = false;
 			MissionSelectTutorial.SetActive(true);
 		}
+		FireRobotThanksStoryDialog.SetActive(ShouldEnableFireRobotThanks());
 	}
 
 	//------------------------------------------Public Methods
