@@ -193,6 +193,7 @@ public class MenuLogic2d : TrickBehaviour2D
 		GameHudController.Instance.StoreEarnedCoins();
 
 		int score = ScoreManager.Instance.GetCurrentScore();
+		SceneLevelManager.Instance.CompleteLevel(MissionSystem.GetStarNumber(), score);
 		LevelPanelManager levelPanelManager = winPanel.GetComponent<LevelPanelManager>();
 		winPanel.SetActive(true);
 		// This uses the same component as levelPanelManager, just looked up again.
