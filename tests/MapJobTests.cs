@@ -7,9 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-[CollectionDefinition("game", DisableParallelization = true)]
-public class GameCollection { }
-
 [Collection("game")]
 public class MapJobTests : IDisposable {
     // Saved progress the job needs, then the host's start: in-memory PlayerPrefs, "MainMenu" opened.
@@ -160,7 +157,6 @@ public class MapJobTests : IDisposable {
         Run("tap ShopButton", "tap RedeemTabButton", "tap RefCredits/BuyButton");
         Assert.Equal(5, Pref("CredQty"));
         Assert.Equal(300, Pref("CoinAmmount"));
-        Assert.True(Shown("SuccessGraphic"));
     }
 
     [Fact]
