@@ -205,6 +205,20 @@ public class MapJobTests : IDisposable {
         Assert.True(AdManager.Instance.IsRewardedVideoAvailable());
     }
 
+    [Fact]
+    public void Job37_ABoardMissionDoneSendsItsAnalyticsEvent() {
+        Open(() => {
+            UnlockTo(2);
+            PlayerPrefs.SetInt("T1CC", 1);
+            PlayerPrefs.SetInt("T2MSC", 1);
+        });
+        UnityEngine.Analytics.Analytics.Events.Clear();
+        Run("tap Level2", "tap PlayButton", "wait 8", "hold", "wait 1", "release", "wait 2",
+            "enter Star1", "wait 1", "enter Star2", "wait 1", "enter Star3", "wait 2");
+        Assert.Equal(1, Pref(GlobalDeclarations.CollectStars));
+        Assert.Contains("mission_stars", UnityEngine.Analytics.Analytics.Events.Select(e => e.Key));
+    }
+
     [Theory]
     [InlineData(Program.LeaderboardPassword, true)]
     [InlineData("wrong", false)]
@@ -296,10 +310,10 @@ public class MapJobTests : IDisposable {
         Assert.True(Shown("PowerUpEquipTutorial"));
         Assert.Equal((int)GlobalDeclarations.PowerUps.HealBall, Pref("Slot1"));
 
-        // The arrow points at the list's equip button once the tutorial waits for it.
+        // The arrow points at the list's equip button once the tutorial waits for it; the player reads the line first.
         for (int i = 0; i < 40 && Shown("PowerUpEquipTutorial"); i++) {
-            var button = Shown("PowerUpTutorialEquipArrow") ? "SaverBall/EquipButton" : new[] { "PowerUpTutorialNext", "PowerUpTutorialOpenList" }.FirstOrDefault(Shown);
-            if (button != null) Run("tap " + button);
+            if (Shown("PowerUpTutorialEquipArrow")) Run("wait 1", "tap SaverBall/EquipButton");
+            else if (new[] { "PowerUpTutorialNext", "PowerUpTutorialOpenList" }.FirstOrDefault(Shown) is string button) Run("tap " + button);
             Run("wait 1");
         }
         Assert.False(Shown("PowerUpEquipTutorial"));
