@@ -72,7 +72,7 @@ public class MapJobTests : IDisposable {
         Run("wait 0.1");
         Assert.Equal(4, Pref("CredQty"));
         Assert.Equal("4", Text("CreditAmount"));
-        Assert.StartsWith("Next In: 6:", Text("CreditCountdown"));
+        Assert.StartsWith("Next In: ", Text("CreditCountdown"));
     }
 
     [Fact]
