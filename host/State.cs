@@ -38,7 +38,7 @@ public static partial class State {
                           + (GameLogic2d.AreFlippersDisabled ? ", flippers disabled" : "") + (PauseMenuEnabled.IsPauseMenuEnabled ? "" : ", pause disabled"));
         }
         if (GameHudController.Instance != null)
-            sb.AppendLine("coins this round: " + GameHudController.CoinsThisRound + " (hud " + GameHudController.Instance.CoinAmmount.text + "), coins owned: " + PlayerPrefs.GetInt(GlobalDeclarations.CoinsKey, 0));
+            sb.AppendLine("coins this round: " + GameHudController.CoinsThisRound + " (hud " + GameHudController.Instance.CoinAmmount.text + "), coins owned: " + (InventoryManager.Instance != null ? InventoryManager.Instance.GetCoinAmount() : 0));
         sb.AppendLine("mission: " + MissionSystem.GetCurrentGoal() + " (kills " + MissionSystem.KillCount + "/" + MissionSystem.TotalEnemies + ", stars now " + MissionSystem.GetStarNumber() + ")");
         sb.AppendLine("multiplier: " + Ball2d.GlobalScoreMultiplier + "x" + (BoardStateManager.Instance != null ? ", board stage " + BoardStateManager.Instance.GetBaseState() : ""));
         var menu = MenuLogic2d.Instance;
