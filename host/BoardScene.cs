@@ -664,6 +664,18 @@ public static class BoardScene {
             ControlsTutorial(levelUi, controller);
         }
 
+        // The story tutorials of later levels run with the level's elements.
+        if (level == GlobalDeclarations.MissionExplainTutorialLevel)
+            Story<ExplainObjectivesTutorial>(elements, controller, "Objectives", t => t.AdvanceText(), t => t.SkipTutorial());
+        if (level == 15)
+            Story<FireRobotHostageTutorial>(elements, controller, "Hostage", t => t.AdvanceText(), t => t.SkipTutorial());
+        if (level == 16) {
+            var fire = Story<FireRobotTutorial>(elements, controller, "FireBall", t => t.AdvanceText(), t => t.SkipTutorial());
+            Btn("FireBallYes", fire, () => Live<FireRobotTutorial>()?.YesTutorial());
+            Btn("FireBallNo", fire, () => Live<FireRobotTutorial>()?.NoTutorial());
+            O("InfiniteFireBall", elements).AddComponent<InfiniteFireBallTutorial>();
+        }
+
         // The invaders: spawn points the level's group fills when the elements come in.
         int count = config.TotalEnemies;
         if (count > 0) {
@@ -717,6 +729,29 @@ public static class BoardScene {
         t.SkipButton = Btn("IntroSkip", go, () => Live<Level1Tutorial>()?.SkipTutorial());
         t.YesButton = Label("Label", Btn("IntroYes", choice, () => Live<Level1Tutorial>()?.YesTutorial()));
         t.NoButton = Label("Label", Btn("IntroNo", choice, () => Live<Level1Tutorial>()?.NoTutorial()));
+    }
+
+    // A story dialog: every graphic it names is a child with an image and an animator, every text a child text;
+    // ButtonPlay (PREFIXNext) advances the text, SkipButton (PREFIXSkip) skips.
+    static GameObject Story<T>(GameObject parent, LevelController controller, string prefix, Action<T> next, Action<T> skip) where T : BaseTutorial {
+        var go = O(typeof(T).Name, parent);
+        Anim(go, "Enter", "Exit");
+        var t = go.AddComponent<T>();
+        t.LevelController = controller;
+        foreach (var f in typeof(T).GetFields().Where(f => f.DeclaringType == typeof(T))) {
+            if (f.Name == "ButtonPlay") f.SetValue(t, Btn(prefix + "Next", go, () => { var live = Live<T>(); if (live != null) next(live); }));
+            else if (f.Name == "SkipButton") f.SetValue(t, Btn(prefix + "Skip", go, () => { var live = Live<T>(); if (live != null) skip(live); }));
+            else if (f.FieldType == typeof(GameObject)) {
+                var graphic = O(prefix + f.Name, go);
+                graphic.AddComponent<Image>();
+                Anim(graphic, "Idle", "Enter", "Exit");
+                f.SetValue(t, graphic);
+            }
+            else if (f.FieldType == typeof(TextMeshProUGUI)) f.SetValue(t, O(prefix + f.Name, go).AddComponent<TextMeshProUGUI>());
+            else if (f.FieldType == typeof(Image)) f.SetValue(t, O(prefix + f.Name, go).AddComponent<Image>());
+            else if (f.FieldType == typeof(Sprite)) f.SetValue(t, new Sprite { name = f.Name });
+        }
+        return go;
     }
 
     static void ControlsTutorial(GameObject parent, LevelController controller) {

@@ -17,7 +17,7 @@ public static partial class State {
     // The board scene's panels and popups the player may see (open when active).
     static readonly string[] BoardPanels = {
         "Level1Tutorial", "ControlsTutorial", "PausePanel", "ConfirmPanel", "MissionFailedPanel", "WinPanel",
-        "OutOfCreditsPopUp", "MiniShopPopUp", "PurchaseStatusPopUp", "HolyBallPopUp", "ResumeCountdown", "SceneTransition"
+        "ExplainObjectivesTutorial", "FireRobotHostageTutorial", "FireRobotTutorial", "OutOfCreditsPopUp", "MiniShopPopUp", "PurchaseStatusPopUp", "HolyBallPopUp", "ResumeCountdown", "SceneTransition"
     };
 
     // A tutorial counts as open while it shows text (its animator would hide it otherwise).
