@@ -28,6 +28,7 @@ public static class BoardCommands {
     public static string Hold() {
         var arm = Arm();
         if (arm == null) return "the launcher is not out (no ball waiting)";
+        if (Time.timeScale == 0f) return "the launcher does not charge while the game is frozen (time scale 0)";
         var before = Snapshot();
         arm.OnHold();
         Engine.Step(0.02f);

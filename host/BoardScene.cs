@@ -15,7 +15,9 @@
 //   board (hit/enter/leave): Bumper1..Bumper3, SlingshotLeft, SlingshotRight, Switch1..Switch3, Target1..Target24,
 //               Coin1..Coin5, Seat1..Seat3, Star1..Star3, MovingBox, MultiBallGate, SecondFloorEntrance,
 //               SecondFloorExit, MiniPlungerLeft, MiniPlungerRight, LeftFlipperZone, RightFlipperZone,
-//               FlipperLeft, FlipperRight, DeadZone, BaseGameOver, Invader1..InvaderN
+//               FlipperLeft, FlipperRight, DeadZone, BaseGameOver, Invader1..InvaderN, Block1, IceBlock1, RingRope1,
+//               LetterA, LetterC, LetterE, Energy1..Energy4, ExtraFlipperVicinity, ExtraFlipperZone, ExtraFlipperPost,
+//               WormTail, WormBody, Head (the worm boss after a wave of targets)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -262,7 +264,7 @@ public static class BoardScene {
         var ballHolderFront = O("BallHolderFront", gamePanel);
         var killCam = O("KillCam", gamePanel);
         killCam.SetActive(false);
-        var energyGo = O("EnergyBar", gamePanel);
+        var energyGo = O("EnergyBar", O("EnergyBarRoot", gamePanel));
         var energyImage = energyGo.AddComponent<Image>();
         energyImage.fillAmount = 0f;
         energyGo.AddComponent<EnergyBar>();
@@ -572,8 +574,7 @@ public static class BoardScene {
             GlobalDeclarations.LaserImpactSparkleGreen, GlobalDeclarations.LaserImpactSparkleRed, GlobalDeclarations.LaserImpactSparkleYellow,
             GlobalDeclarations.LaserImpactSparkleBlue, GlobalDeclarations.InteractableLightsActivate, GlobalDeclarations.NormalBallVsEnemy,
             GlobalDeclarations.RockHitEffect, GlobalDeclarations.RockHitSplatter, GlobalDeclarations.SpitExplosionParticles,
-            GlobalDeclarations.SpitParticles, GlobalDeclarations.StarExplosionParticles, GlobalDeclarations.TargetLockPrefab,
-            GlobalDeclarations.WormPrefab
+            GlobalDeclarations.SpitParticles, GlobalDeclarations.StarExplosionParticles, GlobalDeclarations.TargetLockPrefab
         };
         foreach (var name in plain) {
             var go = O(name);
@@ -623,6 +624,32 @@ public static class BoardScene {
         box.AddComponent<BoxCollider2D>();
         box.AddComponent<MovingBox>();
         _poolPrefabs[box.name] = box;
+
+        // The worm boss the target group calls in: tail, body and head pieces, each vulnerable after the one before.
+        var worm = O(GlobalDeclarations.WormPrefab);
+        var bossGo = O("BossController", worm);
+        var pieces = new[] { "WormTail", "WormBody", "Head" }.Select((pieceName, i) => {
+            var pieceGo = O(pieceName, bossGo, "TARGET");
+            pieceGo.transform.localPosition = new Vector3(0f, -2f * i, 0f);
+            pieceGo.AddComponent<SpriteRenderer>();
+            Anim(pieceGo, "Idle", "Hit", "HitInvincible", "Destroy", "HeadDestroy");
+            pieceGo.AddComponent<Rigidbody2D>();
+            pieceGo.AddComponent<CircleCollider2D>();
+            var piece = pieceGo.AddComponent<DeformablePiece>();
+            piece.Life = 2;
+            piece.IsVulnerable = i == 0;
+            piece.IsHeadPiece = i == 2;
+            piece.EnemyRoot = worm;
+            piece.PieceDeathSound = Clip(pieceName + "Death");
+            return piece;
+        }).ToArray();
+        pieces[0].NextPiece = pieces[1].gameObject;
+        pieces[1].NextPiece = pieces[2].gameObject;
+        var boss = bossGo.AddComponent<PiecedEnemyController>();
+        boss.EnemyPieces = pieces;
+        boss.EnemyAudio = bossGo.AddComponent<AudioSource>();
+        boss.BattleMusic = Clip("BossBattle");
+        _poolPrefabs[worm.name] = worm;
 
         var energyBall = O(GlobalDeclarations.EnergyBallPrefab);
         energyBall.AddComponent<SpriteRenderer>();
