@@ -9,7 +9,8 @@
 //   confirm:    ConfirmButton, CancelButton
 //   lost:       ContinueButton, RetryButton, PlayAgainButton, FailedMapButton
 //   won:        NextButton, DoubleCoinsButton
-//   popups:     OutOfCreditsClose, OutOfCreditsShop, MiniShopClose, PurchaseStatusOk, HolyBallPopUpClose
+//   popups:     OutOfCreditsClose, OutOfCreditsShop, MiniShopCPack1, MiniShopClose, PurchaseStatusOk,
+//               HolyBallBuy, HolyBallPopUpClose
 //   tutorials:  IntroNext, IntroYes, IntroNo, IntroSkip, IntroLeftFlipper, IntroRightFlipper (Level1Tutorial),
 //               TutorialNext, TutorialLeftFlipper, TutorialRightFlipper, TutorialPause, TutorialSkip (ControlsTutorial)
 //   board (hit/enter/leave): Bumper1..Bumper3, SlingshotLeft, SlingshotRight, Switch1..Switch3, Target1..Target24,
@@ -71,6 +72,7 @@ public static class BoardScene {
         var managers = O("Managers");
         var music = BuildMusic(managers);
         O("InventoryManager", managers).AddComponent<InventoryManager>();
+        O("IAPManager", managers).AddComponent<IAPManager>();
         O("SceneLevelManager").AddComponent<SceneLevelManager>();
         var gameLogic = O("GameLogic", managers).AddComponent<GameLogic2d>();
         gameLogic.AutoStart = true;
@@ -381,7 +383,9 @@ public static class BoardScene {
         Btn("OutOfCreditsClose", outOfCredits, () => MenuLogic2d.Instance.CloseOutOfCreditsPopUp());
         Btn("OutOfCreditsShop", outOfCredits, () => MenuLogic2d.Instance.OpenMiniShopPopUp());
         var miniShop = Popup("MiniShopPopUp", canvas);
+        ShopItemButton("MiniShopCPack1", miniShop, "CPack1");
         Btn("MiniShopClose", miniShop, () => MenuLogic2d.Instance.CloseMiniShopPopUp());
+        ShopItemButton("HolyBallBuy", holyPopUp, "HolyBall");
         var purchaseStatus = Popup("PurchaseStatusPopUp", canvas);
         var result = purchaseStatus.AddComponent<PurchaseResultDialog>();
         result.SuccessGraphic = O("SuccessGraphic", purchaseStatus);
@@ -1013,6 +1017,15 @@ public static class BoardScene {
         go.AddComponent<Image>();
         var button = go.AddComponent<Button>();
         if (onClick != null) button.onClick.AddListener(onClick);
+        return go;
+    }
+
+    // A button that buys one ShopConfig item with real money (PurchaseItem with SetShopItem, as placed in a scene).
+    static GameObject ShopItemButton(string name, GameObject parent, string itemId) {
+        var go = Btn(name, parent, null);
+        var purchase = go.AddComponent<PurchaseItem>();
+        go.AddComponent<SetShopItem>().ShopItemId = itemId;
+        go.GetComponent<Button>().onClick.AddListener(purchase.DoPurchase);
         return go;
     }
 

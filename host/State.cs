@@ -67,7 +67,7 @@ public static partial class State {
                              .Where(t => !string.IsNullOrEmpty(t)).Select(t => "\"" + t.Trim() + "\"");
             var stars = panel.GetComponent<LevelPanelManager>()?.Stars;
             var buttons = panel.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.interactable).Select(b => b.name);
-            sb.AppendLine("open: " + name + (stars != null ? " (stars " + stars.Count(s => s.activeSelf) + "/" + stars.Length + ")" : "")
+            sb.AppendLine("open: " + name + (stars != null && stars.Length > 0 ? " (stars " + stars.Count(s => s.activeSelf) + "/" + stars.Length + ")" : "")
                           + ": " + string.Join(" ", texts) + (buttons.Any() ? " [tap: " + string.Join(", ", buttons) + "]" : ""));
         }
     }
