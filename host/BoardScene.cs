@@ -207,7 +207,7 @@ public static class BoardScene {
         foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true)) {
             for (var type = mb.GetType(); type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType) {
                 foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)) {
-                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), false).Length == 0) || f.GetValue(mb) != null) continue;
+                    if (f.IsInitOnly || (f.Attributes & System.Reflection.FieldAttributes.NotSerialized) != 0 || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), false).Length == 0) || f.GetValue(mb) != null) continue;
                     if (f.FieldType == typeof(string)) f.SetValue(mb, "");
                     else if (f.FieldType.IsArray) f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(f.FieldType));
@@ -538,10 +538,9 @@ public static class BoardScene {
         var graphics = O("GraphicsRoot", logic);
         graphics.AddComponent<MeshRenderer>();
         Anim(graphics, "Idle", "Hit", "Shoot");
-        var deformer = graphics.AddComponent<SpriteDeformerStatic>();
-        for (int y = 0; y < 3; y++)
-            for (int x = 0; x < 3; x++)
-                deformer.points.Add(new SpritePoint(new Vector2(x * 0.5f, y * 0.5f)));
+        // No deform points: a copy could not make its own (SpritePoint has no parameterless constructor), and with
+        // none the ball's impact deforms nothing.
+        graphics.AddComponent<SpriteDeformerStatic>();
         graphics.AddComponent<SpriteDeformer>();
         var trail = O("Trail", graphics);
         trail.AddComponent<ParticleSystem>();
