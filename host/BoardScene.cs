@@ -207,7 +207,7 @@ public static class BoardScene {
         foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true)) {
             for (var type = mb.GetType(); type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType) {
                 foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)) {
-                    if (f.IsInitOnly || (f.Attributes & System.Reflection.FieldAttributes.NotSerialized) != 0 || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), false).Length == 0) || f.GetValue(mb) != null) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), false).Length == 0) || f.GetValue(mb) != null) continue;
                     if (f.FieldType == typeof(string)) f.SetValue(mb, "");
                     else if (f.FieldType.IsArray) f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(f.FieldType));
