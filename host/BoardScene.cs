@@ -19,6 +19,13 @@
 //               FlipperLeft, FlipperRight, DeadZone, BaseGameOver, Invader1..InvaderN, Block1, IceBlock1, RingRope1,
 //               LetterA, LetterC, LetterE, Energy1..Energy4, ExtraFlipperVicinity, ExtraFlipperZone, ExtraFlipperPost,
 //               WormTail, WormBody, Head (the worm boss after a wave of targets)
+//
+// Levels ("LevelResources/Level{n}_1", n = 1..16 as MissionConfig defines them): LevelUI holds the intro the first ball
+// brings (ControlsTutorial: the full controls tutorial until T1CC is set, else a short "seen" path that brings the
+// launcher out); level 1 instead opens with Level1Tutorial (ShowIntroUI) and has ControlsTutorial among its elements,
+// so after the intro the launcher comes out at once and the first-ball timer brings it out again about 5 s later:
+// launch after that. LevelElements hold the level's invaders (MissionConfig's TotalEnemies, spawned through
+// SpawnPointSettings) and the story tutorials of levels 7, 15 and 16.
 using System;
 using System.Collections.Generic;
 using System.Linq;
