@@ -60,7 +60,7 @@ public static partial class State {
     // The board scene's panels and popups the player may see (open when active).
     static readonly string[] BoardPanels = {
         "Level1Tutorial", "ControlsTutorial", "PausePanel", "ConfirmPanel", "MissionFailedPanel", "WinPanel",
-        "OutOfCreditsPopUp", "MiniShopPopUp", "PurchaseStatusPopUp", "HolyBallPopUp", "ResumeCountdown", "SceneTransition"
+        "ExplainObjectivesTutorial", "FireRobotHostageTutorial", "FireRobotTutorial", "OutOfCreditsPopUp", "MiniShopPopUp", "PurchaseStatusPopUp", "HolyBallPopUp", "ResumeCountdown", "SceneTransition"
     };
 
     // A tutorial counts as open while it shows text (its animator would hide it otherwise).
@@ -81,7 +81,7 @@ public static partial class State {
                           + (GameLogic2d.AreFlippersDisabled ? ", flippers disabled" : "") + (PauseMenuEnabled.IsPauseMenuEnabled ? "" : ", pause disabled"));
         }
         if (GameHudController.Instance != null)
-            sb.AppendLine("coins this round: " + GameHudController.CoinsThisRound + " (hud " + GameHudController.Instance.CoinAmmount.text + "), coins owned: " + PlayerPrefs.GetInt(GlobalDeclarations.CoinsKey, 0));
+            sb.AppendLine("coins this round: " + GameHudController.CoinsThisRound + " (hud " + GameHudController.Instance.CoinAmmount.text + "), coins owned: " + (InventoryManager.Instance != null ? InventoryManager.Instance.GetCoinAmount() : 0));
         sb.AppendLine("mission: " + MissionSystem.GetCurrentGoal() + " (kills " + MissionSystem.KillCount + "/" + MissionSystem.TotalEnemies + ", stars now " + MissionSystem.GetStarNumber() + ")");
         sb.AppendLine("multiplier: " + Ball2d.GlobalScoreMultiplier + "x" + (BoardStateManager.Instance != null ? ", board stage " + BoardStateManager.Instance.GetBaseState() : ""));
         var menu = MenuLogic2d.Instance;
@@ -110,7 +110,7 @@ public static partial class State {
                              .Where(t => !string.IsNullOrEmpty(t)).Select(t => "\"" + t.Trim() + "\"");
             var stars = panel.GetComponent<LevelPanelManager>()?.Stars;
             var buttons = panel.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.interactable).Select(b => b.name);
-            sb.AppendLine("open: " + name + (stars != null ? " (stars " + stars.Count(s => s.activeSelf) + "/" + stars.Length + ")" : "")
+            sb.AppendLine("open: " + name + (stars != null && stars.Length > 0 ? " (stars " + stars.Count(s => s.activeSelf) + "/" + stars.Length + ")" : "")
                           + ": " + string.Join(" ", texts) + (buttons.Any() ? " [tap: " + string.Join(", ", buttons) + "]" : ""));
         }
     }
