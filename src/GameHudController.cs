@@ -33,8 +33,8 @@ public class GameHudController : TrickBehaviour2D {
     }
     public void Initialize(int level = 1) {
         Coins.SetActive(true);
-        _currentCoinAmmount = 0;
-        SetCoinAmmount(_currentCoinAmmount);
+        _currentCoinAmmount = InventoryManager.Instance.GetCoinAmount();
+        SetCoinAmmount(0);
         // First goal reminder appears after 5 seconds, then repeats every 15 seconds.
         InvokeRepeating("ShowCurrentGoal", 5.0f, 15.0f);
     }
