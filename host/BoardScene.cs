@@ -868,7 +868,9 @@ public static class BoardScene {
             sw.transform.position = new Vector3(-2f + 2f * (i - 1), 10f, 0f);
             sw.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "SwitchUp" };
             sw.AddComponent<BoxCollider2D>();
-            sw.AddComponent<Switch>().PressedSprite = new Sprite { name = "SwitchDown" };
+            var logic = sw.AddComponent<Switch>();
+            logic.PressedSprite = new Sprite { name = "SwitchDown" };
+            logic.StartsBonusLevel = i == 3;
         }
         switches.AddComponent<SwitchGroup>().EnableOnDeath = bonus;
 

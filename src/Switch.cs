@@ -61,6 +61,9 @@ public class Switch : TrickBehaviour2D
         if (DisableOnDeath != null)
             DisableOnDeath.SetActive(false);
 
+        if (StartsBonusLevel)
+            BonusLevelManager.Instance.GetBonusLevelByType(BonusLevelType).SetActive(true);
+
         PinballCadetMissionManager.Instance.ActivateButton();
     }
     #endregion
