@@ -25,7 +25,7 @@
 // launcher out); level 1 instead opens with Level1Tutorial (ShowIntroUI) and has ControlsTutorial among its elements,
 // so after the intro the launcher comes out at once and the first-ball timer brings it out again about 5 s later:
 // launch after that. LevelElements hold the level's invaders (MissionConfig's TotalEnemies, spawned through
-// SpawnPointSettings) and the story tutorials of levels 7, 15 and 16.
+// SpawnPointSettings by the level's EnemyBlockController) and the story tutorials of levels 7, 15 and 16.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -720,12 +720,21 @@ public static class BoardScene {
             for (int i = 0; i < count; i++) {
                 var point = O("SpawnPoint" + (i + 1), groupGo);
                 point.transform.localPosition = new Vector3(-6f + (i % 6) * 2.4f, 4f + (i / 6) * 2f, 0f);
-                var settings = point.AddComponent<SpawnPointSettings>();
-                settings.InvaderType = (GlobalDeclarations.InvaderType)(1 + i % 8);
-                settings.EnemyEntranceDelay = 0.1f * i;
+                point.AddComponent<SpawnPointSettings>().InvaderType = (GlobalDeclarations.InvaderType)(1 + i % 8);
             }
-            var group = groupGo.AddComponent<BoardEnemyGroup>();
+            // The level's Block: moves its invaders from side to side, steps them down on the walls and shoots
+            // (GameLogic2d lets enemies shoot from level 10 on).
+            var group = groupGo.AddComponent<EnemyBlockController>();
             group.CountsTowardsWinning = true;
+            group.EnableOnDeath = new GameObject[0];
+            group.Shoots = true;
+            group.TimeToFirstShot = 5f;
+            group.EnableDoubleBombsWhenDying = true;
+            group.MovementPadding = new Vector2(0.5f, -0.5f);
+            group.MinimumYPosition = 2f;
+            group.EnemyEntranceDelayMax = 1.5f;
+            // The player names the invaders after their spawn points: Invader1, Invader2...
+            groupGo.AddComponent<InvaderNames>();
         }
         return root;
     }
@@ -1051,24 +1060,14 @@ public static class BoardScene {
     }
 }
 
-// Stands in for the invader group controller the level prefabs carry in Unity (an EnemyControllerBase that makes
-// its spawn points spawn their invaders); no such subclass is in src/. It spawns each child SpawnPointSettings'
-// invader when the level's elements come in and names it after its spawn point's number (Invader1, Invader2...).
-public class BoardEnemyGroup : EnemyControllerBase {
-    private void Start() {
-        var points = GetComponentsInChildren<SpawnPointSettings>();
-        for (int i = 0; i < points.Length; i++) {
-            var enemy = points[i].SpawnEnemy(transform);
-            enemy.MyManager = this;
-            enemy.CountsTowardsWinning = CountsTowardsWinning;
-            enemy.transform.parent.name = "Invader" + (i + 1);
-        }
-    }
+// Host side: names the invaders the level's Block spawns after their spawn points' order (Invader1, Invader2...),
+// so the player can hit them by name; replacements of fallen invaders take the next numbers.
+public class InvaderNames : MonoBehaviour {
+    int _named;
 
-    public override void NotifyDeath(BaseEnemy enemy) { }
-    public override void CloneIfNeeded(BaseEnemy enemy) { }
-    public override void ChangeDirection() { }
-    public override void Freeze() { }
-    public override void Unfreeze() { }
-    public override void RegisterWithFreezeManager() { }
+    void LateUpdate() {
+        // SpawnPointSettings.SpawnEnemy copies the enemy template ("Invader") under the Block.
+        foreach (Transform child in transform)
+            if (child.name == "Invader(Clone)") child.name = "Invader" + ++_named;
+    }
 }

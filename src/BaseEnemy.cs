@@ -1159,7 +1159,7 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
         StopCoroutine("PlayIceShineAnimation");
         var animator = GraphicsRoot.GetComponent<Animator>();
         animator.enabled = true;
-        StartCoroutine("MeltIce");
+        _coroutineHandles.Add(Timing.RunCoroutine(_MeltIce()));
     }
 
     public void RegisterWithFreezeManager()
