@@ -217,7 +217,7 @@ namespace UnityEngine {
                 return nl;
             }
             if (type.IsValueType || type.GetCustomAttribute<SerializableAttribute>() == null) return v;
-            var copy = Activator.CreateInstance(type, true);
+            var copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsInitOnly) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
             return copy;
