@@ -10,7 +10,7 @@
 //   lost:       ContinueButton, RetryButton, PlayAgainButton, FailedMapButton
 //   won:        NextButton, DoubleCoinsButton
 //   popups:     OutOfCreditsClose, OutOfCreditsShop, MiniShopClose, PurchaseStatusOk, HolyBallPopUpClose
-//   tutorials:  IntroNext, IntroYes, IntroNo, IntroSkip, IntroLeftFlipper, IntroRightFlipper (Level1Tutorial),
+//   tutorials:  IntroNext, IntroYes, IntroNo, IntroSkip, IntroLeftFlipper, IntroRightFlipper, IntroPause (Level1Tutorial),
 //               TutorialNext, TutorialLeftFlipper, TutorialRightFlipper, TutorialPause, TutorialSkip (ControlsTutorial)
 //   board (hit/enter/leave): Bumper1..Bumper3, SlingshotLeft, SlingshotRight, Switch1..Switch3, Target1..Target24,
 //               Coin1..Coin5, Seat1..Seat3, Star1..Star3, MovingBox, MultiBallGate, SecondFloorEntrance,
@@ -713,7 +713,7 @@ public static class BoardScene {
         t.ButtonPlay = Btn("IntroNext", go, () => Live<Level1Tutorial>()?.AdvanceText());
         t.RightFlipperButton = Btn("IntroRightFlipper", go, () => Live<Level1Tutorial>()?.AdvanceText());
         t.LeftFlipperButton = Btn("IntroLeftFlipper", go, () => Live<Level1Tutorial>()?.AdvanceText());
-        t.PauseTutorial = O("IntroPause", go);
+        t.PauseTutorial = Btn("IntroPause", go, () => Live<Level1Tutorial>()?.AdvanceText());
         t.SkipButton = Btn("IntroSkip", go, () => Live<Level1Tutorial>()?.SkipTutorial());
         t.YesButton = Label("Label", Btn("IntroYes", choice, () => Live<Level1Tutorial>()?.YesTutorial()));
         t.NoButton = Label("Label", Btn("IntroNo", choice, () => Live<Level1Tutorial>()?.NoTutorial()));
