@@ -28,7 +28,7 @@ namespace UnityEngine {
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj) { var go = obj as GameObject ?? (obj as Component)?.gameObject; if (go != null) go.transform.root.gameObject.keepOnLoad = true; }
 
-        public static Object[] FindObjectsOfType(Type type) => Engine.Live().SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).Cast<Object>().ToArray();
+        public static Object[] FindObjectsOfType(Type type) { var found = Engine.Live().SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray(); var a = (Object[])Array.CreateInstance(type, found.Length); Array.Copy(found, a, found.Length); return a; }
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
