@@ -49,7 +49,8 @@ public class GameHudController : TrickBehaviour2D {
         CoinsThisRound += ammount;
     }
     public void StoreEarnedCoins() {
-        InventoryManager.Instance.SetCoinAmount(_currentCoinAmmount);
+        InventoryManager.Instance.UpdateCoinAmount(_currentCoinAmmount);
+        _currentCoinAmmount = 0;
     }
     public void ShowFrontHud() {
         animator.Play(_animationToFrontName, 0, 0.0f);
