@@ -1,0 +1,327 @@
+// One test a board job (shared/jobs.md 1-24 and 41), each driven through the host as a player drives it: the host
+// starts (in-memory PlayerPrefs), level 1 is picked on the map and played, and the job runs by host commands.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[CollectionDefinition("game", DisableParallelization = true)]
+public class GameCollection { }
+
+[Collection("game")]
+public class BoardJobTests : IDisposable {
+    public void Dispose() => Program.Stop();
+
+    static void Do(params string[] lines) { foreach (var line in lines) Commands.Run(line); }
+
+    // A new start of the game with the player's saved PlayerPrefs (key, value), then level 1 from the map.
+    static void ToBoard(params (string key, int value)[] saved) {
+        PlayerPrefs.FilePath = null;
+        PlayerPrefs.DeleteAll();
+        foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
+        Time.timeScale = 1f;
+        Program.Start(null);
+        Do("tap Level1", "tap PlayButton", "wait 3");
+    }
+
+    // A player who has seen the controls before: skips the story, waits for the launcher and launches the first ball.
+    static void Play(params (string key, int value)[] saved) {
+        ToBoard(saved.Append(("T1CC", 1)).ToArray());
+        Do("tap IntroSkip", "wait 6", "hold", "wait 1", "release");
+    }
+
+    static int Score => ScoreManager.Instance.GetCurrentScore();
+    static GameObject Ball => BallGenerator2d.Instance.GetMainBall();
+    static bool Open(string name) => GameObject.Find(name) != null;
+
+    // Job 1: level 1 chosen on the map loads its level, boards and missions; 3 balls, 4 with the holy ball bought.
+    [Fact]
+    public void StartLevel() {
+        ToBoard(("HolyPurch", 1));
+        Assert.Equal("Chapter1BaseBoard", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, SceneLevelManager.Instance.GetCurrentLevel());
+        Assert.NotNull(GameObject.Find("Bumper1"));
+        Assert.Equal(MissionConfig.LevelConfiguration[0].LevelObjectives, MissionSystem.Missions);
+        Assert.Equal(MissionConfig.LevelConfiguration[0].TotalEnemies, MissionSystem.TotalEnemies);
+        Assert.Equal(4, GameLogic2d.Instance.InitialNumberOfBalls);
+    }
+
+    // Job 2: hold and release the launcher: the ball flies up, the 7 s ball saver runs.
+    [Fact]
+    public void LaunchBall() {
+        Play();
+        Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
+        Assert.True(Ball.GetComponent<Rigidbody2D>().velocity.y > 0f);
+        Assert.False(GameLogic2d.AreFlippersDisabled);
+        Assert.True(PowerPanelController.SaverBallRoot.activeSelf);
+        Do("wait 7.5");
+        Assert.False(PowerPanelController.SaverBallRoot.activeSelf);
+    }
+
+    // Job 3: touches on the screen's halves move the flippers.
+    [Fact]
+    public void Flippers() {
+        Play();
+        var board = BoardStateManager.Instance;
+        Do("touch left");
+        Assert.True(board.FlipperLeft.IsUp() && !board.FlipperRight.IsUp());
+        Do("touch both");
+        Assert.True(board.FlipperLeft.IsUp() && board.FlipperRight.IsUp());
+        Do("touch none");
+        Assert.False(board.FlipperLeft.IsUp() || board.FlipperRight.IsUp());
+    }
+
+    // Job 4: tilt pushes the ball, then needs 3 s to recharge.
+    [Fact]
+    public void Tilt() {
+        Play();
+        var body = Ball.GetComponent<Rigidbody2D>();
+        var before = body.velocity;
+        Do("tap TiltLeft");
+        var tilted = body.velocity;
+        Assert.True(tilted.x < before.x && tilted.y > before.y);
+        Do("tap TiltRight");
+        Assert.Equal(tilted, body.velocity);
+    }
+
+    // Job 5: a bumper hit scores its points, shown on the HUD.
+    [Fact]
+    public void ScoreFromBoard() {
+        Play();
+        Do("hit Bumper1");
+        Assert.Equal(GlobalDeclarations.BumperScore, Score);
+        Do("hit Switch1", "enter Star1");
+        Assert.True(Score > GlobalDeclarations.BumperScore + GlobalDeclarations.SwitchScore);
+        Assert.Equal(Score.ToString(), MenuLogic2d.Instance.gameCurrentScore.text);
+    }
+
+    // Job 6: the ball kills an invader: kill counted for the mission, points scored, invader gone.
+    [Fact]
+    public void KillInvader() {
+        Play();
+        Do("hit Invader1", "wait 3");
+        Assert.Equal(1, MissionSystem.KillCount);
+        Assert.True(Score > 0);
+        Assert.Null(GameObject.Find("Invader1"));
+    }
+
+    // Job 7: the letter mission: all letters hit complete it, count it in PlayerPrefs and show the banner.
+    [Fact]
+    public void LettersMission() {
+        Play();
+        Do("hit LetterA", "hit LetterC", "hit LetterE", "wait 1");
+        Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.ActivateLetters));
+        Assert.Contains("COMPLETE", MissionOverlay.Instance.TheText.text);
+    }
+
+    // Job 8: three switches open the multiball gate; the gate gives a second ball; multiball ends at one ball.
+    [Fact]
+    public void Multiball() {
+        Play();
+        Do("hit Switch1", "hit Switch2", "hit Switch3", "enter MultiBallGate", "wait 1");
+        Assert.Equal(2, BallGenerator2d.Instance.GetNumActiveBalls());
+        Assert.True(BallGenerator2d.Instance.IsMultiBall);
+        Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.ActivateMultiball));
+        Do("enter DeadZone", "wait 1");
+        Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
+        Assert.False(BallGenerator2d.Instance.IsMultiBall);
+    }
+
+    // Job 9: the ramp's entrance lifts the ball to the second floor, the exit brings it down.
+    [Fact]
+    public void SecondFloor() {
+        Play();
+        var floor = BoardStateManager.Instance.SecondFloorRoot;
+        Do("enter SecondFloorEntrance", "wait 1");
+        Assert.True(floor.activeSelf);
+        Assert.Contains(Ball, SecondFloorExit.BallsInSecondFloor);
+        Do("leave SecondFloorExit", "wait 2");
+        Assert.DoesNotContain(Ball, SecondFloorExit.BallsInSecondFloor);
+        Assert.False(floor.activeSelf);
+    }
+
+    // Job 10: collected coins count for the round and are added to the player's coins on a win.
+    [Fact]
+    public void CoinsKeptOnWin() {
+        Play(("CoinAmmount", 50));
+        Do("enter Coin1", "enter Coin2");
+        Assert.Equal(2, GameHudController.CoinsThisRound);
+        KillAll();
+        Assert.Equal(52, InventoryManager.Instance.GetCoinAmount());
+    }
+
+    // Job 13: the ball drains: one ball fewer, the level's best score kept, the next ball comes to the launcher.
+    [Fact]
+    public void BallLostNextBall() {
+        Play();
+        Do("hit Bumper1", "enter DeadZone", "wait 3");
+        Assert.Equal(1, GameLogic2d.Instance.GetRemainingBalls());
+        Assert.Equal(0, BallGenerator2d.Instance.GetNumActiveBalls());
+        Assert.Equal(GlobalDeclarations.BumperScore, PlayerPrefs.GetInt(GlobalDeclarations.ScoresKey + "1"));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<RobotArmAnimation>());
+        Do("hold", "wait 1", "release");
+        Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
+    }
+
+    // Job 14: the last ball lost: "Mission Failed" panel, the high score saved.
+    [Fact]
+    public void LoseLevel() {
+        Play();
+        Do("hit Bumper1");
+        LoseAllBalls();
+        Assert.True(Open("MissionFailedPanel"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(GlobalDeclarations.BumperScore, PlayerPrefs.GetInt(GlobalDeclarations.MaxScore));
+    }
+
+    static void LoseAllBalls() {
+        Do("enter DeadZone", "wait 3");
+        while (!Open("MissionFailedPanel") && UnityEngine.Object.FindObjectOfType<RobotArmAnimation>() != null)
+            Do("hold", "wait 1", "release", "enter DeadZone", "wait 3");
+    }
+
+    // Job 15: all invaders killed: win panel with the stars, then the map with the stars, best score and next level.
+    [Fact]
+    public void WinLevel() {
+        Play();
+        KillAll();
+        Assert.True(Open("WinPanel"));
+        int score = Score, stars = MissionSystem.GetStarNumber();
+        Assert.Equal(stars, GameObject.Find("WinPanel").GetComponent<LevelPanelManager>().Stars.Count(s => s.activeSelf));
+        Do("tap NextButton", "wait 3");
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(2, LevelsMap.GetMaxUnlockedLevel());
+        var progress = new PlayerPrefsMapProgressManager();
+        Assert.Equal(stars, progress.LoadLevelStarsCount(1));
+        Assert.Equal(score, progress.LoadLevelScore(1));
+    }
+
+    // Job 16: continue after a loss with a token: more balls, the panel gone, the next ball at the launcher.
+    [Fact]
+    public void ContinueWithToken() {
+        Play(("CredTokenQty", 3));
+        LoseAllBalls();
+        Do("tap ContinueButton", "wait 3");
+        Assert.Equal(2, InventoryManager.Instance.GetCreditsAmount());
+        Assert.False(Open("MissionFailedPanel"));
+        Assert.True(GameLogic2d.Instance.GetRemainingBalls() > 0);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<RobotArmAnimation>());
+    }
+
+    // Job 17: the win panel's double coins: the round's coins count twice.
+    [Fact]
+    public void DoubleCoins() {
+        Play(("CoinAmmount", 50));
+        Do("enter Coin1", "enter Coin2");
+        KillAll();
+        Do("tap DoubleCoinsButton");
+        Assert.Equal(54, InventoryManager.Instance.GetCoinAmount());
+        Assert.Equal("4", GameObject.Find("WinPanel").GetComponent<LevelPanelManager>().Coins.text);
+    }
+
+    // Job 18: a power-up equipped in slot 1 is used on the board: the ball turns into it, one fewer left.
+    [Fact]
+    public void UsePowerUp() {
+        Play(("Slot1", (int)GlobalDeclarations.PowerUps.FireBall), (GlobalDeclarations.PowerUpKey + (int)GlobalDeclarations.PowerUps.FireBall, 3));
+        Do("tap PowerSlot1", "wait 0.5");
+        Assert.Equal(GlobalDeclarations.PowerUps.FireBall, Ball.GetComponent<Ball2d>().GetBallType());
+        Assert.Equal(2, InventoryManager.GetBallAmount(GlobalDeclarations.PowerUps.FireBall));
+    }
+
+    // Job 19: the holy-ball offer opens its popup and closes it again.
+    [Fact]
+    public void HolyBallOffer() {
+        Play();
+        Do("tap HolyBallButton");
+        Assert.True(Open("HolyBallPopUp"));
+        Do("tap HolyBallPopUpClose", "wait 1");
+        Assert.False(Open("HolyBallPopUp"));
+        Assert.True(GameObject.Find("HolyBallButton").GetComponent<UnityEngine.UI.Button>().interactable);
+    }
+
+    // Job 20: the objective is shown on the HUD, in the banner and in the pause panel's list.
+    [Fact]
+    public void ObjectivesShown() {
+        Play();
+        Do("wait 5");
+        string goal = MissionSystem.GetCurrentGoal();
+        Assert.Contains(goal.ToUpper(), GameHudController.Instance.MissionText.text);
+        Assert.Equal(goal, MissionOverlay.Instance.TheText.text);
+        Do("tap PauseButton", "wait 1");
+        Assert.Equal(GlobalStrings.GenericGoalText, MenuLogic2d.Instance.pausePanel.transform.Find("PauseMissions/Mission2/Label").GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    // Job 21: pause stops the game; resume counts down 3 s and plays on.
+    [Fact]
+    public void PauseAndResume() {
+        Play();
+        Do("tap PauseButton");
+        Assert.True(Open("PausePanel"));
+        Assert.Equal(0f, Time.timeScale);
+        Do("tap ResumeButton", "wait 1");
+        Assert.True(Open("ResumeCountdown"));
+        Assert.True(GameLogic2d.AreFlippersDisabled);
+        Do("wait 3");
+        Assert.False(Open("PausePanel"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(GameLogic2d.AreFlippersDisabled);
+    }
+
+    // Job 22: restart with infinite credits: confirm, a credit spent, the level loaded afresh.
+    [Fact]
+    public void Restart() {
+        Play(("InfCredPurch", 1));
+        int credits = InventoryManager.GetCredits();
+        var level = SceneLevelManager.Instance;
+        Do("hit Bumper1", "tap PauseButton", "tap RestartButton");
+        Assert.True(Open("ConfirmPanel"));
+        Do("tap ConfirmButton", "wait 2");
+        Assert.Equal(credits - 1, InventoryManager.GetCredits());
+        Assert.NotSame(level, SceneLevelManager.Instance);
+        Assert.Equal(0, Score);
+    }
+
+    // Job 23: back to the map from the pause panel after confirming.
+    [Fact]
+    public void BackToMap() {
+        Play(("T2MSC", 1));
+        Do("tap PauseButton", "tap MapButton");
+        Assert.True(Open("ConfirmPanel"));
+        Do("tap ConfirmButton", "wait 3");
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    // Job 24: the pause panel's camera shake button toggles the setting and saves it.
+    [Fact]
+    public void CameraShakeToggle() {
+        Play();
+        Do("tap PauseButton", "tap CameraShakeButton");
+        Assert.True(MenuLogic2d.CamShakeEnabled);
+        Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.CameraShakeState));
+        Do("tap CameraShakeButton");
+        Assert.False(MenuLogic2d.CamShakeEnabled);
+        Assert.Equal(0, PlayerPrefs.GetInt(GlobalDeclarations.CameraShakeState, 1));
+    }
+
+    // Job 41: a new player's level-1 tutorial, yes to the controls: every step through to the launcher; seen once.
+    [Fact]
+    public void Level1Tutorial() {
+        ToBoard();
+        string[] buttons = { "IntroYes", "IntroLeftFlipper", "IntroRightFlipper", "IntroPause", "IntroNext" };
+        for (int i = 0; i < 60 && Open("Level1Tutorial"); i++) {
+            var button = buttons.FirstOrDefault(Open);
+            if (button != null) Do("tap " + button);
+            Do("wait 0.5");
+        }
+        Assert.False(Open("Level1Tutorial"));
+        Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.Tutorial1_ControlsComplete));
+        Do("wait 6", "hold", "wait 1", "release");
+        Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
+    }
+
+    static void KillAll() {
+        for (int i = 1; i <= MissionSystem.TotalEnemies; i++) Do("hit Invader" + i, "wait 0.5");
+        Do("wait 8");
+    }
+}
