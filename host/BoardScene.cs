@@ -9,13 +9,23 @@
 //   confirm:    ConfirmButton, CancelButton
 //   lost:       ContinueButton, RetryButton, PlayAgainButton, FailedMapButton
 //   won:        NextButton, DoubleCoinsButton
-//   popups:     OutOfCreditsClose, OutOfCreditsShop, MiniShopClose, PurchaseStatusOk, HolyBallPopUpClose
+//   popups:     OutOfCreditsClose, OutOfCreditsShop, MiniShopCPack1, MiniShopClose, PurchaseStatusOk,
+//               HolyBallBuy, HolyBallPopUpClose
 //   tutorials:  IntroNext, IntroYes, IntroNo, IntroSkip, IntroLeftFlipper, IntroRightFlipper, IntroPause (Level1Tutorial),
 //               TutorialNext, TutorialLeftFlipper, TutorialRightFlipper, TutorialPause, TutorialSkip (ControlsTutorial)
 //   board (hit/enter/leave): Bumper1..Bumper3, SlingshotLeft, SlingshotRight, Switch1..Switch3, Target1..Target24,
 //               Coin1..Coin5, Seat1..Seat3, Star1..Star3, MovingBox, MultiBallGate, SecondFloorEntrance,
 //               SecondFloorExit, MiniPlungerLeft, MiniPlungerRight, LeftFlipperZone, RightFlipperZone,
-//               FlipperLeft, FlipperRight, DeadZone, BaseGameOver, Invader1..InvaderN
+//               FlipperLeft, FlipperRight, DeadZone, BaseGameOver, Invader1..InvaderN, Block1, IceBlock1, RingRope1,
+//               LetterA, LetterC, LetterE, Energy1..Energy4, ExtraFlipperVicinity, ExtraFlipperZone, ExtraFlipperPost,
+//               WormTail, WormBody, Head (the worm boss after a wave of targets)
+//
+// Levels ("LevelResources/Level{n}_1", n = 1..16 as MissionConfig defines them): LevelUI holds the intro the first ball
+// brings (ControlsTutorial: the full controls tutorial until T1CC is set, else a short "seen" path that brings the
+// launcher out); level 1 instead opens with Level1Tutorial (ShowIntroUI) and has ControlsTutorial among its elements,
+// so after the intro the launcher comes out at once and the first-ball timer brings it out again about 5 s later:
+// launch after that. LevelElements hold the level's invaders (MissionConfig's TotalEnemies, spawned through
+// SpawnPointSettings) and the story tutorials of levels 7, 15 and 16.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,6 +79,7 @@ public static class BoardScene {
         var managers = O("Managers");
         var music = BuildMusic(managers);
         O("InventoryManager", managers).AddComponent<InventoryManager>();
+        O("IAPManager", managers).AddComponent<IAPManager>();
         O("SceneLevelManager").AddComponent<SceneLevelManager>();
         var gameLogic = O("GameLogic", managers).AddComponent<GameLogic2d>();
         gameLogic.AutoStart = true;
@@ -203,7 +214,7 @@ public static class BoardScene {
         foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true)) {
             for (var type = mb.GetType(); type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType) {
                 foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)) {
-                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), false).Length == 0) || f.GetValue(mb) != null) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), false).Length == 0) || f.GetValue(mb) != null) continue;
                     if (f.FieldType == typeof(string)) f.SetValue(mb, "");
                     else if (f.FieldType.IsArray) f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(f.FieldType));
@@ -262,7 +273,7 @@ public static class BoardScene {
         var ballHolderFront = O("BallHolderFront", gamePanel);
         var killCam = O("KillCam", gamePanel);
         killCam.SetActive(false);
-        var energyGo = O("EnergyBar", gamePanel);
+        var energyGo = O("EnergyBar", O("EnergyBarRoot", gamePanel));
         var energyImage = energyGo.AddComponent<Image>();
         energyImage.fillAmount = 0f;
         energyGo.AddComponent<EnergyBar>();
@@ -379,7 +390,9 @@ public static class BoardScene {
         Btn("OutOfCreditsClose", outOfCredits, () => MenuLogic2d.Instance.CloseOutOfCreditsPopUp());
         Btn("OutOfCreditsShop", outOfCredits, () => MenuLogic2d.Instance.OpenMiniShopPopUp());
         var miniShop = Popup("MiniShopPopUp", canvas);
+        ShopItemButton("MiniShopCPack1", miniShop, "CPack1");
         Btn("MiniShopClose", miniShop, () => MenuLogic2d.Instance.CloseMiniShopPopUp());
+        ShopItemButton("HolyBallBuy", holyPopUp, "HolyBall");
         var purchaseStatus = Popup("PurchaseStatusPopUp", canvas);
         var result = purchaseStatus.AddComponent<PurchaseResultDialog>();
         result.SuccessGraphic = O("SuccessGraphic", purchaseStatus);
@@ -532,10 +545,9 @@ public static class BoardScene {
         var graphics = O("GraphicsRoot", logic);
         graphics.AddComponent<MeshRenderer>();
         Anim(graphics, "Idle", "Hit", "Shoot");
-        var deformer = graphics.AddComponent<SpriteDeformerStatic>();
-        for (int y = 0; y < 3; y++)
-            for (int x = 0; x < 3; x++)
-                deformer.points.Add(new SpritePoint(new Vector2(x * 0.5f, y * 0.5f)));
+        // No deform points: a copy could not make its own (SpritePoint has no parameterless constructor), and with
+        // none the ball's impact deforms nothing.
+        graphics.AddComponent<SpriteDeformerStatic>();
         graphics.AddComponent<SpriteDeformer>();
         var trail = O("Trail", graphics);
         trail.AddComponent<ParticleSystem>();
@@ -572,8 +584,7 @@ public static class BoardScene {
             GlobalDeclarations.LaserImpactSparkleGreen, GlobalDeclarations.LaserImpactSparkleRed, GlobalDeclarations.LaserImpactSparkleYellow,
             GlobalDeclarations.LaserImpactSparkleBlue, GlobalDeclarations.InteractableLightsActivate, GlobalDeclarations.NormalBallVsEnemy,
             GlobalDeclarations.RockHitEffect, GlobalDeclarations.RockHitSplatter, GlobalDeclarations.SpitExplosionParticles,
-            GlobalDeclarations.SpitParticles, GlobalDeclarations.StarExplosionParticles, GlobalDeclarations.TargetLockPrefab,
-            GlobalDeclarations.WormPrefab
+            GlobalDeclarations.SpitParticles, GlobalDeclarations.StarExplosionParticles, GlobalDeclarations.TargetLockPrefab
         };
         foreach (var name in plain) {
             var go = O(name);
@@ -624,6 +635,32 @@ public static class BoardScene {
         box.AddComponent<MovingBox>();
         _poolPrefabs[box.name] = box;
 
+        // The worm boss the target group calls in: tail, body and head pieces, each vulnerable after the one before.
+        var worm = O(GlobalDeclarations.WormPrefab);
+        var bossGo = O("BossController", worm);
+        var pieces = new[] { "WormTail", "WormBody", "Head" }.Select((pieceName, i) => {
+            var pieceGo = O(pieceName, bossGo, "TARGET");
+            pieceGo.transform.localPosition = new Vector3(0f, -2f * i, 0f);
+            pieceGo.AddComponent<SpriteRenderer>();
+            Anim(pieceGo, "Idle", "Hit", "HitInvincible", "Destroy", "HeadDestroy");
+            pieceGo.AddComponent<Rigidbody2D>();
+            pieceGo.AddComponent<CircleCollider2D>();
+            var piece = pieceGo.AddComponent<DeformablePiece>();
+            piece.Life = 2;
+            piece.IsVulnerable = i == 0;
+            piece.IsHeadPiece = i == 2;
+            piece.EnemyRoot = worm;
+            piece.PieceDeathSound = Clip(pieceName + "Death");
+            return piece;
+        }).ToArray();
+        pieces[0].NextPiece = pieces[1].gameObject;
+        pieces[1].NextPiece = pieces[2].gameObject;
+        var boss = bossGo.AddComponent<PiecedEnemyController>();
+        boss.EnemyPieces = pieces;
+        boss.EnemyAudio = bossGo.AddComponent<AudioSource>();
+        boss.BattleMusic = Clip("BossBattle");
+        _poolPrefabs[worm.name] = worm;
+
         var energyBall = O(GlobalDeclarations.EnergyBallPrefab);
         energyBall.AddComponent<SpriteRenderer>();
         energyBall.AddComponent<CircleCollider2D>().isTrigger = true;
@@ -662,6 +699,18 @@ public static class BoardScene {
         } else {
             // Other levels show the (short, already seen) controls intro when the first ball comes.
             ControlsTutorial(levelUi, controller);
+        }
+
+        // The story tutorials of later levels run with the level's elements.
+        if (level == GlobalDeclarations.MissionExplainTutorialLevel)
+            Story<ExplainObjectivesTutorial>(elements, controller, "Objectives", t => t.AdvanceText(), t => t.SkipTutorial());
+        if (level == 15)
+            Story<FireRobotHostageTutorial>(elements, controller, "Hostage", t => t.AdvanceText(), t => t.SkipTutorial());
+        if (level == 16) {
+            var fire = Story<FireRobotTutorial>(elements, controller, "FireBall", t => t.AdvanceText(), t => t.SkipTutorial());
+            Btn("FireBallYes", fire, () => Live<FireRobotTutorial>()?.YesTutorial());
+            Btn("FireBallNo", fire, () => Live<FireRobotTutorial>()?.NoTutorial());
+            O("InfiniteFireBall", elements).AddComponent<InfiniteFireBallTutorial>();
         }
 
         // The invaders: spawn points the level's group fills when the elements come in.
@@ -717,6 +766,29 @@ public static class BoardScene {
         t.SkipButton = Btn("IntroSkip", go, () => Live<Level1Tutorial>()?.SkipTutorial());
         t.YesButton = Label("Label", Btn("IntroYes", choice, () => Live<Level1Tutorial>()?.YesTutorial()));
         t.NoButton = Label("Label", Btn("IntroNo", choice, () => Live<Level1Tutorial>()?.NoTutorial()));
+    }
+
+    // A story dialog: every graphic it names is a child with an image and an animator, every text a child text;
+    // ButtonPlay (PREFIXNext) advances the text, SkipButton (PREFIXSkip) skips.
+    static GameObject Story<T>(GameObject parent, LevelController controller, string prefix, Action<T> next, Action<T> skip) where T : BaseTutorial {
+        var go = O(typeof(T).Name, parent);
+        Anim(go, "Enter", "Exit");
+        var t = go.AddComponent<T>();
+        t.LevelController = controller;
+        foreach (var f in typeof(T).GetFields().Where(f => f.DeclaringType == typeof(T))) {
+            if (f.Name == "ButtonPlay") f.SetValue(t, Btn(prefix + "Next", go, () => { var live = Live<T>(); if (live != null) next(live); }));
+            else if (f.Name == "SkipButton") f.SetValue(t, Btn(prefix + "Skip", go, () => { var live = Live<T>(); if (live != null) skip(live); }));
+            else if (f.FieldType == typeof(GameObject)) {
+                var graphic = O(prefix + f.Name, go);
+                graphic.AddComponent<Image>();
+                Anim(graphic, "Idle", "Enter", "Exit");
+                f.SetValue(t, graphic);
+            }
+            else if (f.FieldType == typeof(TextMeshProUGUI)) f.SetValue(t, O(prefix + f.Name, go).AddComponent<TextMeshProUGUI>());
+            else if (f.FieldType == typeof(Image)) f.SetValue(t, O(prefix + f.Name, go).AddComponent<Image>());
+            else if (f.FieldType == typeof(Sprite)) f.SetValue(t, new Sprite { name = f.Name });
+        }
+        return go;
     }
 
     static void ControlsTutorial(GameObject parent, LevelController controller) {
@@ -878,6 +950,16 @@ public static class BoardScene {
             letter.AddComponent<Dropper>().Text = word[i].ToString();
         }
 
+        // Energy balls (the rainbow road's orbs).
+        var energy = O("EnergyBalls", root);
+        for (int i = 1; i <= 4; i++) {
+            var orb = O("Energy" + i, energy);
+            orb.transform.position = new Vector3(-3f + 2f * (i - 1), 24f, 0f);
+            orb.AddComponent<SpriteRenderer>();
+            orb.AddComponent<CircleCollider2D>().isTrigger = true;
+            orb.AddComponent<EnergyBall>();
+        }
+
         // An extra flipper that only flips with a ball near it, and its post.
         var extraRoot = O("ExtraFlipperRoot", root);
         var extra = Flipper("ExtraFlipper", "ExtraFlipperZone", extraRoot, true, new Vector3(6f, 4f, 0f));
@@ -941,6 +1023,15 @@ public static class BoardScene {
         go.AddComponent<Image>();
         var button = go.AddComponent<Button>();
         if (onClick != null) button.onClick.AddListener(onClick);
+        return go;
+    }
+
+    // A button that buys one ShopConfig item with real money (PurchaseItem with SetShopItem, as placed in a scene).
+    static GameObject ShopItemButton(string name, GameObject parent, string itemId) {
+        var go = Btn(name, parent, null);
+        var purchase = go.AddComponent<PurchaseItem>();
+        go.AddComponent<SetShopItem>().ShopItemId = itemId;
+        go.GetComponent<Button>().onClick.AddListener(purchase.DoPurchase);
         return go;
     }
 

@@ -33,8 +33,19 @@ public static partial class State {
             .Concat(Object.FindObjectsOfType<PinballCadetMissionUI>().Select(c => c.gameObject));
         foreach (var go in open.Distinct()) {
             var stars = go.GetComponent<LevelPanelManager>()?.Stars;
-            sb.AppendLine("open: " + go.name + (stars != null && stars.Length > 0 ? " | stars=" + stars.Count(s => s.activeSelf) : "") + Texts(go));
+            sb.AppendLine("open: " + go.name + (stars != null && stars.Length > 0 ? " | stars=" + stars.Count(s => s.activeSelf) : "") + Texts(go) + Taps(go));
         }
+        var robodex = Object.FindObjectsOfType<RobodexEntryEnabler>();
+        if (robodex.Length > 0) sb.AppendLine("robodex: " + string.Join(", ", robodex.Select(r => r.name + (r.transform.Find("ItemBg").gameObject.activeSelf ? " shown" : " locked"))));
+        var hud = GameObject.Find("Hud");
+        sb.AppendLine("map: [tap: Level1" + (maxLevel > 1 ? "..Level" + maxLevel : "") + (hud != null ? Taps(hud).Replace(" [tap: ", ", ") : "]"));
+    }
+
+    // The buttons under an object that a tap reaches now (list entries as Entry/Button).
+    static string Taps(GameObject go) {
+        var names = go.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.interactable)
+            .Select(b => b.name == "BuyButton" || b.name == "EquipButton" ? b.transform.parent.name + "/" + b.name : b.name);
+        return names.Any() ? " [tap: " + string.Join(", ", names) + "]" : "";
     }
 
     // The texts shown under an object, "Name=text", in hierarchy order.
@@ -46,11 +57,10 @@ public static partial class State {
         return texts.Any() ? " | " + string.Join(" | ", texts) : "";
     }
 
-
     // The board scene's panels and popups the player may see (open when active).
     static readonly string[] BoardPanels = {
         "Level1Tutorial", "ControlsTutorial", "PausePanel", "ConfirmPanel", "MissionFailedPanel", "WinPanel",
-        "OutOfCreditsPopUp", "MiniShopPopUp", "PurchaseStatusPopUp", "HolyBallPopUp", "ResumeCountdown", "SceneTransition"
+        "ExplainObjectivesTutorial", "FireRobotHostageTutorial", "FireRobotTutorial", "OutOfCreditsPopUp", "MiniShopPopUp", "PurchaseStatusPopUp", "HolyBallPopUp", "ResumeCountdown", "SceneTransition"
     };
 
     // A tutorial counts as open while it shows text (its animator would hide it otherwise).
@@ -71,7 +81,7 @@ public static partial class State {
                           + (GameLogic2d.AreFlippersDisabled ? ", flippers disabled" : "") + (PauseMenuEnabled.IsPauseMenuEnabled ? "" : ", pause disabled"));
         }
         if (GameHudController.Instance != null)
-            sb.AppendLine("coins this round: " + GameHudController.CoinsThisRound + " (hud " + GameHudController.Instance.CoinAmmount.text + "), coins owned: " + PlayerPrefs.GetInt(GlobalDeclarations.CoinsKey, 0));
+            sb.AppendLine("coins this round: " + GameHudController.CoinsThisRound + " (hud " + GameHudController.Instance.CoinAmmount.text + "), coins owned: " + (InventoryManager.Instance != null ? InventoryManager.Instance.GetCoinAmount() : 0));
         sb.AppendLine("mission: " + MissionSystem.GetCurrentGoal() + " (kills " + MissionSystem.KillCount + "/" + MissionSystem.TotalEnemies + ", stars now " + MissionSystem.GetStarNumber() + ")");
         sb.AppendLine("multiplier: " + Ball2d.GlobalScoreMultiplier + "x" + (BoardStateManager.Instance != null ? ", board stage " + BoardStateManager.Instance.GetBaseState() : ""));
         var menu = MenuLogic2d.Instance;
@@ -100,7 +110,7 @@ public static partial class State {
                              .Where(t => !string.IsNullOrEmpty(t)).Select(t => "\"" + t.Trim() + "\"");
             var stars = panel.GetComponent<LevelPanelManager>()?.Stars;
             var buttons = panel.GetComponentsInChildren<UnityEngine.UI.Button>().Where(b => b.interactable).Select(b => b.name);
-            sb.AppendLine("open: " + name + (stars != null ? " (stars " + stars.Count(s => s.activeSelf) + "/" + stars.Length + ")" : "")
+            sb.AppendLine("open: " + name + (stars != null && stars.Length > 0 ? " (stars " + stars.Count(s => s.activeSelf) + "/" + stars.Length + ")" : "")
                           + ": " + string.Join(" ", texts) + (buttons.Any() ? " [tap: " + string.Join(", ", buttons) + "]" : ""));
         }
     }

@@ -6,9 +6,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-[CollectionDefinition("game", DisableParallelization = true)]
-public class GameCollection { }
-
 [Collection("game")]
 public class BoardJobTests : IDisposable {
     public void Dispose() => Program.Stop();
