@@ -103,13 +103,17 @@ public class BoardJobTests : IDisposable {
         Assert.Null(GameObject.Find("Invader1"));
     }
 
-    // Job 7: the letter mission: all letters hit complete it, count it in PlayerPrefs and show the banner.
+    // Job 7: a wave of targets brings the worm boss; beating it raises the board's stage, counts the mission in
+    // PlayerPrefs and shows the banner.
     [Fact]
-    public void LettersMission() {
+    public void TargetsAndWormMission() {
         Play();
-        Do("hit LetterA", "hit LetterC", "hit LetterE", "wait 1");
-        Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.ActivateLetters));
-        Assert.Contains("COMPLETE", MissionOverlay.Instance.TheText.text);
+        for (int i = 1; i <= 12; i++) Do("hit Target" + i);
+        foreach (var piece in new[] { "WormTail", "WormTail", "WormBody", "WormBody", "Head", "Head" }) Do("wait 3", "hit " + piece);
+        Do("wait 3");
+        Assert.Equal(1, BoardStateManager.Instance.GetBaseState());
+        Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.DefeatWorm));
+        Assert.Equal(GlobalStrings.WormBossDefeatedText, MissionOverlay.Instance.TheText.text);
     }
 
     // Job 8: three switches open the multiball gate; the gate gives a second ball; multiball ends at one ball.
