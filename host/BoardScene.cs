@@ -384,7 +384,9 @@ public static class BoardScene {
         winPanelManager.Stars = new GameObject[3];
         for (int i = 0; i < 3; i++) winPanelManager.Stars[i] = O("WinStar" + (i + 1), winPanel);
         Btn("NextButton", winPanel, () => MenuLogic2d.Instance.PressNextButton());
-        Btn("DoubleCoinsButton", winPanel, () => MenuLogic2d.Instance.DuplicateCoinReward());
+        // Double coins after a rewarded video: the board's AdManager shows it and the reward doubles the coins.
+        O("AdManager", canvas).AddComponent<AdManager>();
+        Btn("DoubleCoinsButton", winPanel, () => AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) => MenuLogic2d.Instance.DuplicateCoinReward(), null, null, null));
 
         var outOfCredits = Popup("OutOfCreditsPopUp", canvas);
         Btn("OutOfCreditsClose", outOfCredits, () => MenuLogic2d.Instance.CloseOutOfCreditsPopUp());
