@@ -191,7 +191,7 @@ namespace UnityEngine {
         }
 
         static bool Serialized(FieldInfo f, bool engineType) =>
-            !f.IsStatic && !f.IsNotSerialized && !f.IsInitOnly && (engineType || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
+            !f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (engineType || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
 
         static void CopyFields(Component src, Component dst, Dictionary<object, object> map) {
             for (var t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) {
