@@ -1,5 +1,6 @@
-// One test a board job (shared/jobs.md 1-24 and 41), each driven through the host as a player drives it: the host
-// starts (in-memory PlayerPrefs), level 1 is picked on the map and played, and the job runs by host commands.
+// One test a board job (shared/jobs.md 1-11, 13-24 and 41), each driven through the host as a player drives it: the
+// host starts (in-memory PlayerPrefs), level 1 is picked on the map and played, and the job runs by host commands.
+// Job 12 has none: nothing in the game calls GameLogic2d.GrantEnergy or GrabMissile.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -150,6 +151,17 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(2, GameHudController.CoinsThisRound);
         KillAll();
         Assert.Equal(52, InventoryManager.Instance.GetCoinAmount());
+    }
+
+    // Job 11: the bonus switch starts the coin shower: coins rain on the board and count when collected.
+    [Fact]
+    public void CoinShower() {
+        Play();
+        int coins = UnityEngine.Object.FindObjectsOfType<Coin2d>().Length;
+        Do("hit Switch3", "wait 1");
+        Assert.True(UnityEngine.Object.FindObjectsOfType<Coin2d>().Length > coins);
+        Do("enter " + GlobalDeclarations.CoinPrefab + "(Clone)");
+        Assert.Equal(1, GameHudController.CoinsThisRound);
     }
 
     // Job 13: the ball drains: one ball fewer, the level's best score kept, the next ball comes to the launcher.
