@@ -494,7 +494,6 @@ public class MenuLogic2d : TrickBehaviour2D
 	public void PressNextButton()
 	{
 		MusicManager.Instance.PlayButtonPressedSound();
-		SceneLevelManager.Instance.CompleteLevel(MissionSystem.GetStarNumber(), ScoreManager.Instance.GetCurrentScore());
 		LevelsMap.CompleteLevel(SceneLevelManager.Instance.GetCurrentLevel());
 		ReturnToMap();
 	}
