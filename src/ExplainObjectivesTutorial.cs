@@ -105,6 +105,7 @@ public class ExplainObjectivesTutorial : BaseTutorial
     private IEnumerator DismissTutorial()
     {
         PlayerPrefs.SetInt(GlobalDeclarations.Tutorial4_MissionExplainComplete, 1);
+        Time.timeScale = 1;
         AnimationsManager.Instance.PlayBallEntrance();
         yield return new WaitForSecondsRealtime(1f);
         PauseMenuEnabled.IsPauseMenuEnabled = true;
