@@ -11,7 +11,7 @@
 //   won:        NextButton, DoubleCoinsButton
 //   popups:     OutOfCreditsClose, OutOfCreditsShop, MiniShopCPack1, MiniShopClose, PurchaseStatusOk,
 //               HolyBallBuy, HolyBallPopUpClose
-//   tutorials:  IntroNext, IntroYes, IntroNo, IntroSkip, IntroLeftFlipper, IntroRightFlipper (Level1Tutorial),
+//   tutorials:  IntroNext, IntroYes, IntroNo, IntroSkip, IntroLeftFlipper, IntroRightFlipper, IntroPause (Level1Tutorial),
 //               TutorialNext, TutorialLeftFlipper, TutorialRightFlipper, TutorialPause, TutorialSkip (ControlsTutorial)
 //   board (hit/enter/leave): Bumper1..Bumper3, SlingshotLeft, SlingshotRight, Switch1..Switch3, Target1..Target24,
 //               Coin1..Coin5, Seat1..Seat3, Star1..Star3, MovingBox, MultiBallGate, SecondFloorEntrance,
@@ -384,7 +384,9 @@ public static class BoardScene {
         winPanelManager.Stars = new GameObject[3];
         for (int i = 0; i < 3; i++) winPanelManager.Stars[i] = O("WinStar" + (i + 1), winPanel);
         Btn("NextButton", winPanel, () => MenuLogic2d.Instance.PressNextButton());
-        Btn("DoubleCoinsButton", winPanel, () => MenuLogic2d.Instance.DuplicateCoinReward());
+        // Double coins after a rewarded video: the board's AdManager shows it and the reward doubles the coins.
+        O("AdManager", canvas).AddComponent<AdManager>();
+        Btn("DoubleCoinsButton", winPanel, () => AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) => MenuLogic2d.Instance.DuplicateCoinReward(), null, null, null));
 
         var outOfCredits = Popup("OutOfCreditsPopUp", canvas);
         Btn("OutOfCreditsClose", outOfCredits, () => MenuLogic2d.Instance.CloseOutOfCreditsPopUp());
@@ -771,7 +773,7 @@ public static class BoardScene {
         t.ButtonPlay = Btn("IntroNext", go, () => Live<Level1Tutorial>()?.AdvanceText());
         t.RightFlipperButton = Btn("IntroRightFlipper", go, () => Live<Level1Tutorial>()?.AdvanceText());
         t.LeftFlipperButton = Btn("IntroLeftFlipper", go, () => Live<Level1Tutorial>()?.AdvanceText());
-        t.PauseTutorial = O("IntroPause", go);
+        t.PauseTutorial = Btn("IntroPause", go, () => Live<Level1Tutorial>()?.AdvanceText());
         t.SkipButton = Btn("IntroSkip", go, () => Live<Level1Tutorial>()?.SkipTutorial());
         t.YesButton = Label("Label", Btn("IntroYes", choice, () => Live<Level1Tutorial>()?.YesTutorial()));
         t.NoButton = Label("Label", Btn("IntroNo", choice, () => Live<Level1Tutorial>()?.NoTutorial()));
