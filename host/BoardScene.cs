@@ -204,23 +204,6 @@ public static class BoardScene {
         animationsManager.SaverBallAnimation = saverAnimation;
 
         BuildUi(music);
-        foreach (var root in new[] { cameraCenter, cam, grid, secondFloor, managers, flippers, spawnPoint, animations, GameObject.Find("Canvas"), GameObject.Find("SceneLevelManager") })
-            SerializedDefaults(root);
-    }
-
-    // What loading a scene or prefab gives a script's serialized fields it was not given: empty lists, arrays and
-    // strings rather than null.
-    static void SerializedDefaults(GameObject root) {
-        foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true)) {
-            for (var type = mb.GetType(); type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType) {
-                foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)) {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), false).Length == 0) || f.GetValue(mb) != null) continue;
-                    if (f.FieldType == typeof(string)) f.SetValue(mb, "");
-                    else if (f.FieldType.IsArray) f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(f.FieldType));
-                }
-            }
-        }
     }
 
     static MusicManager BuildMusic(GameObject managers) {
@@ -476,13 +459,10 @@ public static class BoardScene {
         _prefabsBuilt = true;
         using (Engine.Loading()) {
             _ballPrefab = Engine.MakePrefab(BallPrefab());
-            SerializedDefaults(_ballPrefab);
             _starPrefab = Engine.MakePrefab(StarObject("Star", null));
             _enemyTemplate = Engine.MakePrefab(EnemyTemplate());
-            SerializedDefaults(_starPrefab);
-            SerializedDefaults(_enemyTemplate);
             PoolPrefabs();
-            foreach (var prefab in _poolPrefabs.Values) SerializedDefaults(Engine.MakePrefab(prefab));
+            foreach (var prefab in _poolPrefabs.Values) Engine.MakePrefab(prefab);
             for (int level = 1; level <= Levels; level++)
                 Resources.Register(GlobalDeclarations.LevelResourcesFolder + "/Level" + level + "_1", Prefab(LevelPrefab(level)));
             foreach (GlobalDeclarations.BaseBoardNames name in Enum.GetValues(typeof(GlobalDeclarations.BaseBoardNames)))
@@ -492,10 +472,7 @@ public static class BoardScene {
         }
     }
 
-    static GameObject Prefab(GameObject go) {
-        SerializedDefaults(go);
-        return Engine.MakePrefab(go);
-    }
+    static GameObject Prefab(GameObject go) => Engine.MakePrefab(go);
 
     static GameObject BallPrefab() {
         var go = O("Ball", (GameObject)null, "BALL");

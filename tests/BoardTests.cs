@@ -87,7 +87,7 @@ public class BoardTests : GameTest {
     // Points from a hit are the object's score times the chain multiplier in force when it is hit.
     [Fact]
     public void HitScoresTimesTheMultiplier() {
-        Make<MusicManager>();
+        Make<MusicManager>(m => m.BumperSounds = new[] { new AudioClip() });
         var score = Make<ScoreManager>();
         var ring = Make<RingRope>(r => {
             r.gameObject.AddComponent<Animator>().runtimeAnimatorController = TwoClips();

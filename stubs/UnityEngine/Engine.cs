@@ -190,6 +190,18 @@ namespace UnityEngine {
             return go;
         }
 
+        // What the engine's serialization gives a new script's serialized fields that hold nothing: empty strings,
+        // arrays and lists rather than null.
+        internal static void SerializedDefaults(Component c) {
+            for (var t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                    if (!Serialized(f, false) || f.GetValue(c) != null) continue;
+                    if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                    else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                }
+        }
+
         static bool Serialized(FieldInfo f, bool engineType) =>
             !f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (engineType || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
 

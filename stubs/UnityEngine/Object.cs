@@ -77,6 +77,7 @@ namespace UnityEngine {
         public Component AddComponent(Type type) {
             var c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
+            Engine.SerializedDefaults(c);
             components.Add(c);
             Engine.Added(c);
             return c;
