@@ -61,6 +61,8 @@ public class Switch : TrickBehaviour2D
         if (DisableOnDeath != null)
             DisableOnDeath.SetActive(false);
 
+        GameLogic2d.Instance.GrantEnergy(GlobalDeclarations.DefaultEnergyGranted);
+
         if (StartsBonusLevel)
             BonusLevelManager.Instance.GetBonusLevelByType(BonusLevelType).SetActive(true);
 

@@ -1,6 +1,6 @@
-// One test a board job (shared/jobs.md 1-11, 13-24 and 41), each driven through the host as a player drives it: the
+// One test a board job (shared/jobs.md 1-24 and 41), each driven through the host as a player drives it: the
 // host starts (in-memory PlayerPrefs), level 1 is picked on the map and played, and the job runs by host commands.
-// Job 12 has none: nothing in the game calls GameLogic2d.GrantEnergy or GrabMissile.
+// Job 12 covers the energy a switch grants; nothing in the game fires the missile (GameLogic2d.GrabMissile).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -162,6 +162,14 @@ public class BoardJobTests : IDisposable {
         Assert.True(UnityEngine.Object.FindObjectsOfType<Coin2d>().Length > coins);
         Do("enter " + GlobalDeclarations.CoinPrefab + "(Clone)");
         Assert.Equal(1, GameHudController.CoinsThisRound);
+    }
+
+    // Job 12: a switch grants energy, which fills the energy bar.
+    [Fact]
+    public void SwitchFillsEnergy() {
+        Play();
+        Do("hit Switch1");
+        Assert.Equal(GlobalDeclarations.DefaultEnergyGranted / (float)GameLogic2d.Instance.MaxEnergy, MenuLogic2d.Instance.EnergyBar.fillAmount, 3);
     }
 
     // Job 13: the ball drains: one ball fewer, the level's best score kept, the next ball comes to the launcher.
