@@ -4,7 +4,7 @@
 // "BoardResources/<level board>"), the ball and the pooled effects. Art is blank (empty sprites, clips with a length).
 //
 // Names the player types:
-//   hud:        PauseButton, TiltLeft, TiltRight, PowerSlot1..PowerSlot3, HolyBallButton
+//   hud:        PauseButton, TiltLeft, TiltRight, PowerSlot1..PowerSlot3, HolyBallButton, EnergyBarGlow (missile, at full energy)
 //   pause:      ResumeButton, RestartButton, MapButton, CameraShakeButton
 //   confirm:    ConfirmButton, CancelButton
 //   lost:       ContinueButton, RetryButton, PlayAgainButton, FailedMapButton
@@ -83,7 +83,8 @@ public static class BoardScene {
         O("SceneLevelManager").AddComponent<SceneLevelManager>();
         var gameLogic = O("GameLogic", managers).AddComponent<GameLogic2d>();
         gameLogic.AutoStart = true;
-        gameLogic.MaxEnergy = 100;
+        // The board's three switches fill it.
+        gameLogic.MaxEnergy = 3 * GlobalDeclarations.DefaultEnergyGranted;
         O("TrickPoolManager", managers).AddComponent<TrickPoolManager>();
         O("CollateralDamageManager", managers).AddComponent<CollateralDamageManager>();
         O("TapInput", managers).AddComponent<TapInput>();
@@ -260,7 +261,7 @@ public static class BoardScene {
         var energyImage = energyGo.AddComponent<Image>();
         energyImage.fillAmount = 0f;
         energyGo.AddComponent<EnergyBar>();
-        var energyGlow = O("EnergyBarGlow", gamePanel);
+        var energyGlow = Btn("EnergyBarGlow", gamePanel, () => MenuLogic2d.Instance.PressMissileButton());
         energyGlow.SetActive(false);
         var energyFill = Label("EnergyFillPercentage", gamePanel, "0");
         var remaining = Label("RemainingTargets", gamePanel);

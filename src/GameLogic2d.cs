@@ -356,6 +356,11 @@ public class GameLogic2d : TrickBehaviour2D {
 		List<GameObject> otherTargets = ExplodeAllBombs();
 		GlobalDeclarations.DeathType deathType = GlobalDeclarations.DeathType.StarParticle;
 
+		if (reduceEnergy) {
+			_currentEnergy = 0;
+			MenuLogic2d.Instance.SetEnergy(0f);
+		}
+
 		// Each bomb uses up one unit of quantity, e.g. quantity 3 with 1 bomb targets 2 random
 		// enemies.
 		CollateralDamageManager.Instance.ExplodeRandomEnemies(quantity - otherTargets.Count, deathType, explosionPosition, otherTargets);

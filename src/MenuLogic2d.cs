@@ -627,6 +627,18 @@ public class MenuLogic2d : TrickBehaviour2D
 		EnergyBarGlow.SetActive(fillHit);
 	}
 
+	/// <summary>
+	/// The missile-ready glow's button: at full energy, a missile uses it up and explodes
+	/// MissileStrength enemies.
+	/// </summary>
+	public void PressMissileButton()
+	{
+		if (GameLogic2d.Instance.CanGrabMissile())
+		{
+			GameLogic2d.Instance.GrabMissile(GlobalDeclarations.MissileStrength, true, EnergyBarGlow.transform.position);
+		}
+	}
+
 
 	public void SetTotalRemainingEnemies(string totalRemainingEnemies)
 	{

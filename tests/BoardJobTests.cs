@@ -1,6 +1,5 @@
 // One test a board job (shared/jobs.md 1-24 and 41), each driven through the host as a player drives it: the
 // host starts (in-memory PlayerPrefs), level 1 is picked on the map and played, and the job runs by host commands.
-// Job 12 covers the energy a switch grants; nothing in the game fires the missile (GameLogic2d.GrabMissile).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -164,12 +163,18 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1, GameHudController.CoinsThisRound);
     }
 
-    // Job 12: a switch grants energy, which fills the energy bar.
+    // Job 12: switches grant energy, which fills the energy bar; at full energy the glow fires a missile that uses it
+    // up and kills an invader.
     [Fact]
-    public void SwitchFillsEnergy() {
+    public void SwitchEnergyFiresMissile() {
         Play();
         Do("hit Switch1");
         Assert.Equal(GlobalDeclarations.DefaultEnergyGranted / (float)GameLogic2d.Instance.MaxEnergy, MenuLogic2d.Instance.EnergyBar.fillAmount, 3);
+        Assert.False(Open("EnergyBarGlow"));
+        Do("hit Switch2", "hit Switch3", "tap EnergyBarGlow", "wait 3");
+        Assert.Equal(1, MissionSystem.KillCount);
+        Assert.Equal(0f, MenuLogic2d.Instance.EnergyBar.fillAmount);
+        Assert.False(Open("EnergyBarGlow"));
     }
 
     // Job 13: the ball drains: one ball fewer, the level's best score kept, the next ball comes to the launcher.
