@@ -83,7 +83,7 @@ public static class BoardCommands {
     }
 
     // What a command may change, to tell the player.
-    static Dictionary<string, string> Snapshot() {
+    public static Dictionary<string, string> Snapshot() {
         var s = new Dictionary<string, string>();
         if (ScoreManager.Instance != null) s["score"] = ScoreManager.Instance.GetCurrentScore().ToString();
         if (GameLogic2d.Instance != null) s["balls left"] = GameLogic2d.Instance.GetRemainingBalls().ToString();
@@ -97,13 +97,13 @@ public static class BoardCommands {
         return s;
     }
 
-    static string Changes(Dictionary<string, string> before, Dictionary<string, string> after) {
+    public static string Changes(Dictionary<string, string> before, Dictionary<string, string> after) {
         var changes = after.Where(p => !before.TryGetValue(p.Key, out var v) || v != p.Value)
                            .Select(p => p.Key + ": " + (before.TryGetValue(p.Key, out var v) && v != "" ? v : "-") + " -> " + (p.Value == "" ? "-" : p.Value));
         return string.Join("; ", changes);
     }
 
-    static string Join(string what, string changes) => changes.Length == 0 ? what : what + "\n  " + changes;
+    public static string Join(string what, string changes) => changes.Length == 0 ? what : what + "\n  " + changes;
 
     static string Vec(Vector2 v) => "(" + v.x.ToString("0.#", CultureInfo.InvariantCulture) + ", " + v.y.ToString("0.#", CultureInfo.InvariantCulture) + ")";
 }

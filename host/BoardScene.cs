@@ -7,7 +7,7 @@
 //   hud:        PauseButton, TiltLeft, TiltRight, PowerSlot1..PowerSlot3, HolyBallButton, EnergyBarGlow (missile, at full energy)
 //   pause:      ResumeButton, RestartButton, MapButton, CameraShakeButton
 //   confirm:    ConfirmButton, CancelButton
-//   lost:       ContinueButton, RetryButton, PlayAgainButton, FailedMapButton
+//   lost:       ContinueButton, RetryButton, FailedMapButton
 //   won:        NextButton, DoubleCoinsButton
 //   popups:     OutOfCreditsClose, OutOfCreditsShop, MiniShopCPack1, MiniShopClose, PurchaseStatusOk,
 //               HolyBallBuy, HolyBallPopUpClose
@@ -359,7 +359,6 @@ public static class BoardScene {
         var purchaseContinue = continueGo.AddComponent<PurchaseContinue>();
         continueGo.GetComponent<Button>().onClick.AddListener(purchaseContinue.OnPurchaseContinue);
         Btn("RetryButton", failedPanel, () => MenuLogic2d.Instance.PressRefreshButton());
-        Btn("PlayAgainButton", failedPanel, () => MenuLogic2d.Instance.PressGameOverButtonRestart());
         Btn("FailedMapButton", failedPanel, () => MenuLogic2d.Instance.PressMenuButton());
 
         var winPanel = Popup("WinPanel", canvas, withTexts: true);
@@ -368,9 +367,8 @@ public static class BoardScene {
         winPanelManager.Stars = new GameObject[3];
         for (int i = 0; i < 3; i++) winPanelManager.Stars[i] = O("WinStar" + (i + 1), winPanel);
         Btn("NextButton", winPanel, () => MenuLogic2d.Instance.PressNextButton());
-        // Double coins after a rewarded video: the board's AdManager shows it and the reward doubles the coins.
         O("AdManager", canvas).AddComponent<AdManager>();
-        Btn("DoubleCoinsButton", winPanel, () => AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) => MenuLogic2d.Instance.DuplicateCoinReward(), null, null, null));
+        Btn("DoubleCoinsButton", winPanel, () => MenuLogic2d.Instance.PressDoubleCoinsButton());
 
         var outOfCredits = Popup("OutOfCreditsPopUp", canvas);
         Btn("OutOfCreditsClose", outOfCredits, () => MenuLogic2d.Instance.CloseOutOfCreditsPopUp());

@@ -38,8 +38,9 @@ public static class Commands {
 
     public static string Tap(string name) {
         var button = Find(name).GetComponent<Button>() ?? throw new ArgumentException(name + " has no button");
+        var before = BoardCommands.Snapshot();
         if (!button.Click()) return name + " is not clickable now";
         Engine.Run(0.1f);
-        return "tapped " + name;
+        return BoardCommands.Join("tapped " + name, BoardCommands.Changes(before, BoardCommands.Snapshot()));
     }
 }

@@ -25,8 +25,7 @@ public static partial class State {
             + string.Join(" ", Enumerable.Range(1, maxLevel).Select(l => l + ":" + progress.LoadLevelStarsCount(l) + (progress.LoadLevelScore(l) > 0 ? "/" + progress.LoadLevelScore(l) : "")))
             + (Object.FindObjectOfType<FillPath>() is FillPath path ? ", path filled: " + path.GetComponent<UnityEngine.UI.Image>().fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : ""));
         var slots = Enumerable.Range(1, InventoryManager.GetNumSlots()).Select(s => "Slot" + s + "=" + InventoryManager.GetEquipmentForSlot(s));
-        sb.AppendLine("slots: " + string.Join(" ", slots) + ", rewarded video loaded: " + (AdManager.Instance != null && AdManager.Instance.IsRewardedVideoAvailable() ? "yes" : "no")
-            + ", logged in: " + (LeaderboardsController.Instance != null && LeaderboardsController.Instance.IsPlayerLoggedIn() ? PlayerPrefs.GetString(GlobalDeclarations.PlayerNameKey) : "no"));
+        sb.AppendLine("slots: " + string.Join(" ", slots) + ", logged in: " + (LeaderboardsController.Instance != null && LeaderboardsController.Instance.IsPlayerLoggedIn() ? PlayerPrefs.GetString(GlobalDeclarations.PlayerNameKey) : "no"));
         var open = Object.FindObjectsOfType<LevelPanelManager>().Select(p => p.gameObject)
             .Concat(Object.FindObjectsOfType<BaseTutorial>().Select(t => t.gameObject))
             .Concat(Object.FindObjectsOfType<ConfigurePowerUpList>().Select(c => c.gameObject))

@@ -116,7 +116,7 @@ public class AdManager : TrickBehaviour2D {
                 return;
             }
 
-            if (_handleRewardBasedVideoFailedToLoad != null) {
+            if (_handleRewardBasedVideoRewarded != null) {
                 // Remove old event handlers
                 _rewardBasedVideo.OnAdFailedToLoad -= _handleRewardBasedVideoFailedToLoad;
                 _rewardBasedVideo.OnAdRewarded -= _handleRewardBasedVideoRewarded;

@@ -219,6 +219,15 @@ public class MenuLogic2d : TrickBehaviour2D
 		MusicManager.Instance.PlayLevelMusic();
 	}
 
+	public void PressDoubleCoinsButton()
+	{
+		AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) =>
+		{
+			DuplicateCoinReward();
+			OpenPurchaseStatusPopUp(GlobalDeclarations.PurchaseResult.RewardDuplicated, null);
+		}, null, null, null);
+	}
+
 	public void PauseShow(Action<string> ClosePauseCallback)
 	{
 		// A second pause request while the panel is already open is ignored, so the panel does not
@@ -412,9 +421,7 @@ public class MenuLogic2d : TrickBehaviour2D
 	public void PressRefreshButton()
 	{
 		int credits = InventoryManager.GetCredits();
-		// Restarting needs the infinite-credit state; anything else only opens the out-of-credits
-		// pop-up, and credits is never read.
-		if (!InventoryManager.IsInfiniteCredits())
+		if (credits < 1 && !InventoryManager.IsInfiniteCredits())
 		{
 			MusicManager.Instance.PlayButtonPressedSound();
 			OpenOutOfCreditsPopUp();

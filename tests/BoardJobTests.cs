@@ -235,15 +235,19 @@ public class BoardJobTests : IDisposable {
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<RobotArmAnimation>());
     }
 
-    // Job 17: the win panel's double coins: the round's coins count twice.
+    // Jobs 17 and 36: the win panel's double coins shows the rewarded video; its reward counts the round's coins
+    // twice and opens the "Congrats!" popup.
     [Fact]
-    public void DoubleCoins() {
+    public void DoubleCoinsAfterRewardedVideo() {
         Play(("CoinAmmount", 50));
         Do("enter Coin1", "enter Coin2");
         KillAll();
         Do("tap DoubleCoinsButton");
         Assert.Equal(54, InventoryManager.Instance.GetCoinAmount());
         Assert.Equal("4", GameObject.Find("WinPanel").GetComponent<LevelPanelManager>().Coins.text);
+        Assert.True(PlayerPrefs.HasKey(GlobalDeclarations.LastVideoSeenTimestamp));
+        Assert.True(Open("PurchaseStatusPopUp"));
+        Assert.Equal(GlobalStrings.RewardDuplicatedTitle, GameObject.Find("PurchaseStatusPopUp").GetComponent<PurchaseResultDialog>().Title.text);
     }
 
     // Job 18: a power-up equipped in slot 1 is used on the board: the ball turns into it, one fewer left.
@@ -294,18 +298,33 @@ public class BoardJobTests : IDisposable {
         Assert.False(GameLogic2d.AreFlippersDisabled);
     }
 
-    // Job 22: restart with infinite credits: confirm, a credit spent, the level loaded afresh.
+    // Job 22: restart with a credit left: confirm, a credit spent, the level loaded afresh; with none, the
+    // out-of-credits popup instead; after a loss, the lose panel's retry loads the level again.
     [Fact]
     public void Restart() {
-        Play(("InfCredPurch", 1));
-        int credits = InventoryManager.GetCredits();
+        Play();
+        int credits = InventoryManager.GetCredits(), balls = GameLogic2d.Instance.GetRemainingBalls();
         var level = SceneLevelManager.Instance;
-        Do("hit Bumper1", "tap PauseButton", "tap RestartButton");
+        Do("enter DeadZone", "wait 3", "hold", "wait 1", "release", "hit Bumper1", "tap PauseButton", "tap RestartButton");
         Assert.True(Open("ConfirmPanel"));
         Do("tap ConfirmButton", "wait 2");
         Assert.Equal(credits - 1, InventoryManager.GetCredits());
         Assert.NotSame(level, SceneLevelManager.Instance);
         Assert.Equal(0, Score);
+        Assert.Equal(balls, GameLogic2d.Instance.GetRemainingBalls());
+
+        PlayerPrefs.SetInt(GlobalDeclarations.CreditsKey, 0);
+        Do("tap IntroSkip", "wait 6", "hold", "wait 1", "release", "tap PauseButton", "tap RestartButton");
+        Assert.True(Open("OutOfCreditsPopUp"));
+        Assert.False(Open("ConfirmPanel"));
+
+        level = SceneLevelManager.Instance;
+        Do("tap OutOfCreditsClose", "tap ResumeButton", "wait 4", "hold", "wait 1", "release");
+        LoseAllBalls();
+        PlayerPrefs.SetInt(GlobalDeclarations.CreditsKey, 1);
+        Do("tap RetryButton", "wait 2");
+        Assert.NotSame(level, SceneLevelManager.Instance);
+        Assert.False(Open("MissionFailedPanel"));
     }
 
     // Job 23: back to the map from the pause panel after confirming.

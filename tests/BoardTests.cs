@@ -1,4 +1,5 @@
-// Board rules: the continue's rising token cost, the score multiplier on a hit, and the level's best result kept.
+// Board rules: the continue's rising token cost, the score multiplier on a hit, the level's best result kept, and
+// the rewarded video's reward going to its latest caller.
 using Com.LuisPedroFonseca.ProCamera2D;
 using TMPro;
 using UnityEngine;
@@ -125,5 +126,18 @@ public class BoardTests : GameTest {
         Assert.Equal(3, progress.LoadLevelStarsCount(3));
         Assert.Equal(2000, progress.LoadLevelScore(3));
         Assert.Equal(0, progress.LoadLevelStarsCount(1));
+    }
+
+    // A later scene's rewarded video rewards its own caller only: the earlier caller's handler is detached.
+    [Fact]
+    public void ARewardedVideoRewardsOnlyItsLatestCaller() {
+        int first = 0, second = 0;
+        Make<AdManager>();
+        Engine.Step(0.02f);
+        AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) => first++, null, null, null);
+        Make<AdManager>();
+        Engine.Step(0.02f);
+        AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) => second++, null, null, null);
+        Assert.Equal((1, 1), (first, second));
     }
 }

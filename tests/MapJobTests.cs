@@ -1,5 +1,5 @@
 // One test for each job of the main menu and map, the shop, ads, leaderboards and the map tutorials
-// (shared/jobs.md 25-40, 42): the "MainMenu" scene built and opened as the host does, the job driven with the
+// (shared/jobs.md 25-35, 37-40, 42; the rewarded ad, 36, is shown on the board's win panel): the "MainMenu" scene built and opened as the host does, the job driven with the
 // host's commands, its result read from the game's own state.
 using System;
 using System.Linq;
@@ -197,12 +197,6 @@ public class MapJobTests : IDisposable {
         Run("tap SpecialBallsTabButton");
         Assert.False(Shown("PowerBallsTab"));
         Assert.True(Shown("RobodexHolyBall/ItemBg"));
-    }
-
-    [Fact]
-    public void Job36_TheMapLoadsARewardedVideo() {
-        Open();
-        Assert.True(AdManager.Instance.IsRewardedVideoAvailable());
     }
 
     [Fact]
