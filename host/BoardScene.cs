@@ -38,6 +38,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using static Scenes;
 
 public static partial class Scenes {
     static partial void Board() => BoardScene.Build();
@@ -985,59 +986,12 @@ public static class BoardScene {
         bumper.IsSlingshot = slingshot;
     }
 
-    // ------------------------------------------------------------------ small builders
+    // ------------------------------------------------------------------ small builders (those both scenes use: Scenes.cs)
 
     // The live (scene) instance of T: a prefab's button reaches the copy the level made of it.
     static T Live<T>() where T : Object => Object.FindObjectOfType<T>();
 
-    static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(i => new Sprite { name = "Sprite" + i }).ToArray();
     static Color[] Colors(int n) => Enumerable.Range(0, n).Select(i => Color.white).ToArray();
-    static AudioClip Clip(string name) => new AudioClip { name = name, length = 0.3f };
-
-    static RuntimeAnimatorController Controller(string prefix, params string[] clips) =>
-        new RuntimeAnimatorController { name = prefix, animationClips = clips.Select(c => new AnimationClip { name = prefix + c, length = 0.5f }).ToArray() };
-
-    static Animator Anim(GameObject go, params string[] clips) {
-        var animator = go.AddComponent<Animator>();
-        animator.runtimeAnimatorController = Controller(go.name, clips);
-        return animator;
-    }
-
-    static Text Label(string name, GameObject parent, string text = "") {
-        var label = O(name, parent).AddComponent<Text>();
-        label.text = text;
-        return label;
-    }
-
-    static GameObject Btn(string name, GameObject parent, UnityAction onClick) {
-        var go = O(name, parent);
-        go.AddComponent<Image>();
-        var button = go.AddComponent<Button>();
-        if (onClick != null) button.onClick.AddListener(onClick);
-        return go;
-    }
-
-    // A button that buys one ShopConfig item with real money (PurchaseItem with SetShopItem, as placed in a scene).
-    static GameObject ShopItemButton(string name, GameObject parent, string itemId) {
-        var go = Btn(name, parent, null);
-        var purchase = go.AddComponent<PurchaseItem>();
-        go.AddComponent<SetShopItem>().ShopItemId = itemId;
-        go.GetComponent<Button>().onClick.AddListener(purchase.DoPurchase);
-        return go;
-    }
-
-    // A popup: LevelPanelManager with its opening and closing clips, hidden until opened.
-    static GameObject Popup(string name, GameObject parent, bool withTexts = false) {
-        var go = O(name, parent);
-        Anim(go, "Open", "Close");
-        var panel = go.AddComponent<LevelPanelManager>();
-        if (withTexts) {
-            panel.Title = Label(name + "Title", go);
-            panel.Score = Label(name + "Score", go);
-        }
-        go.SetActive(false);
-        return go;
-    }
 }
 
 // Host side: names the invaders the level's Block spawns after their spawn points' order (Invader1, Invader2...),

@@ -23,6 +23,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using static Scenes;
 
 public static partial class Scenes {
     static partial void MainMenu() => MainMenuScene.Build();
@@ -30,6 +31,7 @@ public static partial class Scenes {
 
 public static class MainMenuScene {
     const int MapLevels = 16; // MissionConfig.LevelConfiguration holds 16 levels
+    const float PopupClip = 0.25f; // the map's popups open and close in a quarter second
 
     static GameObject Obj(string name, GameObject parent = null) => Scenes.Obj(name, parent);
 
@@ -68,7 +70,7 @@ public static class MainMenuScene {
         path.AddComponent<Image>();
         path.AddComponent<FillPath>().PathChapter = 1;
         var logo = Obj("ChapterLogo", mapGo);
-        Anim(logo, 3);
+        Anim(logo, "In", "Idle", "Out");
         var logoManager = logo.AddComponent<ChapterLogoAnimationManager>();
         logoManager.MinY = -5f;
         logoManager.MaxY = 30f;
@@ -83,13 +85,13 @@ public static class MainMenuScene {
         hud.CreditCountdown = Label("CreditCountdown", hud.Credits);
 
         // Popups, each with a LevelPanelManager (open/close clips).
-        var levelStart = Popup("LevelStartPopUp", canvas);
-        var outOfCredits = Popup("OutOfCreditsPopUp", canvas);
-        var miniShop = Popup("MiniShopPopUp", canvas);
-        var purchaseStatus = Popup("PurchaseStatusPopUp", canvas);
-        var store = Popup("StorePopUp", canvas);
-        var leaderboard = Popup("LeaderboardPopUp", canvas);
-        var logIn = Popup("LogInPopUp", canvas);
+        var levelStart = Popup("LevelStartPopUp", canvas, clipLength: PopupClip);
+        var outOfCredits = Popup("OutOfCreditsPopUp", canvas, clipLength: PopupClip);
+        var miniShop = Popup("MiniShopPopUp", canvas, clipLength: PopupClip);
+        var purchaseStatus = Popup("PurchaseStatusPopUp", canvas, clipLength: PopupClip);
+        var store = Popup("StorePopUp", canvas, clipLength: PopupClip);
+        var leaderboard = Popup("LeaderboardPopUp", canvas, clipLength: PopupClip);
+        var logIn = Popup("LogInPopUp", canvas, clipLength: PopupClip);
         var powerUpList = Obj("PowerUpSelectionPopUp", canvas);
         powerUpList.SetActive(false);
 
@@ -128,7 +130,7 @@ public static class MainMenuScene {
         cancelEnabler.CancelButtons = new[] { levelStartClose };
         cancelEnabler.UIArrowMap = Obj("LevelStartMapArrow", levelStart);
         cancelEnabler.UIArrowMenu = Obj("LevelStartPlayArrow", levelStart);
-        cancelEnabler.TutorialExitAnimator = Anim(Obj("LevelStartTutorialExit", levelStart), 1);
+        cancelEnabler.TutorialExitAnimator = Anim(Obj("LevelStartTutorialExit", levelStart), "Exit");
 
         var powerUpListConfig = powerUpList.AddComponent<ConfigurePowerUpList>();
         for (int slot = 1; slot <= 3; slot++) {
@@ -214,64 +216,40 @@ public static class MainMenuScene {
         var tutorials = Obj("MapTutorialsManager", canvas);
         var tutorialsManager = tutorials.AddComponent<MapTutorialsManager>();
 
-        var select = Tutorial<MissionSelectTutorial>("MissionSelectTutorial", canvas, "MissionSelect");
-        select.t.TutorialDialogBubble = select.bubble;
-        select.t.ButtonPlay = Btn("MissionSelectNext", select.go, () => select.t.AdvanceText());
-        select.t.TutorialText = select.text;
-        select.t.HelloGraphics = select.hello;
-        select.t.WorriedGraphics = Graphic("MissionSelectWorried", select.go);
-        select.t.MissionWindowGraphics = Obj("MissionSelectWindow", select.go);
-        select.t.UIBlockingLayer = Obj("MissionSelectBlocking", select.go);
-        select.t.ShopButton = shopButton;
-        select.t.CoinsLabel = hud.Coins;
-        select.t.NextToContinue = Obj("MissionSelectNextToContinue", select.go);
-        Btn("MissionSelectSkip", select.go, () => select.t.SkipTutorial());
+        var select = Tutorial<MissionSelectTutorial>("MissionSelectTutorial", canvas, "MissionSelect", t => {
+            t.MissionWindowGraphics = Obj("MissionSelectWindow", t.gameObject);
+            t.ShopButton = shopButton;
+            t.CoinsLabel = hud.Coins;
+            t.NextToContinue = Obj("MissionSelectNextToContinue", t.gameObject);
+        });
 
-        var explain = Tutorial<MissionExplainTutorial>("MissionExplainTutorial", canvas, "MissionExplain");
-        explain.t.TutorialDialogBubble = explain.bubble;
-        explain.t.ButtonPlay = Btn("MissionExplainNext", explain.go, () => explain.t.AdvanceText());
-        explain.t.TutorialText = explain.text;
-        explain.t.HelloGraphics = explain.hello;
-        explain.t.WorriedGraphics = Graphic("MissionExplainWorried", explain.go);
-        explain.t.RobotPointing = Obj("MissionExplainPointing", explain.go);
-        explain.t.UIBlockingLayer = Obj("MissionExplainBlocking", explain.go);
-        explain.t.MissionGlow = Obj("MissionGlow", explain.go);
-        Btn("MissionExplainSkip", explain.go, () => explain.t.SkipTutorial());
-        levelStart.AddComponent<MissionExplainTutorialEnabler>().MissionExplainTutorial = explain.go;
+        var explain = Tutorial<MissionExplainTutorial>("MissionExplainTutorial", canvas, "MissionExplain", t => {
+            t.RobotPointing = Obj("MissionExplainPointing", t.gameObject);
+            t.MissionGlow = Obj("MissionGlow", t.gameObject);
+        });
+        levelStart.AddComponent<MissionExplainTutorialEnabler>().MissionExplainTutorial = explain.gameObject;
         levelStart.AddComponent<PowerUpEquipTutorialEnabler>();
 
-        var equipTutorial = Tutorial<PowerUpEquipTutorial>("PowerUpEquipTutorial", canvas, "PowerUpTutorial");
-        equipTutorial.t.TutorialDialogBubble = equipTutorial.bubble;
-        equipTutorial.t.ButtonPlay = Btn("PowerUpTutorialNext", equipTutorial.go, () => equipTutorial.t.AdvanceText());
-        equipTutorial.t.TutorialText = equipTutorial.text;
-        equipTutorial.t.HelloGraphics = equipTutorial.hello;
-        equipTutorial.t.WorriedGraphics = Graphic("PowerUpTutorialWorried", equipTutorial.go);
-        equipTutorial.t.PowerUpPopUpArrow = Btn("PowerUpTutorialOpenList", equipTutorial.go, () => equipTutorial.t.OpenPowerUpSelection());
-        equipTutorial.t.EquipButtonArrow = Obj("PowerUpTutorialEquipArrow", equipTutorial.go);
-        equipTutorial.t.ShopArrow = Obj("PowerUpTutorialShopArrow", equipTutorial.go);
-        equipTutorial.t.SlotArrow = Obj("PowerUpTutorialSlotArrow", equipTutorial.go);
-        equipTutorial.t.UIBlockingLayer = Obj("PowerUpTutorialBlocking", equipTutorial.go);
-        equipTutorial.t.NextToContinue = Obj("PowerUpTutorialNextToContinue", equipTutorial.go);
-        equipTutorial.t.PowerUpSelectionPopUp = powerUpList;
-        Btn("PowerUpTutorialSkip", equipTutorial.go, () => equipTutorial.t.SkipTutorial());
+        var equipTutorial = Tutorial<PowerUpEquipTutorial>("PowerUpEquipTutorial", canvas, "PowerUpTutorial", t => {
+            t.PowerUpPopUpArrow = Btn("PowerUpTutorialOpenList", t.gameObject, () => t.OpenPowerUpSelection());
+            t.EquipButtonArrow = Obj("PowerUpTutorialEquipArrow", t.gameObject);
+            t.ShopArrow = Obj("PowerUpTutorialShopArrow", t.gameObject);
+            t.SlotArrow = Obj("PowerUpTutorialSlotArrow", t.gameObject);
+            t.NextToContinue = Obj("PowerUpTutorialNextToContinue", t.gameObject);
+            t.PowerUpSelectionPopUp = powerUpList;
+        });
 
-        var thanks = Tutorial<FireRobotThanksStoryDialog>("FireRobotThanksStoryDialog", canvas, "FireRobot");
-        thanks.t.TutorialDialogBubble = thanks.bubble;
-        thanks.t.ButtonPlay = Btn("FireRobotNext", thanks.go, () => thanks.t.AdvanceText());
-        thanks.t.TutorialText = thanks.text;
-        thanks.t.HelloGraphics = thanks.hello;
-        thanks.t.WorriedGraphics = Graphic("FireRobotWorried", thanks.go);
-        thanks.t.ThinkingGraphics = Graphic("FireRobotThinking", thanks.go);
-        thanks.t.AgressiveGraphics = Graphic("FireRobotAgressive", thanks.go);
-        thanks.t.UIBlockingLayer = Obj("FireRobotBlocking", thanks.go);
-        thanks.t.NextToContinue = Obj("FireRobotNextToContinue", thanks.go);
-        Btn("FireRobotSkip", thanks.go, () => thanks.t.SkipTutorial());
+        var thanks = Tutorial<FireRobotThanksStoryDialog>("FireRobotThanksStoryDialog", canvas, "FireRobot", t => {
+            t.ThinkingGraphics = Graphic("FireRobotThinking", t.gameObject);
+            t.AgressiveGraphics = Graphic("FireRobotAgressive", t.gameObject);
+            t.NextToContinue = Obj("FireRobotNextToContinue", t.gameObject);
+        });
 
-        tutorialsManager.MissionSelectTutorial = select.go;
-        tutorialsManager.PowerUpEquipTutorial = equipTutorial.go;
-        tutorialsManager.FireRobotThanksStoryDialog = thanks.go;
+        tutorialsManager.MissionSelectTutorial = select.gameObject;
+        tutorialsManager.PowerUpEquipTutorial = equipTutorial.gameObject;
+        tutorialsManager.FireRobotThanksStoryDialog = thanks.gameObject;
         // MapTutorialsManager.Start shows the story when its query says so.
-        thanks.go.SetActive(false);
+        thanks.gameObject.SetActive(false);
     }
 
     // The store: four tabs whose lists are built from ShopConfig, restore, and the credit timer.
@@ -422,17 +400,6 @@ public static class MainMenuScene {
         return item;
     }
 
-    // A button that buys one ShopConfig item (PurchaseItem with SetShopItem, as placed in a scene).
-    static GameObject ShopItemButton(string name, GameObject parent, string itemId, bool redirectToGame, bool coins) {
-        var go = Btn(name, parent, null);
-        var purchase = go.AddComponent<PurchaseItem>();
-        purchase.IsRedirectToGame = redirectToGame;
-        go.AddComponent<SetShopItem>().ShopItemId = itemId;
-        if (coins) go.GetComponent<Button>().onClick.AddListener(() => purchase.PurchaseSuccessCallback(""));
-        else go.GetComponent<Button>().onClick.AddListener(() => purchase.DoPurchase());
-        return go;
-    }
-
     static GameObject TabButton(string name, GameObject parent, bool active, UnityAction onClick) {
         var go = Btn(name, parent, onClick);
         Obj("Active", go).SetActive(active);
@@ -440,40 +407,35 @@ public static class MainMenuScene {
         return go;
     }
 
-    // A tutorial or story dialog: inactive, with its animator, text, bubble and greeting robot.
-    static (T t, GameObject go, GameObject bubble, GameObject hello, TextMeshProUGUI text) Tutorial<T>(string name, GameObject parent, string prefix) where T : Component {
+    // A map tutorial or story dialog, inactive, with its animator and the parts all four have (each class has its own
+    // fields of these names): the bubble with the text, the greeting and worried robots, the blocking layer, and the
+    // Next (AdvanceText) and Skip (SkipTutorial) buttons; `parts` adds the tutorial's own pieces before Skip.
+    static T Tutorial<T>(string name, GameObject parent, string prefix, System.Action<T> parts) where T : BaseTutorial {
         var go = Obj(name, parent);
         go.SetActive(false);
-        Anim(go, 2);
-        var t = go.AddComponent<T>();
+        Anim(go, "Enter", "Exit");
+        var tutorial = go.AddComponent<T>();
+        dynamic t = tutorial;
         var bubble = Graphic(prefix + "Bubble", go);
-        var text = Tmp(prefix + "Text", bubble);
-        return (t, go, bubble, Graphic(prefix + "Hello", go), text);
+        t.TutorialDialogBubble = bubble;
+        t.TutorialText = Tmp(prefix + "Text", bubble);
+        t.HelloGraphics = Graphic(prefix + "Hello", go);
+        t.ButtonPlay = Btn(prefix + "Next", go, () => t.AdvanceText());
+        t.WorriedGraphics = Graphic(prefix + "Worried", go);
+        t.UIBlockingLayer = Obj(prefix + "Blocking", go);
+        parts(tutorial);
+        Btn(prefix + "Skip", go, () => t.SkipTutorial());
+        return tutorial;
     }
 
     // An object with an animator (robot poses, dialog bubbles).
     static GameObject Graphic(string name, GameObject parent) {
         var go = Obj(name, parent);
-        Anim(go, 2);
+        Anim(go, "Idle", "Open");
         return go;
     }
 
-    static GameObject Popup(string name, GameObject parent) {
-        var go = Obj(name, parent);
-        go.SetActive(false);
-        Anim(go, 2, 0.25f);
-        go.AddComponent<LevelPanelManager>();
-        return go;
-    }
     static LevelPanelManager Panel(GameObject go) => go.GetComponent<LevelPanelManager>();
-
-    public static GameObject Btn(string name, GameObject parent, UnityAction onClick) {
-        var go = Obj(name, parent);
-        go.AddComponent<Image>();
-        var button = go.AddComponent<Button>();
-        if (onClick != null) button.onClick.AddListener(onClick);
-        return go;
-    }
 
     // A persistent OnClick entry on a prefab's button (see PersistentCall).
     static void Call(GameObject buttonGo, Component target, string method, string argument = null) {
@@ -483,22 +445,6 @@ public static class MainMenuScene {
         call.Argument = argument;
     }
 
-    public static Text Label(string name, GameObject parent, string text = "") {
-        var label = Obj(name, parent).AddComponent<Text>();
-        label.text = text;
-        return label;
-    }
     public static TextMeshProUGUI Tmp(string name, GameObject parent) => Obj(name, parent).AddComponent<TextMeshProUGUI>();
 
-    public static Animator Anim(GameObject go, int clips, float length = 0.5f) {
-        var animator = go.AddComponent<Animator>();
-        animator.runtimeAnimatorController = new RuntimeAnimatorController {
-            name = go.name,
-            animationClips = Enumerable.Range(0, clips).Select(i => new AnimationClip { name = go.name + "_" + i, length = length }).ToArray()
-        };
-        return animator;
-    }
-
-    static Sprite[] Sprites(int n) => Enumerable.Range(0, n).Select(i => new Sprite()).ToArray();
-    static AudioClip Clip(string name) => new AudioClip { name = name, length = 0.2f };
 }

@@ -24,8 +24,7 @@ public class BreakoutBumper : TrickBehaviour2D {
     }
 
     private void Start() {
-        if (BoardStateManager.Instance != null)
-            BoardStateManager.Instance.BreakoutBumpers.Add(this);
+        BoardStateManager.Instance.BreakoutBumpers.Add(this);
     }
 
     public void MoveLeft() {

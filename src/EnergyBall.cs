@@ -23,9 +23,6 @@ public class EnergyBall : TrickBehaviour2D {
     }
 
     private void Start() {
-        if (PinballCadetMissionManager.Instance == null)
-            return;
-
         PinballCadetMissionManager.Instance.AddEnergyBall(this);
         Initialize(0f, PinballCadetMissionManager.CurrentBallLevel);
     }
@@ -39,9 +36,7 @@ public class EnergyBall : TrickBehaviour2D {
         transform.DOKill();
         isCollected = false;
 
-        var colors = PinballCadetMissionManager.Instance != null
-            ? PinballCadetMissionManager.Instance.EnergyBallColors
-            : null;
+        var colors = PinballCadetMissionManager.Instance.EnergyBallColors;
         if (colors != null && colors.Length > 0 && spriteRenderer != null)
             spriteRenderer.color = colors[Mathf.Max(0, level - 1) % colors.Length];
 

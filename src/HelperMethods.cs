@@ -135,23 +135,13 @@ public static class HelperMethods {
 
     /// <summary>
     /// A random point just beyond the left (side below 0) or right side of the board, at a random
-    /// height of the board. Uses the board's bounds when BoardSettings is present, or its defaults.
+    /// height of the board (BoardSettings' bounds).
     /// </summary>
     public static Vector3 GetRandomOutOfBoardPosition(int side) {
-        float left = -7.8f;
-        float right = 7.8f;
-        float top = 13.7f;
-        float bottom = -13.7f;
+        BoardSettings board = BoardSettings.Instance;
 
-        if (BoardSettings.Instance != null) {
-            left = BoardSettings.Instance.BoardLeftBoundary;
-            right = BoardSettings.Instance.BoardRightBoundary;
-            top = BoardSettings.Instance.BoardTopBoundary;
-            bottom = BoardSettings.Instance.BoardBottomBoundary;
-        }
-
-        float x = side < 0 ? left - OutOfBoardMargin : right + OutOfBoardMargin;
-        float y = Random.Range(bottom, top);
+        float x = side < 0 ? board.BoardLeftBoundary - OutOfBoardMargin : board.BoardRightBoundary + OutOfBoardMargin;
+        float y = Random.Range(board.BoardBottomBoundary, board.BoardTopBoundary);
 
         return new Vector3(x, y, 0f);
     }

@@ -32,9 +32,6 @@ public class MultiBallGate : TrickBehaviour2D {
         if (GateBlocker != null)
             GateBlocker.SetActive(true);
 
-        if (GateLights == null || PinballCadetMissionManager.Instance == null)
-            return;
-
         // The manager pairs lights and switches by index and lights them from the last one down.
         for (int i = 0; i < GateLights.Count; i++) {
             GateLights[i].enabled = false;

@@ -44,9 +44,7 @@ public class RobotArmAnimation : TrickBehaviour2D {
         _charge = 0f;
         _chargedReported = false;
 
-        if (animator != null && animator.runtimeAnimatorController != null
-            && animator.runtimeAnimatorController.animationClips.Length > 0)
-            animator.Play(animator.runtimeAnimatorController.animationClips[0].name, 0, 0);
+        animator.Play(animator.runtimeAnimatorController.animationClips[0].name, 0, 0);
     }
 
     /// <summary>

@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Reads the player's input for the flippers: a touch on the left half of the screen (or the left
-/// arrow key, or the mouse on that half) holds the left flippers up, the right half the right
-/// ones. While GameLogic2d.AreFlippersDisabled is set nothing counts as pressed. BoardStateManager
-/// moves the flippers from IsLeftScreenPressed/IsRightScreenPressed.
+/// Reads the player's input for the flippers: a touch on the left half of the screen holds the
+/// left flippers up, the right half the right ones. While GameLogic2d.AreFlippersDisabled is set
+/// nothing counts as pressed. BoardStateManager moves the flippers from
+/// IsLeftScreenPressed/IsRightScreenPressed.
 /// </summary>
 public class TapInput : TrickBehaviour2D {
     public static TapInput Instance;
@@ -25,7 +25,6 @@ public class TapInput : TrickBehaviour2D {
 
         if (!GameLogic2d.AreFlippersDisabled) {
             ReadTouches(ref left, ref right);
-            ReadMouseAndKeys(ref left, ref right);
         }
 
         bool changed = left != IsLeftScreenPressed || right != IsRightScreenPressed;
@@ -36,7 +35,7 @@ public class TapInput : TrickBehaviour2D {
         // The board is told on every change, and every frame while a side is held: a flipper
         // inside a vicinity zone only goes up once a ball is in the zone, which can happen
         // while the side is already held. The flippers ignore repeated calls otherwise.
-        if ((changed || left || right) && BoardStateManager.Instance != null)
+        if (changed || left || right)
             BoardStateManager.Instance.MoveFlippers();
     }
 
@@ -54,20 +53,5 @@ public class TapInput : TrickBehaviour2D {
             else
                 right = true;
         }
-    }
-
-    private void ReadMouseAndKeys(ref bool left, ref bool right) {
-        if (Input.GetMouseButton(0)) {
-            if (Input.mousePosition.x < Screen.width / 2f)
-                left = true;
-            else
-                right = true;
-        }
-
-        if (Input.GetKey(KeyCode.LeftArrow))
-            left = true;
-
-        if (Input.GetKey(KeyCode.RightArrow))
-            right = true;
     }
 }

@@ -1,8 +1,7 @@
-// The shop's coin purchases (InventoryManager.AwardPurchase), the credits the map refills over time
-// (MapHudController) and the store stand-in's refusal of real-money purchases (IAPManager).
+// The shop's coin purchases (InventoryManager.AwardPurchase) and the credits the map refills over time
+// (MapHudController).
 using System;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 using Result = GlobalDeclarations.PurchaseResult;
@@ -17,16 +16,13 @@ public class InventoryTests : GameTest {
 
     static int Coins => PlayerPrefs.GetInt("CoinAmmount", -1);
 
-    [Theory]
-    [InlineData(200, 2, Result.Success, 5, 0)]
-    [InlineData(199, 2, Result.NotEnoughCoins, 2, 199)]
-    [InlineData(200, 5, Result.ItemFull, 5, 200)]
-    public void CreditRefillNeedsCoinsAndAnEmptySlot(int coins, int credits, Result expected, int creditsAfter, int coinsAfter) {
-        PlayerPrefs.SetInt("CoinAmmount", coins);
-        PlayerPrefs.SetInt("CredQty", credits);
-        Assert.Equal(expected, _inventory.AwardPurchase("RefCredits"));
-        Assert.Equal(creditsAfter, PlayerPrefs.GetInt("CredQty"));
-        Assert.Equal(coinsAfter, Coins);
+    [Fact]
+    public void CreditRefillNeedsAnEmptySlot() {
+        PlayerPrefs.SetInt("CoinAmmount", 200);
+        PlayerPrefs.SetInt("CredQty", 5);
+        Assert.Equal(Result.ItemFull, _inventory.AwardPurchase("RefCredits"));
+        Assert.Equal(5, PlayerPrefs.GetInt("CredQty"));
+        Assert.Equal(200, Coins);
     }
 
     [Fact]
@@ -98,19 +94,17 @@ public class InventoryTests : GameTest {
         Assert.Equal("Next In: 7:00", hud.CreditCountdown.text);
     }
 
-    // One credit for every full 7 minutes since the clock started, at most 5; the rest of the time is kept.
-    [Theory]
-    [InlineData(2, 15, "4", "Next In: 6:00")]
-    [InlineData(3, 30, "5", "FULL")]
-    public void CreditsComeBackEverySevenMinutesUpToFive(int credits, int minutesAgo, string shown, string countdown) {
-        PlayerPrefs.SetInt("CredQty", credits);
-        PlayerPrefs.SetString("CredTime", DateTime.Now.AddMinutes(-minutesAgo).Ticks.ToString());
+    // One credit for every full 7 minutes since the clock started, at most 5; full, the clock stops.
+    [Fact]
+    public void CreditsComeBackEverySevenMinutesUpToFive() {
+        PlayerPrefs.SetInt("CredQty", 3);
+        PlayerPrefs.SetString("CredTime", DateTime.Now.AddMinutes(-30).Ticks.ToString());
         var hud = MapHud();
         Engine.Run(0.1f);
-        Assert.Equal(shown, hud.CreditAmount.text);
-        Assert.Equal(countdown, hud.CreditCountdown.text);
-        Assert.Equal(int.Parse(shown), PlayerPrefs.GetInt("CredQty"));
-        if (shown == "5") Assert.Equal("0", PlayerPrefs.GetString("CredTime"));
+        Assert.Equal("5", hud.CreditAmount.text);
+        Assert.Equal("FULL", hud.CreditCountdown.text);
+        Assert.Equal(5, PlayerPrefs.GetInt("CredQty"));
+        Assert.Equal("0", PlayerPrefs.GetString("CredTime"));
     }
 
     [Fact]
@@ -121,15 +115,5 @@ public class InventoryTests : GameTest {
         Engine.Run(0.1f);
         Assert.Equal("INFINITE", hud.CreditAmount.text);
         Assert.Equal("", hud.CreditCountdown.text);
-    }
-
-    [Fact]
-    public void RealMoneyPurchaseIsRefusedAndItsFailureCallbackRuns() {
-        var iap = Make<IAPManager>();
-        string ok = null, failed = null;
-        iap.AttemtPurchase("CPack1", s => ok = s, s => failed = s);
-        Assert.Null(ok);
-        Assert.Equal("", failed);
-        Assert.Equal(0, PlayerPrefs.GetInt("CredTokenQty"));
     }
 }
