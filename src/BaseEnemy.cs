@@ -84,6 +84,8 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
     protected int _frameCount;
 
     protected CoroutineHandle _shootingHandle;
+    protected CoroutineHandle _iceShineHandle;
+    protected CoroutineHandle _meltIceHandle;
 
     public abstract void ManualUpdate(Vector3 velocity);
     public abstract void SetVelocity(Vector3 newVelocity);
@@ -1089,7 +1091,7 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
 
     private void PlayIceBreakAnimation()
     {
-        StopCoroutine("PlayIceShineAnimation");
+        Timing.KillCoroutines(_iceShineHandle);
         var animator = FrozenGraphicsRoot.GetComponent<Animator>();
         animator.Play(animator.runtimeAnimatorController.animationClips[1].name, 0, 0);
     }
@@ -1133,8 +1135,8 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
             return;
         }
 
-        StopCoroutine("MeltIce");
-        StopCoroutine("PlayIceShineAnimation");
+        Timing.KillCoroutines(_meltIceHandle);
+        Timing.KillCoroutines(_iceShineHandle);
 
         var animator = GraphicsRoot.GetComponent<Animator>();
         // The body animator is stopped so the frozen sprite matches a still pose.
@@ -1150,16 +1152,16 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
 
         SetVelocity(Vector3.zero);
 
-        StartCoroutine("PlayIceShineAnimation");
+        _coroutineHandles.Add(_iceShineHandle = Timing.RunCoroutine(_PlayIceShineAnimation()));
 
     }
 
     public void Unfreeze()
     {
-        StopCoroutine("PlayIceShineAnimation");
+        Timing.KillCoroutines(_iceShineHandle);
         var animator = GraphicsRoot.GetComponent<Animator>();
         animator.enabled = true;
-        _coroutineHandles.Add(Timing.RunCoroutine(_MeltIce()));
+        _coroutineHandles.Add(_meltIceHandle = Timing.RunCoroutine(_MeltIce()));
     }
 
     public void RegisterWithFreezeManager()

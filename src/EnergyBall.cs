@@ -73,6 +73,7 @@ public class EnergyBall : TrickBehaviour2D {
 
         // Counted before the orb hides, so the manager's reset sees it as collected.
         PinballCadetMissionManager.Instance.CollectEnergyBall();
+        PinballCadetMissionManager.IncreaseTotalEnergy(1);
 
         gameObject.SetActive(false);
     }

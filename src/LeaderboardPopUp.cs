@@ -176,7 +176,7 @@ public class LeaderboardPopUp : TrickBehaviour2D
 			// Page p covers entries p*10 to p*10+9, so page 1 shows 10 to 19. Running out of data
 			// marks the last page, which disables Next.
 			for (int i = _currentPage * 10; i < (_currentPage * 10) + 10; i++) {
-				if (i >= leaderBoardEntries.Count - 1) {
+				if (i >= leaderBoardEntries.Count) {
 					isExtraPage = true;
 					break;
 				}

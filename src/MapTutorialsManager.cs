@@ -54,7 +54,7 @@ public class MapTutorialsManager : TrickBehaviour2D {
 
 	// Show power up tutorial 
 	public bool ShouldEnablePowerUpEquipTutorial() {
-		if(_tutorial5HealBallComplete && !_tutorial6PowerUpEquipComplete) {
+		if(_tutorial5HealBallComplete && PlayerPrefs.GetInt(GlobalDeclarations.Tutorial6_PowerUpEquip, 0) == 0) {
 			return true;
 		}
 		return false;

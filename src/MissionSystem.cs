@@ -64,6 +64,7 @@ public static class MissionSystem {
     private static int _killCount;
     private static bool[] _objectivesDone;
     private static bool _completionStarted;
+    private static int _killsAtAccomplishment;
     private static HashSet<Coin2d> _coinsSeen = new HashSet<Coin2d>();
     private static HashSet<PiecedEnemyController> _bossesSeen = new HashSet<PiecedEnemyController>();
     #endregion
@@ -76,6 +77,7 @@ public static class MissionSystem {
         _killCount = 0;
         KillCamShown = false;
         _completionStarted = false;
+        _killsAtAccomplishment = -1;
         _objectivesDone = new bool[_missions != null ? _missions.Length : 0];
         _coinsSeen.Clear();
         _bossesSeen.Clear();
@@ -103,6 +105,10 @@ public static class MissionSystem {
         }
 
         bool accomplished = IsAccomplished(_killCount, score);
+
+        if (accomplished && _killsAtAccomplishment < 0) {
+            _killsAtAccomplishment = _killCount;
+        }
 
         if (!silent && completedText != null && GameHudController.Instance != null) {
             string nextText = accomplished
@@ -141,21 +147,19 @@ public static class MissionSystem {
     }
 
     /// <summary>
-    /// Whether a kill about to happen (its score not added yet, the enemy already dying) ends the
-    /// mission, so the kill cam can follow it.
+    /// Whether a kill, counted already (its score not added yet, the enemy already dying), ends the
+    /// mission, so the kill cam can follow it: its count may have accomplished the mission.
     /// </summary>
     public static bool WillCompleteMission(int enemyScore, bool countsTowardsWinning) {
-        if (!_isRunning || _completionStarted || VictoryType == GlobalDeclarations.VictoryType.BonusTime) {
+        if (!_isRunning || VictoryType == GlobalDeclarations.VictoryType.BonusTime) {
             return false;
         }
 
-        int score = CurrentScore();
-
-        if (IsAccomplished(_killCount, score)) {
-            return false;
+        if (IsMissionAccomplished()) {
+            return countsTowardsWinning && _killsAtAccomplishment == _killCount;
         }
 
-        return IsAccomplished(_killCount + (countsTowardsWinning ? 1 : 0), score + enemyScore);
+        return IsAccomplished(_killCount, CurrentScore() + enemyScore);
     }
 
     /// <summary>

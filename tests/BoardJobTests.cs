@@ -104,7 +104,7 @@ public class BoardJobTests : IDisposable {
     }
 
     // Job 7: a wave of targets brings the worm boss; beating it raises the board's stage, counts the mission in
-    // PlayerPrefs and shows the banner.
+    // PlayerPrefs and shows the banner; a collected energy ball counts in the energy total.
     [Fact]
     public void TargetsAndWormMission() {
         Play();
@@ -114,6 +114,8 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1, BoardStateManager.Instance.GetBaseState());
         Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.DefeatWorm));
         Assert.Equal(GlobalStrings.WormBossDefeatedText, MissionOverlay.Instance.TheText.text);
+        Do("enter Energy1");
+        Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.TotalEnergy));
     }
 
     // Job 8: three switches open the multiball gate; the gate gives a second ball; multiball ends at one ball.

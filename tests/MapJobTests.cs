@@ -238,12 +238,17 @@ public class MapJobTests : IDisposable {
         return (row.Find("Title").GetComponent<TMPro.TMP_Text>().text, row.Find("Score").GetComponent<TMPro.TMP_Text>().text);
     }
 
+    // The rows shown on the leaderboard page, "name score".
+    static string[] Rows() => GameObject.Find("Page1").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf)
+        .Select(t => t.Find("Title").GetComponent<TMPro.TMP_Text>().text + " " + t.Find("Score").GetComponent<TMPro.TMP_Text>().text).ToArray();
+
     [Fact]
     public void Job39_LeaderboardsShowTheServersScores() {
         Open();
         Run("tap LeaderboardButton", "wait 3");
         Assert.False(Shown("LeaderboardLoading"));
         Assert.Equal(("ace", "91000"), FirstRow());
+        Assert.Equal(new[] { "ace 91000", "orbit 64000", "nova 42000", "comet 17000" }, Rows());
 
         Run("tap WeeklyButton");
         Assert.False(Shown("Page1"));
@@ -263,9 +268,7 @@ public class MapJobTests : IDisposable {
         Assert.Equal(0, Pref("MSCoreNoContDirty"));
 
         Run("tap LeaderboardRefresh", "wait 3");
-        var rows = GameObject.Find("Page1").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf)
-            .Select(t => t.Find("Title").GetComponent<TMPro.TMP_Text>().text + " " + t.Find("Score").GetComponent<TMPro.TMP_Text>().text);
-        Assert.Contains(Program.LeaderboardUser + " 50000", rows);
+        Assert.Contains(Program.LeaderboardUser + " 50000", Rows());
         Assert.Equal("#3", Tmp("PlayerRank"));
     }
 

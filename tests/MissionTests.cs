@@ -38,10 +38,11 @@ public class MissionTests : GameTest {
         Assert.False(MissionSystem.IsMissionAccomplished());
         Assert.Equal(0, MissionSystem.GetStarNumber());
         Assert.Equal(17f / 18f, MissionSystem.ObjectiveCompletion(0), 3);
-        Assert.True(MissionSystem.WillCompleteMission(100, true));
+        Assert.False(MissionSystem.WillCompleteMission(100, true)); // the 17th kill, counted: no kill cam yet
         Assert.False(MissionSystem.WillCompleteMission(100, false));
 
         Kill(1);
+        Assert.True(MissionSystem.WillCompleteMission(100, true)); // the kill cam follows the kill that ends it
         Assert.True(MissionSystem.IsMissionAccomplished());
         Assert.True(MissionSystem.IsObjectiveComplete(0));
         Assert.Equal(3, MissionSystem.GetStarNumber());
