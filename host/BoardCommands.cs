@@ -28,7 +28,6 @@ public static class BoardCommands {
     public static string Hold() {
         var arm = Arm();
         if (arm == null) return "the launcher is not out (no ball waiting)";
-        if (Time.timeScale == 0f) return "the launcher does not charge while the game is frozen (time scale 0)";
         var before = Snapshot();
         arm.OnHold();
         Engine.Step(0.02f);
@@ -47,14 +46,15 @@ public static class BoardCommands {
     }
 
     // The physics engine reports the ball's collision with NAME: both sides' OnCollisionEnter2D, the contact point
-    // between them and the ball's velocity towards NAME.
+    // on NAME's side facing the ball (half a unit out, the board's round pieces' radius) and the ball's velocity
+    // towards NAME.
     public static string Hit(string name, string byName) {
         var target = Collider(name);
         var mover = byName != null ? Collider(byName) : BallCollider();
         var before = Snapshot();
         Vector2 a = mover.transform.position, b = target.transform.position;
         var direction = (b - a).sqrMagnitude > 0.0001f ? (b - a).normalized : Vector2.up;
-        Engine.Collide(mover, target, (a + b) / 2f, direction * 15f);
+        Engine.Collide(mover, target, b - direction * 0.5f, direction * 15f);
         Engine.Run(0.3f);
         return Join((byName ?? "ball") + " hit " + name, Changes(before, Snapshot()));
     }

@@ -18,14 +18,16 @@
 //               SecondFloorExit, MiniPlungerLeft, MiniPlungerRight, LeftFlipperZone, RightFlipperZone,
 //               FlipperLeft, FlipperRight, DeadZone, BaseGameOver, Invader1..InvaderN, Block1, IceBlock1, RingRope1,
 //               LetterA, LetterC, LetterE, Energy1..Energy4, ExtraFlipperVicinity, ExtraFlipperZone, ExtraFlipperPost,
-//               WormTail, WormBody, Head (the worm boss after a wave of targets)
+//               WormTail, WormBody, Head (the worm boss after a wave of targets), Ramp, SpitShot (an invader's
+//               shot, from level 10 on), Asteroid(Clone)/PhysicsAndLogic (the asteroid belt's, level 7)
 //
 // Levels ("LevelResources/Level{n}_1", n = 1..16 as MissionConfig defines them): LevelUI holds the intro the first ball
 // brings (ControlsTutorial: the full controls tutorial until T1CC is set, else a short "seen" path that brings the
 // launcher out); level 1 instead opens with Level1Tutorial (ShowIntroUI) and has ControlsTutorial among its elements,
 // so after the intro the launcher comes out at once and the first-ball timer brings it out again about 5 s later:
 // launch after that. LevelElements hold the level's invaders (MissionConfig's TotalEnemies, spawned through
-// SpawnPointSettings by the level's EnemyBlockController) and the story tutorials of levels 7, 15 and 16.
+// SpawnPointSettings by the level's EnemyBlockController) and the story tutorials of levels 7, 15 and 16. Level 7 plays
+// on the board with the asteroid belt (LevelBoardSymmetricalAsteroid), the others on PinballCadetBoard.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,7 +49,7 @@ public static class BoardScene {
     const int Levels = 16; // MissionConfig.LevelConfiguration holds 16 levels
 
     static bool _prefabsBuilt;
-    static GameObject _ballPrefab, _starPrefab, _enemyTemplate;
+    static GameObject _ballPrefab, _starPrefab, _enemyTemplate, _asteroidTemplate;
     static readonly Dictionary<string, GameObject> _poolPrefabs = new Dictionary<string, GameObject>();
 
     static GameObject O(string name, GameObject parent = null, string tag = null) => Scenes.Obj(name, parent, tag);
@@ -102,6 +104,9 @@ public static class BoardScene {
         var spawner = coinShower.AddComponent<CoinSpawner>();
         spawner.CoinPrefab = _poolPrefabs[GlobalDeclarations.CoinPrefab];
         spawner.XDelta = 4f;
+        var showerEnd = coinShower.AddComponent<AutoDestroy>();
+        showerEnd.lifeTime = 3f;
+        showerEnd.JustDisable = true;
         coinShower.SetActive(false);
         O("BonusLevelManager", managers).AddComponent<BonusLevelManager>().CoinShower = coinShower;
 
@@ -127,6 +132,7 @@ public static class BoardScene {
         enemies.AsteroidIceBreak = Controller("AsteroidIce", "Break");
         enemies.InvaderMainColors = Enumerable.Range(0, invaderTypes).Select(i => Color.white).ToArray();
         enemies.EnemyTemplate = _enemyTemplate;
+        enemies.AsteroidTemplate = _asteroidTemplate;
         enemies.InvaderLayerMask = 1 << 11;
 
         var missions = O("PinballCadetMissionManager", managers).AddComponent<PinballCadetMissionManager>();
@@ -342,7 +348,10 @@ public static class BoardScene {
             var mission = O("Mission" + i, pauseMissions);
             Label("Label", mission);
             O("Tick", mission);
-            O("BlockFill", mission).AddComponent<Image>();
+            var fill = O("BlockFill", mission);
+            fill.AddComponent<Image>();
+            Anim(fill, "Pulse").enabled = false;
+            fill.AddComponent<AnimatorEnabler>();
         }
         pauseMissions.AddComponent<PausePopUpMissions>();
 
@@ -462,6 +471,7 @@ public static class BoardScene {
             _ballPrefab = Engine.MakePrefab(BallPrefab());
             _starPrefab = Engine.MakePrefab(StarObject("Star", null));
             _enemyTemplate = Engine.MakePrefab(EnemyTemplate());
+            _asteroidTemplate = Engine.MakePrefab(AsteroidTemplate());
             PoolPrefabs();
             foreach (var prefab in _poolPrefabs.Values) Engine.MakePrefab(prefab);
             for (int level = 1; level <= Levels; level++)
@@ -525,9 +535,10 @@ public static class BoardScene {
         var graphics = O("GraphicsRoot", logic);
         graphics.AddComponent<MeshRenderer>();
         Anim(graphics, "Idle", "Hit", "Shoot");
-        // No deform points: a copy could not make its own (SpritePoint has no parameterless constructor), and with
-        // none the ball's impact deforms nothing.
-        graphics.AddComponent<SpriteDeformerStatic>();
+        var deformer = graphics.AddComponent<SpriteDeformerStatic>();
+        for (int y = 0; y < 3; y++)
+            for (int x = 0; x < 3; x++)
+                deformer.points.Add(new SpritePoint(new Vector2(x * 0.5f, y * 0.5f)));
         graphics.AddComponent<SpriteDeformer>();
         var trail = O("Trail", graphics);
         trail.AddComponent<ParticleSystem>();
@@ -548,6 +559,21 @@ public static class BoardScene {
         invader.FrozenGraphicsRoot = frozen;
         invader.FireGraphicsRoot = fire;
         invader.EffectsRoot = effects;
+        root.SetActive(false);
+        return root;
+    }
+
+    // What EnemyManager.AsteroidTemplate holds and AsteroidSpawnPoint copies: a root with the asteroid's physics and
+    // logic ("PhysicsAndLogic") and its graphics below it.
+    static GameObject AsteroidTemplate() {
+        var root = O("Asteroid");
+        var logic = O("PhysicsAndLogic", root, "TARGET");
+        logic.AddComponent<Rigidbody2D>().gravityScale = 0f;
+        logic.AddComponent<CircleCollider2D>();
+        var graphics = O("GraphicsRoot", logic);
+        graphics.AddComponent<SpriteRenderer>();
+        Anim(graphics, "Idle", "Hit");
+        logic.AddComponent<Asteroid>().GraphicsRoot = graphics;
         root.SetActive(false);
         return root;
     }
@@ -604,6 +630,7 @@ public static class BoardScene {
         Anim(spit, "Fly");
         spit.AddComponent<Rigidbody2D>();
         spit.AddComponent<CircleCollider2D>();
+        spit.AddComponent<EnemyProjectile>().ProjectileType = GlobalDeclarations.EnemyProjectileType.Bomb;
         _poolPrefabs[spit.name] = spit;
 
         foreach (var coinName in new[] { GlobalDeclarations.CoinPrefab, GlobalDeclarations.RedCoinPrefab })
@@ -669,7 +696,7 @@ public static class BoardScene {
         controller.LevelUI = levelUi;
         controller.LevelElements = elements;
         controller.BaseBoardName = GlobalDeclarations.BaseBoardNames.PinballCadetBase;
-        controller.LevelBoardName = GlobalDeclarations.LevelBoardNames.PinballCadetBoard;
+        controller.LevelBoardName = level == 7 ? GlobalDeclarations.LevelBoardNames.LevelBoardSymmetricalAsteroid : GlobalDeclarations.LevelBoardNames.PinballCadetBoard;
 
         if (level == GlobalDeclarations.ControlsTutorialLevel) {
             // Level 1 opens with the story intro; the controls tutorial comes with the level's elements.
@@ -844,7 +871,8 @@ public static class BoardScene {
     }
 
     // "BoardResources/<name>": the playfield: bumpers, switches and the multiball gate, targets, coins, seats,
-    // stars, a moving box and the second floor's entrance and exit.
+    // stars, a moving box, the second floor's entrance and exit, a ramp; LevelBoardSymmetricalAsteroid adds an
+    // asteroid belt.
     static GameObject LevelBoardPrefab(string name) {
         var root = O(name);
         for (int i = 1; i <= 3; i++) Bumper("Bumper" + i, root, new Vector3(-3f + 3f * (i - 1), 6f, 0f), slingshot: false);
@@ -970,7 +998,35 @@ public static class BoardScene {
         var exit = O("SecondFloorExit", root);
         exit.AddComponent<BoxCollider2D>().isTrigger = true;
         exit.AddComponent<SecondFloorExit>();
+
+        // A ramp: its trigger carries the ball along the path's points.
+        var ramp = O("Ramp", root);
+        ramp.transform.position = new Vector3(5f, 2f, 0f);
+        ramp.AddComponent<BoxCollider2D>().isTrigger = true;
+        ramp.AddComponent<PutBallOnPath>().Path = new[] { new Vector3(5f, 4f, 0f), new Vector3(5f, 12f, 0f), new Vector3(2f, 16f, 0f) }
+            .Select((p, i) => { var point = O("RampPoint" + (i + 1), ramp); point.transform.position = p; return point.transform; }).ToArray();
+
+        if (name == GlobalDeclarations.LevelBoardNames.LevelBoardSymmetricalAsteroid.ToString()) AsteroidBelt(root);
         return root;
+    }
+
+    // Every few seconds a copy of the belt's spawn point template, at the next spawn point, sends an asteroid.
+    static void AsteroidBelt(GameObject parent) {
+        var go = O("AsteroidBelt", parent);
+        var template = O("AsteroidSpawnPoint", go);
+        var spawn = template.AddComponent<AsteroidSpawnPoint>();
+        spawn.PlaceholderSprite = O("Placeholder", template);
+        spawn.PlaceholderSprite.AddComponent<SpriteRenderer>();
+        spawn.AsteroidLife = 10f;
+        template.SetActive(false);
+        var belt = go.AddComponent<AsteroidBelt>();
+        belt.AsteroidSpawnPointTemplate = template;
+        belt.SpawnPoints = new[] { -6f, 6f }.Select((x, i) => { var point = O("AsteroidBeltPoint" + (i + 1), go); point.transform.position = new Vector3(x, 20f, 0f); return point.transform; }).ToArray();
+        belt.TimeToFirstSpawn = 2f;
+        belt.TimeBetweenSpawns = 4f;
+        belt.AsteroidsDieIn = 10f;
+        belt.RandomizeSprites = true;
+        belt.AsteroidSpeed = new Vector3(0f, -2f, 0f);
     }
 
     static void Bumper(string name, GameObject parent, Vector3 position, bool slingshot) {

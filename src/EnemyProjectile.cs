@@ -75,12 +75,4 @@ public class EnemyProjectile : TrickBehaviour2D {
         if (_life <= 0)
             Explode();
     }
-
-    /// <summary>
-    /// A shot that falls out of the board is gone, like a lost ball.
-    /// </summary>
-    private void OnTriggerEnter2D(Collider2D collider) {
-        if (collider.CompareTag("DEADZONE"))
-            Explode();
-    }
 }

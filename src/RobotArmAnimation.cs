@@ -92,6 +92,7 @@ public class RobotArmAnimation : TrickBehaviour2D {
 
         var forceScale = Mathf.Lerp(GlobalDeclarations.MinBallForceScale, 1f, charge);
         Vector3 force = LaunchDirection.normalized * (GlobalDeclarations.MaxBallLauncherForce * forceScale);
+        // Vector3.zero asks SpawnBall for one of BallGenerator2d's spawn points.
         var position = LaunchPoint != null ? LaunchPoint.position : Vector3.zero;
 
         MusicManager.Instance.PlayBallSpawn();

@@ -13,13 +13,17 @@ public class BoardJobTests : IDisposable {
     static void Do(params string[] lines) { foreach (var line in lines) Commands.Run(line); }
 
     // A new start of the game with the player's saved PlayerPrefs (key, value), then level 1 from the map.
-    static void ToBoard(params (string key, int value)[] saved) {
+    static void ToBoard(params (string key, int value)[] saved) => ToLevel(1, saved);
+
+    // The same for a level unlocked by a star on each level before it.
+    static void ToLevel(int level, params (string key, int value)[] saved) {
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
         foreach (var (key, value) in saved) PlayerPrefs.SetInt(key, value);
+        for (int i = 1; i < level; i++) new PlayerPrefsMapProgressManager().SaveLevelStarsCount(i, 1);
         Time.timeScale = 1f;
         Program.Start(null);
-        Do("tap Level1", "tap PlayButton", "wait 3");
+        Do("tap Level" + level, "tap PlayButton", "wait 3");
     }
 
     // A player who has seen the controls before: skips the story, waits for the launcher and launches the first ball.
@@ -67,6 +71,11 @@ public class BoardJobTests : IDisposable {
         Assert.True(board.FlipperLeft.IsUp() && board.FlipperRight.IsUp());
         Do("touch none");
         Assert.False(board.FlipperLeft.IsUp() || board.FlipperRight.IsUp());
+        // A ball drained from the flipper's zone has left it: the next ball in the zone is struck.
+        Do("enter LeftFlipperZone", "enter DeadZone", "wait 3", "hold", "wait 1", "release", "enter LeftFlipperZone");
+        var velocity = Ball.GetComponent<Rigidbody2D>().velocity;
+        Do("touch left");
+        Assert.NotEqual(velocity, Ball.GetComponent<Rigidbody2D>().velocity);
     }
 
     // Job 4: tilt pushes the ball, then needs 3 s to recharge.
@@ -97,10 +106,26 @@ public class BoardJobTests : IDisposable {
     [Fact]
     public void KillInvader() {
         Play();
-        Do("hit Invader1", "wait 3");
+        var deformer = GameObject.Find("Invader1").GetComponentInChildren<Medvedya.SpriteDeformerTools.SpriteDeformerStatic>();
+        Do("hit Invader1");
+        Assert.Contains(deformer.points, p => p.offset2d != Vector2.zero);
+        Do("wait 3");
         Assert.Equal(1, MissionSystem.KillCount);
         Assert.True(Score > 0);
         Assert.Null(GameObject.Find("Invader1"));
+    }
+
+    // Job 6 on level 7's board: the asteroid belt sends asteroids; the ball breaks one for the enemy score.
+    [Fact]
+    public void KillAsteroid() {
+        PlayLevel7();
+        Do("hit Asteroid(Clone)/PhysicsAndLogic", "wait 1");
+        Assert.Equal(GlobalDeclarations.BaseEnemyScore, Score);
+    }
+
+    static void PlayLevel7() {
+        ToLevel(7, ("T1CC", 1), (GlobalDeclarations.Tutorial4_MissionExplainComplete, 1));
+        Do("tap ObjectivesSkip", "wait 6", "hold", "wait 1", "release");
     }
 
     // Job 7: a wave of targets brings the worm boss; beating it raises the board's stage, counts the mission in
@@ -140,6 +165,9 @@ public class BoardJobTests : IDisposable {
         Do("leave SecondFloorExit", "wait 2");
         Assert.DoesNotContain(Ball, SecondFloorExit.BallsInSecondFloor);
         Assert.False(floor.activeSelf);
+        // The ramp carries the ball along its path to the last point.
+        Do("enter Ramp", "wait 2.5");
+        Assert.Equal(GameObject.Find("RampPoint3").transform.position, Ball.transform.position);
     }
 
     // Job 10: collected coins count for the round and are added to the player's coins on a win.
@@ -161,6 +189,10 @@ public class BoardJobTests : IDisposable {
         Assert.True(UnityEngine.Object.FindObjectsOfType<Coin2d>().Length > coins);
         Do("enter " + GlobalDeclarations.CoinPrefab + "(Clone)");
         Assert.Equal(1, GameHudController.CoinsThisRound);
+        Do("wait 3");
+        coins = UnityEngine.Object.FindObjectsOfType<Coin2d>().Length;
+        Do("wait 1");
+        Assert.Equal(coins, UnityEngine.Object.FindObjectsOfType<Coin2d>().Length);
     }
 
     // Job 12: switches grant energy, which fills the energy bar; at full energy the glow fires a missile that uses it
@@ -175,6 +207,19 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1, MissionSystem.KillCount);
         Assert.Equal(0f, MenuLogic2d.Instance.EnergyBar.fillAmount);
         Assert.False(Open("EnergyBarGlow"));
+    }
+
+    // Job 12 on level 10, where invaders shoot: with a bomb on the board the missile (strength 1) goes to the bomb,
+    // not to an invader.
+    [Fact]
+    public void MissileTakesBomb() {
+        ToLevel(10, ("T1CC", 1));
+        // The launcher comes out after the first volley and the switches are hit before the second.
+        Do("wait 5", "hold", "wait 1", "release", "hit Switch1", "hit Switch2", "hit Switch3");
+        var bomb = GameObject.Find("SpitShot");
+        Do("tap EnergyBarGlow", "wait 1.5");
+        Assert.False(bomb.activeSelf);
+        Assert.Equal(0, MissionSystem.KillCount);
     }
 
     // Job 13: the ball drains: one ball fewer, the level's best score kept, the next ball comes to the launcher.
@@ -276,6 +321,15 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(goal, MissionOverlay.Instance.TheText.text);
         Do("tap PauseButton", "wait 1");
         Assert.Equal(GlobalStrings.GenericGoalText, MenuLogic2d.Instance.pausePanel.transform.Find("PauseMissions/Mission2/Label").GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    // Job 20 on a level with missions (level 7): in the pause panel's list an objective not yet done has its fill's
+    // pulse off.
+    [Fact]
+    public void MissionsInPause() {
+        PlayLevel7();
+        Do("tap PauseButton", "wait 1");
+        Assert.False(MenuLogic2d.Instance.pausePanel.transform.Find("PauseMissions/Mission1/BlockFill").GetComponent<AnimatorEnabler>().enabled);
     }
 
     // Job 21: pause stops the game; resume counts down 3 s and plays on.

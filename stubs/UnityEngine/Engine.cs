@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop, the part the host drives: it keeps the live objects, calls the
 // scripts' messages in Unity's order each frame (Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate),
-// destroys at the end of the frame and delivers the collisions and triggers the host reports.
+// destroys at the end of the frame and delivers the collisions and triggers the host reports (and the trigger exits of
+// colliders that go while inside).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -104,6 +105,7 @@ namespace UnityEngine {
             while (fixedAccumulator >= Time.fixedDeltaTime) {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 foreach (var mb in Running()) if (mb.enabledFlag && mb.started && !mb.destroyed) Send(mb, "FixedUpdate");
+                TriggerExits();
             }
             foreach (var mb in Running()) if (mb.enabledFlag && mb.started && !mb.destroyed) Send(mb, "Update");
             foreach (var mb in Running()) {
@@ -235,15 +237,32 @@ namespace UnityEngine {
             return copy;
         }
 
-        // The physics engine's reports, delivered by the host: a collision between two colliders.
+        // The physics engine's reports, delivered by the host: a collision between two colliders. Disabled colliders
+        // and inactive objects take part in none.
         public static void Collide(Collider2D a, Collider2D b, Vector2 point, Vector2 relativeVelocity, string message = "OnCollisionEnter2D") {
+            if (!InPhysics(a) || !InPhysics(b)) return;
             SendAll(a.gameObject, message, new Collision2D(b, a, point, relativeVelocity));
             SendAll(b.gameObject, message, new Collision2D(a, b, point, -relativeVelocity));
         }
         // A trigger overlap (OnTriggerEnter2D / OnTriggerExit2D): each side is told of the other collider.
         public static void Trigger(Collider2D a, Collider2D b, string message = "OnTriggerEnter2D") {
+            if (!InPhysics(a) || !InPhysics(b)) return;
+            overlaps.RemoveAll(o => (o.a == a && o.b == b) || (o.a == b && o.b == a));
+            if (message == "OnTriggerEnter2D") overlaps.Add((a, b));
             SendAll(a.gameObject, message, b);
             SendAll(b.gameObject, message, a);
+        }
+        static bool InPhysics(Collider2D c) => c && c.isActiveAndEnabled;
+
+        // Overlaps entered and not left: a collider destroyed, disabled or deactivated inside a trigger leaves it at the
+        // next physics step, and the sides still there are sent OnTriggerExit2D.
+        static readonly List<(Collider2D a, Collider2D b)> overlaps = new List<(Collider2D, Collider2D)>();
+        static void TriggerExits() {
+            foreach (var (a, b) in overlaps.Where(o => !InPhysics(o.a) || !InPhysics(o.b)).ToList()) {
+                overlaps.Remove((a, b));
+                SendAll(a.gameObject, "OnTriggerExit2D", b);
+                SendAll(b.gameObject, "OnTriggerExit2D", a);
+            }
         }
         static void SendAll(GameObject go, string message, object arg) {
             if (!go.activeInHierarchy) return;
