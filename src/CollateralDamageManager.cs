@@ -373,9 +373,8 @@ public class CollateralDamageManager : TrickBehaviour2D {
 		Dictionary<BaseEnemy, GameObject> explosionPerEnemy = new Dictionary<BaseEnemy, GameObject>();
 		Dictionary<EnemyProjectile, GameObject> explosionPerTarget = new Dictionary<EnemyProjectile, GameObject>();
 
-		// Every projectile starts from the same point; the array length is StarStrength, which
-		// also caps how many targets InitProjectiles can index.
-		Vector3[] explosionPositions = new Vector3[GlobalDeclarations.StarStrength];
+		// Every projectile starts from the same point, one for each target and each extra shot.
+		Vector3[] explosionPositions = new Vector3[Mathf.Max(GlobalDeclarations.StarStrength, enemies.Count + otherTargets.Count)];
 		for (int i = 0; i < explosionPositions.Count(); i++) {
 			explosionPositions[i] = explosionPosition;
 		}

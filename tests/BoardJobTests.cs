@@ -211,16 +211,16 @@ public class BoardJobTests : IDisposable {
         Assert.False(Open("EnergyBarGlow"));
     }
 
-    // Job 12 on level 10, where invaders shoot: with a bomb on the board the missile (strength 1) goes to the bomb,
+    // Job 12 on level 10, where invaders shoot: with bombs on the board the missile (strength 1) goes to every bomb,
     // not to an invader.
     [Fact]
-    public void MissileTakesBomb() {
+    public void MissileTakesBombs() {
         ToLevel(10, ("T1CC", 1));
-        // The launcher comes out after the first volley and the switches are hit before the second.
-        Do("wait 5", "hold", "wait 1", "release", "hit Switch1", "hit Switch2", "hit Switch3");
-        var bomb = GameObject.Find("SpitShot");
+        Do("wait 5", "hold", "wait 1", "release", "hit Switch1", "hit Switch2", "hit Switch3", "wait 3");
+        var bombs = GameObject.FindGameObjectsWithTag("ENEMYPROJECTILE");
+        Assert.True(bombs.Length > 1);
         Do("tap EnergyBarGlow", "wait 1.5");
-        Assert.False(bomb.activeSelf);
+        Assert.All(bombs, bomb => Assert.False(bomb.activeSelf));
         Assert.Equal(0, MissionSystem.KillCount);
     }
 
