@@ -378,7 +378,8 @@ public static class BoardScene {
         for (int i = 0; i < 3; i++) winPanelManager.Stars[i] = O("WinStar" + (i + 1), winPanel);
         Btn("NextButton", winPanel, () => MenuLogic2d.Instance.PressNextButton());
         O("AdManager", canvas).AddComponent<AdManager>();
-        Btn("DoubleCoinsButton", winPanel, () => MenuLogic2d.Instance.PressDoubleCoinsButton());
+        var doubleCoins = Btn("DoubleCoinsButton", winPanel, () => MenuLogic2d.Instance.PressDoubleCoinsButton());
+        doubleCoins.GetComponent<Button>().onClick.AddListener(() => doubleCoins.SetActive(false)); // used once a win
 
         var outOfCredits = Popup("OutOfCreditsPopUp", canvas);
         Btn("OutOfCreditsClose", outOfCredits, () => MenuLogic2d.Instance.CloseOutOfCreditsPopUp());

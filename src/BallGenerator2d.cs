@@ -79,7 +79,7 @@ public class BallGenerator2d : TrickBehaviour2D {
 
         // Saving cadet mission score: no continues used
         if ((GameLogic2d.Instance.GetBallNumber() == 3 && !InventoryManager.IsHolyBallPurchased())
-            || (GameLogic2d.Instance.GetBallNumber() == 3 && InventoryManager.IsHolyBallPurchased())) {
+            || (GameLogic2d.Instance.GetBallNumber() == 4 && InventoryManager.IsHolyBallPurchased())) {
             var score = ScoreManager.Instance.GetCurrentScore();
             PinballCadetMissionManager.SaveNewScoreWithoutContinues(score);
         }

@@ -147,7 +147,7 @@ public class DeformablePiece : CoreEnemy
         // Score increase
         int scoreAmount = Life > 0 ? GlobalDeclarations.BaseEnemyScore * Ball2d.GlobalScoreMultiplier :
                 GlobalDeclarations.BaseEnemyScore * Ball2d.GlobalScoreMultiplier * _initialLife;
-        ScoreManager.Instance.ShowScore ( scoreAmount , transform.position , hitDuration * 0.7f , transform );
+        ScoreManager.Instance.SaveAndShowScore ( scoreAmount , transform.position , hitDuration * 0.7f , transform );
     }
 
     /// Force that is applied to the object that collided with this piece

@@ -90,6 +90,6 @@ public class LevelStartMenuBoosterButton : BaseBoosterButton
     {
         PurchaseItem purchaseItem = RefillButton.GetComponent<PurchaseItem>();
         purchaseItem.ItemCode = ShopConfig.GetPowerUpRefillIdByType(_equippedPowerSlot);
-        purchaseItem.DoPurchase();
+        purchaseItem.PurchaseSuccessCallback(string.Empty);
     }
 }

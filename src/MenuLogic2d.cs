@@ -619,10 +619,8 @@ public class MenuLogic2d : TrickBehaviour2D
 	public void SetEnergy(float fillPercentage)
 	{
 		EnergyBar.fillAmount = fillPercentage;
-		// P2 formats 0.5f as something like "50.00 %", and cutting at the "." keeps "50"; a
-		// culture that uses a comma as its decimal mark has no "." to find, and IndexOf then
-		// returns -1, which Substring rejects.
-		var percentage = $"{fillPercentage:P2}";
+		// P2 formats 0.5f as something like "50.00 %", and cutting at the "." keeps "50".
+		var percentage = fillPercentage.ToString("P2", System.Globalization.CultureInfo.InvariantCulture);
 		percentage             = percentage.Substring(0, percentage.IndexOf("."));
 		EnergyFillPercentage.text = $"{percentage}";
 		// Only an exact 1.0 fill counts as full and lights the glow.

@@ -22,9 +22,8 @@ public class SecondFloorExit : TrickBehaviour2D
 	{
 		base.Awake();
 		
-        // The first exit to wake creates the list; later exits keep the same instance.
-        if (BallsInSecondFloor == null)
-            BallsInSecondFloor = new List<GameObject>();
+        // The list outlives the scene, so a board starts it again with no ball on the upper floor.
+        BallsInSecondFloor = new List<GameObject>();
 	}
 	
 	void OnTriggerExit2D(Collider2D collider)

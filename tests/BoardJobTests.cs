@@ -128,14 +128,16 @@ public class BoardJobTests : IDisposable {
         Do("tap ObjectivesSkip", "wait 6", "hold", "wait 1", "release");
     }
 
-    // Job 7: a wave of targets brings the worm boss; beating it raises the board's stage, counts the mission in
+    // Job 7: a wave of targets brings the worm boss; its hits score; beating it raises the board's stage, counts the mission in
     // PlayerPrefs and shows the banner; a collected energy ball counts in the energy total.
     [Fact]
     public void TargetsAndWormMission() {
         Play();
         for (int i = 1; i <= 12; i++) Do("hit Target" + i);
+        int score = Score;
         foreach (var piece in new[] { "WormTail", "WormTail", "WormBody", "WormBody", "Head", "Head" }) Do("wait 3", "hit " + piece);
         Do("wait 3");
+        Assert.True(Score > score);
         Assert.Equal(1, BoardStateManager.Instance.GetBaseState());
         Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.DefeatWorm));
         Assert.Equal(GlobalStrings.WormBossDefeatedText, MissionOverlay.Instance.TheText.text);
@@ -170,6 +172,9 @@ public class BoardJobTests : IDisposable {
         // The ramp carries the ball along its path to the last point.
         Do("enter Ramp", "wait 2.5");
         Assert.Equal(GameObject.Find("RampPoint3").transform.position, Ball.transform.position);
+        // A ball left on the upper floor when the level is loaded again is not on the new board's.
+        Do("enter SecondFloorEntrance", "tap PauseButton", "tap RestartButton", "tap ConfirmButton", "wait 2");
+        Assert.Empty(SecondFloorExit.BallsInSecondFloor);
     }
 
     // Job 10: collected coins count for the round and are added to the player's coins on a win.
@@ -202,8 +207,11 @@ public class BoardJobTests : IDisposable {
     [Fact]
     public void SwitchEnergyFiresMissile() {
         Play();
-        Do("hit Switch1");
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); // a phone with a decimal comma
+        try { Do("hit Switch1"); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         Assert.Equal(GlobalDeclarations.DefaultEnergyGranted / (float)GameLogic2d.Instance.MaxEnergy, MenuLogic2d.Instance.EnergyBar.fillAmount, 3);
+        Assert.Equal((100 * GlobalDeclarations.DefaultEnergyGranted / GameLogic2d.Instance.MaxEnergy).ToString(), MenuLogic2d.Instance.EnergyFillPercentage.text);
         Assert.False(Open("EnergyBarGlow"));
         Do("hit Switch2", "hit Switch3", "tap EnergyBarGlow", "wait 3");
         Assert.Equal(1, MissionSystem.KillCount);
@@ -237,15 +245,17 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
     }
 
-    // Job 14: the last ball lost: "Mission Failed" panel, the high score saved.
+    // Job 14: the last ball lost: "Mission Failed" panel, the high score saved; with the holy ball bought, its fourth
+    // ball counts in the best score without continues.
     [Fact]
     public void LoseLevel() {
-        Play();
-        Do("hit Bumper1");
-        LoseAllBalls();
+        Play(("HolyPurch", 1));
+        Do("hit Bumper1", "enter DeadZone", "wait 3");
+        for (int ball = 2; ball <= 4; ball++) Do("hold", "wait 1", "release", "hit Bumper1", "enter DeadZone", "wait 3");
         Assert.True(Open("MissionFailedPanel"));
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal(GlobalDeclarations.BumperScore, PlayerPrefs.GetInt(GlobalDeclarations.MaxScore));
+        Assert.Equal(4 * GlobalDeclarations.BumperScore, PlayerPrefs.GetInt(GlobalDeclarations.MaxScore));
+        Assert.Equal(4 * GlobalDeclarations.BumperScore, PlayerPrefs.GetInt(GlobalDeclarations.MaxScoreWithoutContinues));
     }
 
     static void LoseAllBalls() {
@@ -295,6 +305,7 @@ public class BoardJobTests : IDisposable {
         Assert.True(PlayerPrefs.HasKey(GlobalDeclarations.LastVideoSeenTimestamp));
         Assert.True(Open("PurchaseStatusPopUp"));
         Assert.Equal(GlobalStrings.RewardDuplicatedTitle, GameObject.Find("PurchaseStatusPopUp").GetComponent<PurchaseResultDialog>().Title.text);
+        Assert.False(Open("DoubleCoinsButton"));
     }
 
     // Job 18: a power-up equipped in slot 1 is used on the board: the ball turns into it, one fewer left.

@@ -98,13 +98,17 @@ public class MapJobTests : IDisposable {
 
     [Fact]
     public void Job28_EquipAPowerUpIntoASlotBeforeALevel() {
-        Open(() => UnlockTo(5));
+        Open(() => { UnlockTo(5); PlayerPrefs.SetInt(GlobalDeclarations.PowerUpKey + (int)GlobalDeclarations.PowerUps.SaverBall, 0); });
         Run("tap Level5", "tap Slot1Assign");
         Assert.True(Shown("PowerUpSelectionPopUp"));
 
         Run("tap SaverBall/EquipButton", "tap PowerUpListClose");
         Assert.Equal((int)GlobalDeclarations.PowerUps.SaverBall, Pref("Slot1"));
         Assert.True(Shown("Slot1Change")); // the level-start slot shows the equipped ball
+        int balls = InventoryManager.GetBallAmount(GlobalDeclarations.PowerUps.SaverBall), coins = InventoryManager.Instance.GetCoinAmount();
+        Run("tap Slot1Refill"); // its refill, bought with coins
+        Assert.True(InventoryManager.GetBallAmount(GlobalDeclarations.PowerUps.SaverBall) > balls);
+        Assert.True(InventoryManager.Instance.GetCoinAmount() < coins);
     }
 
     [Fact]
