@@ -393,7 +393,9 @@ public class BoardStateManager : TrickBehaviour2D
         MissionOverlay.Instance.ShowCurrentGoal(4);
 
         //Update multpliers:
-        Ball2d.ForceScoreMultiplier(newState + 1, 0, BallGenerator2d.Instance.GetMainBall().transform.position);
+        // The worm's death may end after the ball has drained: the popup then shows at the centre.
+        GameObject mainBall = BallGenerator2d.Instance.GetMainBall();
+        Ball2d.ForceScoreMultiplier(newState + 1, 0, mainBall != null ? mainBall.transform.position : Vector3.zero);
 
         SetAll(newStateTypeless);
     }

@@ -136,12 +136,12 @@ public class BoardJobTests : IDisposable {
         for (int i = 1; i <= 12; i++) Do("hit Target" + i);
         int score = Score;
         foreach (var piece in new[] { "WormTail", "WormTail", "WormBody", "WormBody", "Head", "Head" }) Do("wait 3", "hit " + piece);
-        Do("wait 3");
+        Do("enter DeadZone", "wait 2.5"); // the ball drains while the worm dies
         Assert.True(Score > score);
         Assert.Equal(1, BoardStateManager.Instance.GetBaseState());
         Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.DefeatWorm));
         Assert.Equal(GlobalStrings.WormBossDefeatedText, MissionOverlay.Instance.TheText.text);
-        Do("enter Energy1");
+        Do("hold", "wait 1", "release", "enter Energy1");
         Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.TotalEnergy));
     }
 
