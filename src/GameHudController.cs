@@ -70,6 +70,10 @@ public class GameHudController : TrickBehaviour2D {
         float delay = 0.0f;
         if (stopAllTexts) {
             StopAllCoroutines();
+            MissionText.DOKill();
+            var color = MissionText.color;
+            color.a = 1.0f;
+            MissionText.color = color;
             StartCoroutine(ShowFrontHudDelayed(0.0f));
             _showingMissionText = false;
             delay = 2.0f;
@@ -119,7 +123,7 @@ public class GameHudController : TrickBehaviour2D {
             UnityEngine.Color target = newColor;
             // Tweens a local copy and pushes each step to the label, fading alpha to zero over
             // textFadeDuration.
-            DOTween.To(() => current, x => current = x, target, textFadeDuration).OnUpdate(() => UpdateTextColor(current));
+            DOTween.To(() => current, x => current = x, target, textFadeDuration).SetId(MissionText).OnUpdate(() => UpdateTextColor(current));
             // Waits 20% longer than the fade so the text is fully transparent before alpha is
             // reset.
             yield return new UnityEngine.WaitForSeconds(textFadeDuration * 1.2f);

@@ -31,11 +31,11 @@ public class GameplayMusicManager : TrickBehaviour2D
     public void ChangeSoundClip(AudioClip audioClip, float volume)
     {
         Sequence newSequence = DOTween.Sequence();
-        newSequence.Append(_audioSource.DOFade(0, 0.5f))
+        newSequence.Append(_audioSource.DOFade(0, 0.5f)
             .OnComplete(() =>
             {
                 InternalAudioClipChange(audioClip);
-            })
+            }))
             .Append(_audioSource.DOFade(volume, 0.5f))
             .SetEase(Ease.Linear);
     }

@@ -19,18 +19,20 @@ public class GoalLabelDisplay : TrickBehaviour2D {
     /// </summary>
     public void SetGoalLabel(int goalState, bool enabled) {
         _goalLabel.gameObject.SetActive(enabled);
-        transform.DOKill(false);
+        transform.DOKill(true);
         int from = _currentGoalState;
         int to = goalState;
 
         DOTween
             .To(() => from, x => from = x, to, 0.7f)
+            .SetId(transform)
             .OnUpdate(() => UpdateScoreDisplay(from))
             .OnComplete(SetGoalState);
         UnityEngine.Color from2 = GlobalDeclarations.RadarOriginalColor;
         UnityEngine.Color to2 = GlobalDeclarations.RadarActiveColor;
         DOTween
             .To(() => from2, x => from2 = x, to2, 1.0f)
+            .SetId(transform)
             .OnUpdate(() => UpdateRadarColor(from2))
             .OnComplete(RestoreRadarColor);
         // Recorded before the count tween completes; SetGoalState copies it into _currentGoalState

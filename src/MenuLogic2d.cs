@@ -549,9 +549,7 @@ public class MenuLogic2d : TrickBehaviour2D
 		_isPaused           = true;
 		MusicManager.Instance.PauseRolling();
 		GameLogic2d.AreFlippersDisabled = true;
-		// This toggles time rather than setting it to 0, so pausing while time is already frozen
-		// starts it running again.
-		Time.timeScale      = Time.timeScale.Equals(0) ? 1 : 0;
+		Time.timeScale      = 0;
 		
 		PauseShow(ClosePauseCallback);
 	}

@@ -132,10 +132,10 @@ public class SceneLevelManager : TrickBehaviour2D
         {
             _levelNumber = PlayerPrefs.GetInt("LevelNumber", 1);
             _chapterNumber = PlayerPrefs.GetInt("ChapterNumber", 1);
-
-            //Get the info of the current level from PlayerPrefs
-            _levelPrefabName = FormatLevelName(_levelNumber, _chapterNumber);
         }
+
+        //Get the info of the current level from PlayerPrefs
+        _levelPrefabName = FormatLevelName(_levelNumber, _chapterNumber);
     }
 
     //Return the name of the level with in the standarized form:

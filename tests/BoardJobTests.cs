@@ -36,16 +36,22 @@ public class BoardJobTests : IDisposable {
     static GameObject Ball => BallGenerator2d.Instance.GetMainBall();
     static bool Open(string name) => GameObject.Find(name) != null;
 
-    // Job 1: level 1 chosen on the map loads its level, boards and missions; 3 balls, 4 with the holy ball bought.
+    // Job 1: level 1 chosen on the map loads its level, boards and missions; 3 balls, 4 with the holy ball bought; once
+    // the intro closes, the level's theme fades in.
     [Fact]
     public void StartLevel() {
-        ToBoard(("HolyPurch", 1));
+        ToBoard(("HolyPurch", 1), ("T1CC", 1));
         Assert.Equal("Chapter1BaseBoard", SceneManager.GetActiveScene().name);
         Assert.Equal(1, SceneLevelManager.Instance.GetCurrentLevel());
         Assert.NotNull(GameObject.Find("Bumper1"));
         Assert.Equal(MissionConfig.LevelConfiguration[0].LevelObjectives, MissionSystem.Missions);
         Assert.Equal(MissionConfig.LevelConfiguration[0].TotalEnemies, MissionSystem.TotalEnemies);
         Assert.Equal(4, GameLogic2d.Instance.InitialNumberOfBalls);
+        Do("tap IntroSkip", "wait 1");
+        var music = GameplayMusicManager.Instance.GetComponent<AudioSource>();
+        for (int i = 0; i < 150 && music.clip == null; i++) Do("wait 0.02");
+        Assert.Contains(music.clip, GameplayMusicManager.Instance.GameplayThemes);
+        Assert.True(music.volume < 0.15f);
     }
 
     // Job 2: hold and release the launcher: the ball flies up, the 7 s ball saver runs.
@@ -349,12 +355,27 @@ public class BoardJobTests : IDisposable {
         Assert.False(MenuLogic2d.Instance.pausePanel.transform.Find("PauseMissions/Mission1/BlockFill").GetComponent<AnimatorEnabler>().enabled);
     }
 
+    // Job 20 on level 9, with two objectives: a ball lost while the completed objective's text fades out shows the
+    // ball count, and the next objective's text is shown again, not left faded out.
+    [Fact]
+    public void ObjectiveTextAfterBallLost() {
+        ToLevel(9, ("T1CC", 1));
+        Do("wait 5", "hold", "wait 1", "release", "hit Invader1", "hit Invader2");
+        var text = GameHudController.Instance.MissionText;
+        for (int i = 0; i < 200 && text.color.a == 1f; i++) Do("wait 0.1");
+        Do("enter DeadZone", "wait 3");
+        Assert.Equal(string.Format(GlobalStrings.BallCountText, 2, 3), text.text);
+        Assert.Equal(1f, text.color.a);
+    }
+
     // Job 21: pause stops the game; resume counts down 3 s and plays on.
     [Fact]
     public void PauseAndResume() {
         Play();
         Do("tap PauseButton");
         Assert.True(Open("PausePanel"));
+        Assert.Equal(0f, Time.timeScale);
+        Do("tap PauseButton");
         Assert.Equal(0f, Time.timeScale);
         Do("tap ResumeButton", "wait 1");
         Assert.True(Open("ResumeCountdown"));

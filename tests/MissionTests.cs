@@ -7,9 +7,10 @@ public class MissionTests : GameTest {
     GameLogic2d _logic;
 
     // The board's part: SceneLevelManager reads LevelNumber and loads the level prefab, whose LevelController
-    // fills MissionSystem in its Start. The intro is kept up, so nothing else of the board is needed.
+    // fills MissionSystem in its Start. The intro is kept up, so nothing else of the board is needed. Level 1 is
+    // loaded as on a first launch, with no LevelNumber stored yet.
     void StartLevel(int level) {
-        PlayerPrefs.SetInt("LevelNumber", level);
+        if (level > 1) PlayerPrefs.SetInt("LevelNumber", level);
         using (Engine.Loading()) {
             var controller = new GameObject("Level").AddComponent<LevelController>();
             controller.ShowIntroUI = true;
