@@ -79,7 +79,7 @@ public class MenuLogic2d : TrickBehaviour2D
 		base.Awake();
 		Instance                  = this;
 		// The scene starts frozen; time only runs again once a panel closes through
-		// SetPanelEnabledIn or the pause button toggles it.
+		// SetPanelEnabledIn.
 		Time.timeScale            = 0;
 		// The list is rebuilt here so each MultiplierDisplay can register itself from its own
 		// Start, which runs after every Awake.
