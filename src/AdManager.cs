@@ -76,9 +76,7 @@ public class AdManager : TrickBehaviour2D {
 
             _handleRewardBasedVideoFailedToLoad = HandleRewardBasedVideoFailedToLoad;
             _handleRewardBasedVideoRewarded = HandleRewardBasedVideoRewarded;
-            // The close handler is stored here as well, and the
-            // HandleRewardBasedVideoLeftApplication argument is never attached.
-            _handleRewardBasedVideoLeftApplication = HandleRewardBasedVideoClosed;
+            _handleRewardBasedVideoLeftApplication = HandleRewardBasedVideoLeftApplication;
             _handleRewardBasedVideoClosed = HandleRewardBasedVideoClosed;
             _handleRewardBasedVideoAdStarted = HandleRewardBasedVideoAdStarted;
 
@@ -127,7 +125,7 @@ public class AdManager : TrickBehaviour2D {
 
             _handleRewardBasedVideoFailedToLoad = HandleRewardBasedVideoFailedToLoad;
             _handleRewardBasedVideoRewarded = HandleRewardBasedVideoRewarded;
-            _handleRewardBasedVideoLeftApplication = HandleRewardBasedVideoClosed;
+            _handleRewardBasedVideoLeftApplication = HandleRewardBasedVideoLeftApplication;
             _handleRewardBasedVideoClosed = HandleRewardBasedVideoClosed;
             _handleRewardBasedVideoAdStarted = HandleRewardBasedVideoAdStarted;
 

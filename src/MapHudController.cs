@@ -9,6 +9,7 @@ public class MapHudController : TrickBehaviour2D {
     public UnityEngine.UI.Text CreditAmount;
     public UnityEngine.UI.Text CreditCountdown;
     private int _currentCoinAmmount;
+    private int _earnedCoins;
 
     public override void Awake() {
         base.Awake();
@@ -17,7 +18,7 @@ public class MapHudController : TrickBehaviour2D {
 
     private void Update() {
         // Reread every frame so the map reflects coin changes made elsewhere.
-        _currentCoinAmmount = InventoryManager.Instance.GetCoinAmount();
+        _currentCoinAmmount = InventoryManager.Instance.GetCoinAmount() + _earnedCoins;
         SetCoinAmmount(_currentCoinAmmount);
         SetCreditAmount();
     }
@@ -88,10 +89,12 @@ public class MapHudController : TrickBehaviour2D {
         CoinAmmount.text = ammount.ToString();
     }
     public void AddCoinAmmount(int ammount) {
+        _earnedCoins += ammount;
         _currentCoinAmmount += ammount;
         CoinAmmount.text = _currentCoinAmmount.ToString();
     }
     public void StoreEarnedCoins() {
         InventoryManager.Instance.SetCoinAmount(_currentCoinAmmount);
+        _earnedCoins = 0;
     }
 }

@@ -129,15 +129,18 @@ public class BoardTests : GameTest {
     }
 
     // A later scene's rewarded video rewards its own caller only: the earlier caller's handler is detached.
+    // Its leave and close handlers run once each when the user taps the ad, leaves and comes back.
     [Fact]
     public void ARewardedVideoRewardsOnlyItsLatestCaller() {
-        int first = 0, second = 0;
+        int first = 0, second = 0, left = 0, closed = 0;
         Make<AdManager>();
         Engine.Step(0.02f);
         AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) => first++, null, null, null);
         Make<AdManager>();
         Engine.Step(0.02f);
-        AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) => second++, null, null, null);
-        Assert.Equal((1, 1), (first, second));
+        GoogleMobileAds.Api.RewardBasedVideoAd.TestLeavesApplication = true;
+        AdManager.Instance.ShowAdMobRewardedVideoAd(null, (sender, reward) => second++, (sender, args) => left++, (sender, args) => closed++, null);
+        GoogleMobileAds.Api.RewardBasedVideoAd.TestLeavesApplication = false;
+        Assert.Equal((1, 1, 1, 1), (first, second, left, closed));
     }
 }

@@ -107,6 +107,19 @@ public class InventoryTests : GameTest {
         Assert.Equal("0", PlayerPrefs.GetString("CredTime"));
     }
 
+    // Coins added on the map stay through the frames that reread the saved amount, and are saved once when stored.
+    [Fact]
+    public void CoinsAddedOnTheMapAreKeptUntilStored() {
+        PlayerPrefs.SetInt("CoinAmmount", 200);
+        var hud = MapHud();
+        hud.AddCoinAmmount(50);
+        Engine.Run(0.1f);
+        hud.StoreEarnedCoins();
+        Engine.Run(0.1f);
+        Assert.Equal(250, Coins);
+        Assert.Equal("250", hud.CoinAmmount.text);
+    }
+
     [Fact]
     public void InfiniteCreditsPurchaseStopsTheCount() {
         PlayerPrefs.SetInt("CredQty", 0);

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads plugin (GoogleMobileAds.Api): the rewarded video "loads" at
 // once and Show raises opening, started, rewarded and closed, in that order, without any video.
+// Only a test may make the user tap the ad and leave the application, through TestLeavesApplication.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -40,6 +41,12 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
+        /// <summary>
+        /// Set only by a test: when true, Show raises leaving application before closed, as when the user
+        /// taps the ad and comes back. Default false; nothing in the game or host sets it.
+        /// </summary>
+        public static bool TestLeavesApplication;
+
         private bool _loaded;
 
         private RewardBasedVideoAd()
@@ -70,6 +77,8 @@ namespace GoogleMobileAds.Api
                 OnAdStarted(this, EventArgs.Empty);
             if (OnAdRewarded != null)
                 OnAdRewarded(this, new Reward { Type = "coins", Amount = 1 });
+            if (TestLeavesApplication && OnAdLeavingApplication != null)
+                OnAdLeavingApplication(this, EventArgs.Empty);
             if (OnAdClosed != null)
                 OnAdClosed(this, EventArgs.Empty);
         }
