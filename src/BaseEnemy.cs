@@ -397,6 +397,7 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
 
             if (enabled)
             {
+                CancelInvoke("DisableTrailRenderer");
                 _trailRenderer.SetActive(true);
             }
             else
@@ -868,9 +869,8 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
         }
 
         var gMult = ballScript.GetScoreMultiplier(1);
-        // The score is added immediately, but the popup in _DeathSequence uses the global
-        // multiplier. The shown and awarded values can differ when the ball has its own
-        // multiplier.
+        // The score is added immediately; the popup in _DeathSequence shows it with the same
+        // multiplier, even if the chain has changed it during the delay.
         var enemyScore = GlobalDeclarations.BaseEnemyScore * gMult;
 
         ForceKillCam(ballScript.gameObject, CountsTowardsWinning, enemyScore);
@@ -897,7 +897,7 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
         var hitAnimDuration = PlayHitAnimation(deathType);
 
         // The popup appears halfway through the hit animation and follows the enemy's transform.
-        ScoreManager.Instance.ShowScore(GlobalDeclarations.BaseEnemyScore*Ball2d.GlobalScoreMultiplier, transform.position, hitAnimDuration*.5f, transform);
+        ScoreManager.Instance.ShowScore(GlobalDeclarations.BaseEnemyScore*forceMultiplier, transform.position, hitAnimDuration*.5f, transform);
 
         if (addScore)
         {
@@ -979,6 +979,8 @@ public abstract class BaseEnemy : CoreEnemy, IFreezeable
         CloneIfNeeded();
 
         transform.DOKill(false);
+
+        Timing.KillCoroutines(_shootingHandle);
 
         SetGravityScale(GlobalDeclarations.EnemyGravity);
 

@@ -72,9 +72,11 @@ public abstract class PlayerProjectile : TrickBehaviour2D
         {
             _path = CalculatePath();
             // The path is rebuilt every step and jumped to the elapsed time, so a moving target is
-            // tracked.
-            transform.DOPath(_path, GlobalDeclarations.PlayerProjectilePathDuration, PathType.CatmullRom, PathMode.Ignore, 7, Color.red)
-                .SetEase(Ease.Linear).Goto(_elapsedTime);
+            // tracked; each step's tween is killed once it has placed the projectile.
+            var pathTween = transform.DOPath(_path, GlobalDeclarations.PlayerProjectilePathDuration, PathType.CatmullRom, PathMode.Ignore, 7, Color.red)
+                .SetEase(Ease.Linear);
+            pathTween.Goto(_elapsedTime);
+            pathTween.Kill();
         }
         else if (Target == null || !FollowTarget)
         {

@@ -2,6 +2,7 @@
 // host starts (in-memory PlayerPrefs), level 1 is picked on the map and played, and the job runs by host commands.
 using System;
 using System.Linq;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -115,6 +116,17 @@ public class BoardJobTests : IDisposable {
         Assert.Null(GameObject.Find("Invader1"));
     }
 
+    // Job 6 with the ice ball: its kill freezes the other invaders, which thaw and move again after the freeze.
+    [Fact]
+    public void IceBallFreezesInvaders() {
+        Play(("Slot1", (int)GlobalDeclarations.PowerUps.IceBall), (GlobalDeclarations.PowerUpKey + (int)GlobalDeclarations.PowerUps.IceBall, 1));
+        var invader = GameObject.Find("Invader2").GetComponentInChildren<BaseEnemy>();
+        Do("tap PowerSlot1", "wait 0.5", "hit Invader1");
+        Assert.True(invader.FrozenGraphicsRoot.activeSelf && !invader.ShouldMove);
+        Do("wait " + (FreezeLogic.Instance.FreezeDuration + 3));
+        Assert.True(!invader.FrozenGraphicsRoot.activeSelf && invader.ShouldMove);
+    }
+
     // Job 6 on level 7's board: the asteroid belt sends asteroids; the ball breaks one for the enemy score.
     [Fact]
     public void KillAsteroid() {
@@ -213,8 +225,11 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(GlobalDeclarations.DefaultEnergyGranted / (float)GameLogic2d.Instance.MaxEnergy, MenuLogic2d.Instance.EnergyBar.fillAmount, 3);
         Assert.Equal((100 * GlobalDeclarations.DefaultEnergyGranted / GameLogic2d.Instance.MaxEnergy).ToString(), MenuLogic2d.Instance.EnergyFillPercentage.text);
         Assert.False(Open("EnergyBarGlow"));
-        Do("hit Switch2", "hit Switch3", "tap EnergyBarGlow", "wait 3");
+        Do("hit Switch2", "hit Switch3", "tap EnergyBarGlow");
+        var stars = UnityEngine.Object.FindObjectsOfType<StarParticle>();
+        Do("wait 3");
         Assert.Equal(1, MissionSystem.KillCount);
+        Assert.All(stars, star => Assert.Equal(0, star.transform.DOKill())); // no path tween left behind by the flight
         Assert.Equal(0f, MenuLogic2d.Instance.EnergyBar.fillAmount);
         Assert.False(Open("EnergyBarGlow"));
     }
