@@ -21,9 +21,11 @@ public class Ball2d : TrickBehaviour2D {
     public static int GlobalNumberOfEnemiesInChain;
     public static int GlobalScoreMultiplier = 1;
     /// <summary>
-    /// Counts rolling surfaces currently touched; rolling stops only when it drops back to zero.
+    /// Counts rolling surfaces currently touched by all balls; each ball stops rolling only when
+    /// its own count drops back to zero.
     /// </summary>
     public static int RollingSurfacesCount;
+    private int _rollingSurfacesCount;
 
     private Animator _innerGlow;
     private SpriteRenderer _mainBallSprite;
@@ -461,10 +463,9 @@ public class Ball2d : TrickBehaviour2D {
         {
             var relation = (GlobalDeclarations.BallAccelerationLimit*multiplier)/ballMovement;
             rigidbody2D.velocity = rigidbody2D.velocity * relation;
+            speedLimit = rigidbody2D.velocity.magnitude;
         }
 
-        // speedLimit holds the velocity read before the distance cap, so this check ignores any
-        // slowdown applied just above.
         if (speedLimit > GlobalDeclarations.BallSpeedLimit)
         {
             rigidbody2D.velocity = rigidbody2D.velocity * (GlobalDeclarations.BallSpeedLimit / speedLimit);
@@ -547,6 +548,7 @@ public class Ball2d : TrickBehaviour2D {
         // Counted on every call, even when already rolling, so each StopRolling call needs a
         // matching SetIsRolling.
         RollingSurfacesCount++;
+        _rollingSurfacesCount++;
 
         if (_internalRolling)
             return;
@@ -569,12 +571,13 @@ public class Ball2d : TrickBehaviour2D {
     public void StopRolling()
     {
         // Never lets the count go negative when stop is called without a matching start.
-        if (RollingSurfacesCount < 1)
+        if (_rollingSurfacesCount < 1)
             return;
 
         RollingSurfacesCount--;
+        _rollingSurfacesCount--;
         _soundOnlyRolling = false;
-        if (!RollingSurfacesCount.Equals(0))
+        if (!_rollingSurfacesCount.Equals(0))
             return;
         
         IsRolling = false;

@@ -376,6 +376,7 @@ public class BoardStateManager : TrickBehaviour2D
         switch(newState)
         {
             case 0: //Default
+                SetFlippers(_initialFlipperActive, _initialFlipperInactive);
                 break;
             case 1: //Yellow
                 SetFlippers(YellowActive, YellowInactive);
@@ -493,9 +494,10 @@ public class BoardStateManager : TrickBehaviour2D
     private void SetGridColor(int baseState)
     {
         _baseState = baseState;
-        // Kills tweens on this object's transform, not the GridLight colour tween started in
-        // TurnUpGridLight.
+        // Kills tweens on this object's transform and the GridLight colour tween started in
+        // TurnUpGridLight, which would end on the old stage's colour.
         transform.DOKill();
+        GridLight.DOKill();
         Grid.SetColor(NeonSprites[baseState]);
         GridLight.color = BallLightColors[baseState];
     }

@@ -101,9 +101,9 @@ public class Bumper2d : TrickBehaviour2D
         float yForce = Random.Range(-GlobalDeclarations.BumperForceRandomRange, GlobalDeclarations.BumperForceRandomRange);
 
         // The contact normal points from the ball into the bumper, hence the force is negated
-        // before it is applied.
+        // before it is applied; the random part is subtracted so the negation keeps its side.
         Vector3 scaledNormal = Vector3.Scale(contactPoint.normal, force);
-        Vector3 finalForce = scaledNormal + new Vector3(xForce, yForce, 0);
+        Vector3 finalForce = scaledNormal - new Vector3(xForce, yForce, 0);
 
         // Scales by mass so heavier balls get the same velocity change; a ball of
         // GlobalDeclarations.BallMass gets factor 1.

@@ -50,8 +50,10 @@ public class CameraBlink : TrickBehaviour2D
         Color initialColor = BlinkInitialColor;
         Color endColor = BlinkEndColor;
 
-        // The tween animates a local copy and pushes each value to the sprite.
+        // The tween animates a local copy and pushes each value to the sprite; its id is the
+        // transform, so the transform's DOKill calls stop it.
         DOTween.To(() => initialColor, x => initialColor = x, endColor, Duration)
+            .SetId(transform)
             .OnUpdate(() => UpdateBlink(initialColor));
 
         yield return new WaitForSeconds(Duration);

@@ -49,6 +49,7 @@ public class Flipper2d : TrickBehaviour2D
     List<GameObject> _collidingObjects;
     bool _hasPlayedDown;
     bool _goingUp;
+    Coroutine _colliderRoutine;
 
     /// <summary>
     /// Declare global vars and caches. Set OriginalRotation based on the initial rotation of the Flipper2d
@@ -151,7 +152,11 @@ public class Flipper2d : TrickBehaviour2D
             if (_collidingObjects.Count.Equals(0))
                 ActiveCollider.SetActive(true);
 
-            StartCoroutine(EnableCollider(delay));
+            // A swing still pending from the last press or release is stopped, so its collider
+            // tween and flags cannot overtake this one.
+            if (_colliderRoutine != null)
+                StopCoroutine(_colliderRoutine);
+            _colliderRoutine = StartCoroutine(EnableCollider(delay));
 
             if (FlipperSprite != null)
                 FlipperSprite.sprite = ActiveSprite;
@@ -194,7 +199,9 @@ public class Flipper2d : TrickBehaviour2D
 
         _hasPlayedDown = true;
         ActiveCollider.SetActive(false);
-        StartCoroutine(DisableCollider(GlobalDeclarations.FlipDownActivationDelay));
+        if (_colliderRoutine != null)
+            StopCoroutine(_colliderRoutine);
+        _colliderRoutine = StartCoroutine(DisableCollider(GlobalDeclarations.FlipDownActivationDelay));
     }
 
     IEnumerator EnableCollider(float delay)
@@ -251,10 +258,9 @@ public class Flipper2d : TrickBehaviour2D
             {
                 GameObject ballGameObject = _collidingObjects[i];
 
-                // Returns right away, skipping the rest of the list and giving no delay, once a
-                // ball already struck this swing is met.
+                // A ball already struck this swing is skipped.
                 if (HitDuringUp.Contains(ballGameObject))
-                    return 0;
+                    continue;
 
                 HitDuringUp.Add(ballGameObject);
 

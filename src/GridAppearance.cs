@@ -83,8 +83,8 @@ public class GridAppearance : TrickBehaviour2D {
 		_vectorGrid.AddGridForce(position, 0, radius * 1.3f, color6, true, true, overrideColor);
 		_vectorGrid.AddGridForce(position, 0, radius * 0.9f, color5, true, true, overrideColor);
 		_vectorGrid.AddGridForce(position, 0, radius * 0.8f, color4, true, true, overrideColor);
-		_vectorGrid.AddGridForce(position, 0, radius * 0.7f, color1, true, true, overrideColor);
-		_vectorGrid.AddGridForce(position, 0, radius * 0.55f,color1, true, true, overrideColor);
+		_vectorGrid.AddGridForce(position, 0, radius * 0.7f, color3, true, true, overrideColor);
+		_vectorGrid.AddGridForce(position, 0, radius * 0.55f,color2, true, true, overrideColor);
 		_vectorGrid.AddGridForce(position, 0, radius * 0.45f,color1, true, true, overrideColor);
 		_vectorGrid.AddGridForce(position, 0, radius * 0.35f,color0, true, true, overrideColor);
 	}

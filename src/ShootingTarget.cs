@@ -23,6 +23,7 @@ public class ShootingTarget : TrickBehaviour2D
 
         animator.Play(animator.runtimeAnimatorController.animationClips[1].name, 0, 0);
         _currentAnimationIndex = 2;
+        _isHit = true;
     }
 
     void OnCollisionEnter2D(Collision2D collision)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,11 +9,11 @@ using UnityEngine;
 public class SpeedDampen : TrickBehaviour2D {
 
 	public GlobalDeclarations.HorizontalDirection DampenDirection;
-	private Vector3 _previousPosition;
+	private Dictionary<Collider2D, Vector3> _previousPositions = new Dictionary<Collider2D, Vector3>();
 	//-----------------------------------------------------
 	private void OnTriggerEnter2D(Collider2D collider) {
 		if (collider.gameObject.CompareTag("BALL")) {
-			_previousPosition = collider.transform.position;
+			_previousPositions[collider] = collider.transform.position;
 		}
  	}
 	//-----------------------------------------------------
@@ -25,14 +26,14 @@ public class SpeedDampen : TrickBehaviour2D {
 			if (Math.Abs(ball2D.rigidbody2D.velocity.x) > 8f || ball2D.rigidbody2D.gravityScale != gravityValue) {
 				// The enum value acts as a sign; a ball moving the damped way gains 0.01 gravity
 				// scale per physics step.
-				if (_previousPosition.x * (int)DampenDirection > collider.transform.position.x * (int)DampenDirection) {
+				if (_previousPositions[collider].x * (int)DampenDirection > collider.transform.position.x * (int)DampenDirection) {
 					gravityValue = ball2D.rigidbody2D.gravityScale + 0.01f;
 				}
 			}
 			// Otherwise gravity resets to the global value straight away.
 			ball2D.rigidbody2D.gravityScale = gravityValue;
-			// Only one previous position is kept, so two balls inside together share it.
-			_previousPosition = collider.transform.position;
+			// Each ball inside keeps its own previous position.
+			_previousPositions[collider] = collider.transform.position;
 		}
 	}
 	//-----------------------------------------------------
@@ -42,6 +43,7 @@ public class SpeedDampen : TrickBehaviour2D {
 		if (collider.gameObject.CompareTag("BALL")) {
 			var ball2D = collider.gameObject.GetComponent<Ball2d>();
 			ball2D.rigidbody2D.gravityScale = GlobalDeclarations.BallGravity;
+			_previousPositions.Remove(collider);
 		}
 	}
 	//-----------------------------------------------------

@@ -68,11 +68,10 @@ public class SpriteDeformer : TrickBehaviour2D
     
     private void ReplaceOffsets(int closestPointIndex)
     {
-        // Only the last sequence built in the loop is stored, so only that one is killed by a new
-        // impact.
+        // Every point's sequence carries this component as its id, so a new impact kills them all.
         if (_updateSequence != null)
         {
-            _updateSequence.Kill();
+            this.DOKill();
         }
         
         for (int i = 0; i < _mySprite.points.Count; i++)
@@ -83,7 +82,7 @@ public class SpriteDeformer : TrickBehaviour2D
             var fromVector = new Vector3 {x = GlobalDeclarations.OffsetMatrix[closestPointIndex][i].x, y = GlobalDeclarations.OffsetMatrix[closestPointIndex][i].y, z = i};
             
             // Don't pull out this vector declaration, each tween needs its own captured copy
-            _updateSequence = DOTween.Sequence().
+            _updateSequence = DOTween.Sequence().SetId(this).
                 Append(DOTween.To(() => toVector, 
                 x => toVector = x, fromVector, GlobalDeclarations.DeformationDuration * 0.2f).OnUpdate(() => UpdateOffset(toVector))).
                 Append(DOTween.To(() => fromVector, 

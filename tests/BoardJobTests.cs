@@ -76,6 +76,13 @@ public class BoardJobTests : IDisposable {
         var velocity = Ball.GetComponent<Rigidbody2D>().velocity;
         Do("touch left");
         Assert.NotEqual(velocity, Ball.GetComponent<Rigidbody2D>().velocity);
+        // A quick tap (one frame down) with a ball on the flipper: the flipper's collider comes back down with it.
+        Do("touch none", "enter LeftFlipperZone");
+        Input.Touches.Add(new Touch(new Vector2(Screen.width * 0.25f, Screen.height * 0.3f), TouchPhase.Began));
+        Engine.Step(0.02f);
+        Input.Touches.Clear();
+        Engine.Run(0.3f);
+        Assert.Equal(board.FlipperLeft.InitRotation.eulerAngles, board.FlipperLeft.Collider.transform.localRotation.eulerAngles);
     }
 
     // Job 4: tilt pushes the ball, then needs 3 s to recharge.
@@ -133,7 +140,12 @@ public class BoardJobTests : IDisposable {
     [Fact]
     public void TargetsAndWormMission() {
         Play();
-        for (int i = 1; i <= 12; i++) Do("hit Target" + i);
+        // The wave raises 12 of the 24 targets; a hit on one left down does not count.
+        var targets = Enumerable.Range(1, 24).Select(i => "Target" + i).ToList();
+        bool up(string target) => GameObject.Find(target).GetComponent<Animator>().currentState.EndsWith("Up");
+        Do("hit " + targets.First(t => !up(t)));
+        Assert.Equal("12", MenuLogic2d.Instance.TotalRemainingEnemiesLabel.text);
+        foreach (var target in targets.Where(up).ToList()) Do("hit " + target);
         int score = Score;
         foreach (var piece in new[] { "WormTail", "WormTail", "WormBody", "WormBody", "Head", "Head" }) Do("wait 3", "hit " + piece);
         Do("enter DeadZone", "wait 2.5"); // the ball drains while the worm dies
@@ -153,6 +165,13 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(2, BallGenerator2d.Instance.GetNumActiveBalls());
         Assert.True(BallGenerator2d.Instance.IsMultiBall);
         Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.ActivateMultiball));
+        // Both balls rolling on surfaces: the one leaving its surface stops rolling, the other rolls on.
+        var balls = BallGenerator2d.Instance.GetAllActiveBalls().Select(b => b.GetComponent<Ball2d>()).ToArray();
+        foreach (var ball in balls) ball.SetIsRolling(false);
+        Do("wait 0.3");
+        balls[0].StopRolling();
+        Assert.False(balls[0].IsRolling);
+        Assert.True(balls[1].IsRolling);
         Do("enter DeadZone", "wait 1");
         Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
         Assert.False(BallGenerator2d.Instance.IsMultiBall);
