@@ -161,8 +161,7 @@ public class Asteroid : TrickBehaviour2D {
 	private void InstantiateBallImpactParticle(ContactPoint2D mainContactPoint, float collisionMagnitude) {
 		GameObject rockHitPieces = TrickPoolManager.Instance.GetRockHitPieces();
 		rockHitPieces.transform.position = mainContactPoint.point;
-		rockHitPieces.transform.rotation *= Quaternion.FromToRotation(rockHitPieces.transform.position,
-			-mainContactPoint.normal);
+		rockHitPieces.transform.rotation *= Quaternion.FromToRotation(Vector3.left, -mainContactPoint.normal);
 	}
 
 	private void SetSortingOrder(int newSortingOrder) {

@@ -28,6 +28,7 @@ public class AsteroidBelt : TrickBehaviour2D {
 		// belt's.
 		AsteroidSpawnPoint asteroidSpawn = clone.GetComponent<AsteroidSpawnPoint>();
 		asteroidSpawn.AsteroidSpeed = this.AsteroidSpeed;
+		asteroidSpawn.AsteroidLife = this.AsteroidsDieIn;
 		asteroidSpawn.RandomizeSprite = this.RandomizeSprites;
 
 		// Parents the asteroid to the belt; the spawn point object destroys itself afterwards.

@@ -17,6 +17,7 @@ public class Explosion : TrickBehaviour2D
     private Animator _explosionAnimation;
     private string _explosionAnimationName;
     private float _animationTime;
+    private int? _sortingOrder;
 
     public override void Awake()
     {
@@ -50,8 +51,9 @@ public class Explosion : TrickBehaviour2D
     public virtual void SetColor(Color color)
     {
         spriteRenderer.color = color;
-        // Each call lowers the order by one more, so repeated calls add up.
-        spriteRenderer.sortingOrder = spriteRenderer.sortingOrder - 1;
+        // One below the order it had when first colored, however often a pooled explosion is reused.
+        _sortingOrder = _sortingOrder ?? spriteRenderer.sortingOrder;
+        spriteRenderer.sortingOrder = _sortingOrder.Value - 1;
     }
 
     protected void DisableIn()

@@ -70,7 +70,7 @@ public class MovingBox : TrickBehaviour2D
         }
 
         shatter.transform.position = hit.point;
-        shatter.transform.rotation *= Quaternion.FromToRotation(transform.position, hit.point);
+        shatter.transform.rotation *= Quaternion.FromToRotation(Vector3.left, (Vector3)hit.point - transform.position);
 
         // The move tween is killed first so its completion callback cannot despawn the box a
         // second time after it is back in the pool.

@@ -114,15 +114,12 @@ public class SimplePointPath : TrickBehaviour2D, IFollowPath
         {
             try
             {
-                // The tween id is built from the PathWalker field, not from the walker argument.
-                // When PathWalker is null that access throws and the empty catch drops it, so no
-                // tween is started.
                 var version = walker.transform.DOPath(GetPathPointsAsVectorInternal(), PathDuration, PathType.CatmullRom, PathMode.Ignore, 7, Color.red)
                     .SetLookAt(0.01f)
                     .SetEase(Ease.Linear)
                     .SetLoops(Loop ? -1 : 1)
                     .OnComplete(NotifyObservers)
-                    .SetId(PathWalker.GetInstanceID() + "move");
+                    .SetId(walker.GetInstanceID() + "move");
             }
             catch (Exception)
             {

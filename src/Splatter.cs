@@ -19,10 +19,13 @@ public class Splatter : TrickBehaviour2D
 	public float FadeDuration;
 	public bool RandomRotation;
 
+	int _originalSortingOrder;
+
 	public override void Awake ()
 	{
 		base.Awake ();
 		spriteRenderer = GetComponent<SpriteRenderer> ();
+		_originalSortingOrder = spriteRenderer.sortingOrder;
 	}
 
 	public virtual void OnEnable ()
@@ -41,9 +44,9 @@ public class Splatter : TrickBehaviour2D
 		spriteRenderer.color = SplatterColor;
 		spriteRenderer.sprite = SplatterSprite;
 		if (ModifySortOrder) {
-			// An explicit SortOrder wins; otherwise the current order is offset by the pool's
+			// An explicit SortOrder wins; otherwise the prefab's order is offset by the pool's
 			// running splatter order.
-			spriteRenderer.sortingOrder = SortOrder ?? (spriteRenderer.sortingOrder + TrickPoolManager.CurrentSplatterOrder);
+			spriteRenderer.sortingOrder = SortOrder ?? (_originalSortingOrder + TrickPoolManager.CurrentSplatterOrder);
 		}
 		// Layer id 0 is taken as unset, so only then is SortingLayer applied.
 		if (spriteRenderer.sortingLayerID.Equals (0)) {

@@ -22,6 +22,7 @@ public class SquarePath : TrickBehaviour2D, IFollowPath
 
     BaseEnemy[] _pathWalkersPositions;
     int _currentPosition;
+    int _lastFilledPosition;
     bool _enableMovement;
     float _timeSinceLastMove;
 
@@ -127,17 +128,19 @@ public class SquarePath : TrickBehaviour2D, IFollowPath
 
     Vector3 IFollowPath.GetPathInitialPosition()
     {
-        // This returns the slot that the next PutOnPath call will fill, not always the first
-        // point.
-        return PathPoints[_currentPosition].transform.position;
+        // This returns the slot that the last PutOnPath call filled, where its walker starts, not
+        // always the first point.
+        return PathPoints[_lastFilledPosition].transform.position;
     }
 
     void PutOnPath(GameObject pathWalker)
     {
-        // Slots are first filled in order. After that, the first empty or dying slot is reused. If
-        // none is free, the walker is ignored.
-        if (_currentPosition < PathPoints.Count())
+        // Slots are first filled in order while the next one is empty (an earlier walker may have
+        // moved into it). Otherwise the first empty or dying slot is reused. If none is free, the
+        // walker is ignored.
+        if (_currentPosition < PathPoints.Count() && _pathWalkersPositions[_currentPosition] == null)
         {
+            _lastFilledPosition = _currentPosition;
             _pathWalkersPositions[_currentPosition] = pathWalker.GetComponent<BaseEnemy>();
             _pathWalkersPositions[_currentPosition].SetInitialPosition(PathPoints[_currentPosition].transform.position);
             _currentPosition++;
@@ -149,6 +152,7 @@ public class SquarePath : TrickBehaviour2D, IFollowPath
             {
                 if (_pathWalkersPositions[i] == null || _pathWalkersPositions[i].Dying())
                 {
+                    _lastFilledPosition = i;
                     _pathWalkersPositions[i] = pathWalker.GetComponent<BaseEnemy>();
                     _pathWalkersPositions[i].SetInitialPosition(PathPoints[i].transform.position);
                     break;

@@ -19,6 +19,8 @@ public class UpAndDown : TrickBehaviour2D
 
    private IEnumerator _currentCoRoutine;
 
+   private Vector3 _legEnd;
+
    private void Start()
    {
       CurrentDirection = StartingDirection;
@@ -38,7 +40,9 @@ public class UpAndDown : TrickBehaviour2D
    {
       if (_movementStarted)
       {
-         StartMoving();
+         // The interrupted leg is finished from where it stopped, in the part of MovementTime left.
+         ShouldMove = true;
+         DoMove(transform.localPosition, _legEnd, MovementTime * Mathf.Abs(_legEnd.y - transform.localPosition.y) / Mathf.Abs(PaddingY), gameObject);
       }
    }
 
@@ -82,6 +86,7 @@ public class UpAndDown : TrickBehaviour2D
    {
       // Any running leg is stopped first so two coroutines never drive the position at once.
       _movementStarted = true;
+      _legEnd = end;
       if (_currentCoRoutine != null)
       {
          StopCoroutine(_currentCoRoutine);

@@ -115,12 +115,21 @@ public class BoardJobTests : IDisposable {
         Assert.Null(GameObject.Find("Invader1"));
     }
 
-    // Job 6 on level 7's board: the asteroid belt sends asteroids; the ball breaks one for the enemy score.
+    // Job 6 on level 7's board: the asteroid belt sends asteroids; the ball breaks one for the enemy score. The belt's
+    // lifetime holds for the asteroids it sends.
     [Fact]
     public void KillAsteroid() {
         PlayLevel7();
         Do("hit Asteroid(Clone)/PhysicsAndLogic", "wait 1");
         Assert.Equal(GlobalDeclarations.BaseEnemyScore, Score);
+
+        UnityEngine.Object.FindObjectOfType<AsteroidBelt>().AsteroidsDieIn = 1f;
+        var sent = UnityEngine.Object.FindObjectsOfType<Asteroid>();
+        Asteroid next = null;
+        for (int i = 0; i < 250 && next == null; i++) { Do("wait 0.02"); next = UnityEngine.Object.FindObjectsOfType<Asteroid>().Except(sent).FirstOrDefault(); }
+        Assert.NotNull(next);
+        Do("wait 1.5");
+        Assert.True(next == null);
     }
 
     static void PlayLevel7() {

@@ -1,6 +1,8 @@
-// Board rules: the continue's rising token cost, the score multiplier on a hit, the level's best result kept, and
-// the rewarded video's reward going to its latest caller.
+// Board rules: the continue's rising token cost, the score multiplier on a hit, invaders on movement paths, the
+// level's best result kept, and the rewarded video's reward going to its latest caller.
+using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
+using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -109,6 +111,42 @@ public class BoardTests : GameTest {
         Engine.Collide(ring.collider2D, ball.collider2D, Vector2.up * 0.5f, Vector2.down * 10f);
         Engine.Run(0.3f);
         Assert.Equal(4 * GlobalDeclarations.BumperScore, score.GetCurrentScore());
+    }
+
+    static Transform[] Points(Component path, params float[] xs) => xs.Select(x => {
+        var point = Child("Point", path);
+        point.transform.position = new Vector3(x, 0f, 0f);
+        return point.transform;
+    }).ToArray();
+
+    // Invaders on a square path start at the point each holds; one put on after the moves began takes a free point,
+    // and the invader that moved on keeps stepping.
+    [Fact]
+    public void SquarePathKeepsEachInvaderOnItsPoint() {
+        var path = Make<SquarePath>(p => { p.PathStartDelay = 1f; p.DelayBetweenMoves = 2f; p.PathPoints = Points(p, 0f, 2f, 4f); });
+        IFollowPath follow = path;
+        BaseEnemy Put() { var enemy = Make<DeformableInvader>(); follow.PutOnPath(enemy.gameObject, false); return enemy; }
+
+        var first = Put();
+        Assert.Equal(0f, follow.GetPathInitialPosition().x);
+        Engine.Run(1.5f);
+        Put();
+        Assert.Equal(0f, follow.GetPathInitialPosition().x);
+        Engine.Run(2.7f);
+        Put();
+        Assert.Equal(0f, follow.GetPathInitialPosition().x);
+        Assert.Equal(new Vector3(4f, 0f, 0f), first.transform.position);
+    }
+
+    // An invader put on a point path at run time (the path's own walker unset) moves under its own id, as the
+    // worm's pause by id expects.
+    [Fact]
+    public void PointPathMovesUnderTheWalkersId() {
+        var path = Make<SimplePointPath>(p => { p.PathDuration = 2f; p.PathPoints = Points(p, 0f, 4f); });
+        var walker = new GameObject("Invader");
+        ((IFollowPath)path).PutOnPath(walker, false);
+        Engine.Run(0.1f);
+        Assert.Equal(1, DOTween.Pause(walker.GetInstanceID() + "move"));
     }
 
     [Fact]
