@@ -34,13 +34,13 @@ public class IceBlock : TrickBehaviour2D {
 				collider2D.enabled = false;
 				var meltAnim = TrickPoolManager.Instance.GetIceBlockMelt();
 				meltAnim.transform.position = contactPoint.point;
-				meltAnim.transform.rotation *= Quaternion.FromToRotation(transform.position, contactPoint.point);
+				meltAnim.transform.rotation *= Quaternion.FromToRotation(Vector3.left, (Vector3)contactPoint.point - transform.position);
  				Destroy(gameObject,0.2f);
 			} else {
 				MusicManager.Instance.PlayIceBreakingSound();
 				var iceShards = TrickPoolManager.Instance.GetIceBlockShards();
 				iceShards.transform.position = contactPoint.point;
-				iceShards.transform.rotation *= Quaternion.FromToRotation(transform.position, contactPoint.point);
+				iceShards.transform.rotation *= Quaternion.FromToRotation(Vector3.left, (Vector3)contactPoint.point - transform.position);
 				ScoreManager.Instance.AddScore(GlobalDeclarations.InteractiveBlockScore * Ball2d.GlobalScoreMultiplier);
 				ScoreManager.Instance.ShowScore(GlobalDeclarations.InteractiveBlockScore * Ball2d.GlobalScoreMultiplier, contactPoint.point);
 				BoardStateManager.Instance.TurnUpGridLight();

@@ -63,7 +63,7 @@ public class InteractableBlock : TrickBehaviour2D {
 			if (Life <= 0) {
 				var blockShards = TrickPoolManager.Instance.GetBlockShardsByRemainingLife((int)ExplodeShardsColor);
 				blockShards.transform.position = contactPoint.point;
-				blockShards.transform.rotation *= Quaternion.FromToRotation(transform.position, contactPoint.point);
+				blockShards.transform.rotation *= Quaternion.FromToRotation(Vector3.left, (Vector3)contactPoint.point - transform.position);
 				Destroy(gameObject);
 			}
 			else {

@@ -12,12 +12,10 @@ public class RockCollider : TrickBehaviour2D {
 			var contactPoint = collision.contacts[0];
 			var rockHitPieces = TrickPoolManager.Instance.GetRockHitPieces();
 			rockHitPieces.transform.position = contactPoint.point;
-			rockHitPieces.transform.rotation *= Quaternion.FromToRotation(rockHitPieces.transform.position, -contactPoint.normal);
+			rockHitPieces.transform.rotation *= Quaternion.FromToRotation(Vector3.left, -contactPoint.normal);
 			var rockHitSplatter = TrickPoolManager.Instance.GetRockHitSplatter();
 			rockHitSplatter.transform.position = contactPoint.point;
-			// Both effects take their rotation from the pieces' position, so the pieces must be
-			// placed first.
-			rockHitSplatter.transform.rotation *= Quaternion.FromToRotation(rockHitPieces.transform.position, -contactPoint.normal);
+			rockHitSplatter.transform.rotation *= Quaternion.FromToRotation(Vector3.left, -contactPoint.normal);
 			MusicManager.Instance.PlayRockHitSound();
 			GameLogic2d.Instance.SleepThread(40);
 		}

@@ -51,7 +51,7 @@ public class Seat : TrickBehaviour2D {
 
             GameObject _shards = TrickPoolManager.Instance.GetRedShards();
             _shards.transform.position = _contact.point;
-            _shards.transform.rotation *= Quaternion.FromToRotation(transform.position, _contact.point);
+            _shards.transform.rotation *= Quaternion.FromToRotation(Vector3.left, (Vector3)_contact.point - transform.position);
             HelperMethods.ChangeParticleRendererSortingLayer(_shards, spriteRenderer.sortingLayerID);
             CommonCollisionCode(collision, _contact);
             Invoke("Recycle", 0.5f);
@@ -64,7 +64,7 @@ public class Seat : TrickBehaviour2D {
             
             GameObject _shards = TrickPoolManager.Instance.GetYellowShards();
             _shards.transform.position = _contact.point;
-            _shards.transform.rotation *= Quaternion.FromToRotation(transform.position, _contact.point);
+            _shards.transform.rotation *= Quaternion.FromToRotation(Vector3.left, (Vector3)_contact.point - transform.position);
             HelperMethods.ChangeParticleRendererSortingLayer(_shards, spriteRenderer.sortingLayerID);
 
             CommonCollisionCode(collision, _contact);
