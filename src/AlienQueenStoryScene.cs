@@ -25,6 +25,7 @@ public class AlienQueenStoryScene : BaseTutorial
     public GameObject ButtonPlay;
 
     public GameObject SkipButton;
+    private Coroutine _typeTextCoroutine;
 
     public override void Awake()
     {
@@ -59,7 +60,7 @@ public class AlienQueenStoryScene : BaseTutorial
         SetDialogGraphics();
         _currentText.text = string.Empty;
         _currentTextFinished = false;
-        StartCoroutine(TypeText(_tutorialText[_currentIndex], 1f));
+        _typeTextCoroutine = StartCoroutine(TypeText(_tutorialText[_currentIndex], 1f));
     }
 
     /// <summary>
@@ -68,12 +69,17 @@ public class AlienQueenStoryScene : BaseTutorial
     /// </summary>
     public void AdvanceText(bool forceAdvance = false)
     {
+        // Past the last line the scene is already being dismissed.
+        if (_currentIndex >= _tutorialText.Length)
+        {
+            return;
+        }
+
         //If the text isn't done, finish typing it and pause.
         if (!_currentTextFinished)
         {
-            // Also stops any pending ButtonPlay reveal and the previous TypeText, so only the new
-            // line is typing afterwards.
-            StopAllCoroutines();
+            // Stops only the typing, so a pending ButtonPlay reveal or DismissTutorial still runs.
+            StopCoroutine(_typeTextCoroutine);
             _currentText.text = _tutorialText[_currentIndex];
             _currentTextFinished = true;
 
@@ -97,7 +103,7 @@ public class AlienQueenStoryScene : BaseTutorial
         {
             SetDialogGraphics();
             _currentTextFinished = false;
-            StartCoroutine(TypeText(_tutorialText[_currentIndex]));
+            _typeTextCoroutine = StartCoroutine(TypeText(_tutorialText[_currentIndex]));
         }
     }
 

@@ -37,6 +37,7 @@ public class ControlsTutorial : BaseTutorial
     /// once the new step's graphics are in place.
     /// </summary>
     private bool _textAdvanceDisabled;
+    private Coroutine _typeTextCoroutine;
 
     public override void Awake()
     {
@@ -99,7 +100,7 @@ public class ControlsTutorial : BaseTutorial
         _currentText.text = string.Empty;
         _currentTextFinished = false;
 
-        StartCoroutine(TypeText(_tutorialText[_currentIndex], 0, TextAlignmentOptions.TopLeft));
+        _typeTextCoroutine = StartCoroutine(TypeText(_tutorialText[_currentIndex], 0, TextAlignmentOptions.TopLeft));
     }
 
     public void AdvanceText(bool forceAdvance = false)
@@ -113,9 +114,9 @@ public class ControlsTutorial : BaseTutorial
 
         if (!_currentTextFinished)
         {
-            // Stops the typewriter and any pending delayed activations, so the first tap completes
-            // the line instead of advancing.
-            StopAllCoroutines();
+            // Stops only the typewriter, so the first tap completes the line instead of advancing
+            // and the pending delayed activations still run.
+            StopCoroutine(_typeTextCoroutine);
             _currentText.text = _tutorialText[_currentIndex];
             _currentTextFinished = true;
             
@@ -148,16 +149,17 @@ public class ControlsTutorial : BaseTutorial
         {
             alignment = TextAlignmentOptions.Center;
         }
-        StartCoroutine(TypeText(_tutorialText[_currentIndex], 0, alignment));
+        _typeTextCoroutine = StartCoroutine(TypeText(_tutorialText[_currentIndex], 0, alignment));
     }
     
     public void ButtonSkipPressed()
     {
         SkipButton.GetComponent<Button>().interactable = false;
-        StartCoroutine(SetGameObjectActiveIn(.5f, SkipButton, false));
         // Starts the ball with the same 0.5s delay used to hide the skip button.
         BallGenerator2d.Instance.OnGameStart(.5f);
         SkipTutorial();
+        // Started after SkipTutorial, whose StopAllCoroutines would cancel it.
+        StartCoroutine(SetGameObjectActiveIn(.5f, SkipButton, false));
     }
 
     private void TutorialAlreadySeen()

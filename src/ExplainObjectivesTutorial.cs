@@ -19,6 +19,7 @@ public class ExplainObjectivesTutorial : BaseTutorial
     public GameObject WorriedGraphics;
     public GameObject RobotPointing;
     public GameObject SkipButton;
+    private Coroutine _typeTextCoroutine;
 
     public override void Awake()
     {
@@ -53,7 +54,7 @@ public class ExplainObjectivesTutorial : BaseTutorial
         _currentText.text = string.Empty;
         _currentTextFinished = false;
 
-        StartCoroutine(TypeText(_tutorialText[_currentIndex], 0, TextAlignmentOptions.TopLeft));
+        _typeTextCoroutine = StartCoroutine(TypeText(_tutorialText[_currentIndex], 0, TextAlignmentOptions.TopLeft));
     }
 
     /// <summary>
@@ -62,9 +63,15 @@ public class ExplainObjectivesTutorial : BaseTutorial
     /// </summary>
     public void AdvanceText(bool forceAdvance = false)
     {
+        // Past the last line the tutorial is already being dismissed.
+        if (_currentIndex >= _tutorialText.Length)
+        {
+            return;
+        }
+
         if (!_currentTextFinished)
         {
-            StopAllCoroutines();
+            StopCoroutine(_typeTextCoroutine);
             _currentText.text = _tutorialText[_currentIndex];
             _currentTextFinished = true;
             
@@ -89,7 +96,7 @@ public class ExplainObjectivesTutorial : BaseTutorial
         _currentTextFinished = false;
 
         // _currentIndex is always at least 1 here, so this delay argument is always 0.
-        StartCoroutine(TypeText(_tutorialText[_currentIndex], _currentIndex == 0 ? 2 : 0, TextAlignmentOptions.TopLeft));
+        _typeTextCoroutine = StartCoroutine(TypeText(_tutorialText[_currentIndex], _currentIndex == 0 ? 2 : 0, TextAlignmentOptions.TopLeft));
     }
 
     public void SkipTutorial()

@@ -25,6 +25,7 @@ public class FireRobotHostageTutorial : BaseTutorial
     public GameObject CagedRobotGraphics;
     public GameObject ButtonPlay;
     public GameObject SkipButton;
+    private Coroutine _typeTextCoroutine;
 
     public override void Awake()
     {
@@ -54,14 +55,20 @@ public class FireRobotHostageTutorial : BaseTutorial
         _currentTextFinished = false;
 
         // The first line waits 1s before typing so it starts after the entrance animation.
-        StartCoroutine(TypeText(GlobalStrings.FireRobotHostageTutorial[_currentIndex], 1f, TextAlignmentOptions.TopLeft));
+        _typeTextCoroutine = StartCoroutine(TypeText(GlobalStrings.FireRobotHostageTutorial[_currentIndex], 1f, TextAlignmentOptions.TopLeft));
     }
 
     public void AdvanceText(bool forceAdvance = false)
     {
+        // Past the last line the story is already being dismissed.
+        if (_currentIndex >= GlobalStrings.FireRobotHostageTutorial.Length)
+        {
+            return;
+        }
+
         if (!_currentTextFinished)
         {
-            StopAllCoroutines();
+            StopCoroutine(_typeTextCoroutine);
             _currentText.text = GlobalStrings.FireRobotHostageTutorial[_currentIndex];
             _currentTextFinished = true;
             if (!forceAdvance)
@@ -84,7 +91,7 @@ public class FireRobotHostageTutorial : BaseTutorial
         
         _currentTextFinished = false;
 
-        StartCoroutine(TypeText(GlobalStrings.FireRobotHostageTutorial[_currentIndex], 0, TextAlignmentOptions.TopLeft));
+        _typeTextCoroutine = StartCoroutine(TypeText(GlobalStrings.FireRobotHostageTutorial[_currentIndex], 0, TextAlignmentOptions.TopLeft));
     }
 
     public void SkipTutorial()

@@ -39,6 +39,7 @@ public class Level1Tutorial : BaseTutorial
 	
 	public Text YesButton;
 	public Text NoButton;
+	private Coroutine _typeTextCoroutine;
 
 
 	public override void Awake ()
@@ -74,17 +75,23 @@ public class Level1Tutorial : BaseTutorial
 		
 		_currentTextFinished = false;
 		
-		StartCoroutine (TypeText (GlobalStrings.Level1Tutorial[_currentIndex], 0f));
+		_typeTextCoroutine = StartCoroutine (TypeText (GlobalStrings.Level1Tutorial[_currentIndex], 0f));
 	}
 	
 	public void AdvanceText(bool forceAdvance = false)
 	{
+		// Past the last line the tutorial is already being dismissed
+		if(_currentIndex >= GlobalStrings.Level1Tutorial.Length)
+		{
+			return;
+		}
+
 		// Allow instant advance if a player taps the dialog while the text is still being displayed
 		var delay = 0f;
 
 		if(!_currentTextFinished)
 		{
-			StopAllCoroutines();
+			StopCoroutine(_typeTextCoroutine);
 
 			_currentText.text = GlobalStrings.Level1Tutorial[_currentIndex];
 			_currentTextFinished = true;
@@ -111,7 +118,7 @@ public class Level1Tutorial : BaseTutorial
 			
 			_currentTextFinished = false;
 			
-			StartCoroutine (TypeText (GlobalStrings.Level1Tutorial[_currentIndex], delay));
+			_typeTextCoroutine = StartCoroutine (TypeText (GlobalStrings.Level1Tutorial[_currentIndex], delay));
 		}
 	}
 

@@ -22,6 +22,7 @@ public class MissionSelectTutorial : BaseTutorial
     public GameObject NextToContinue;
 
     private float _textDelay = 4f;
+    private Coroutine _typeTextCoroutine;
 
     public override void Awake()
     {
@@ -51,7 +52,7 @@ public class MissionSelectTutorial : BaseTutorial
         SetDialogGraphics();
         _currentText.text = string.Empty;
         _currentTextFinished = false;
-        StartCoroutine(TypeText(_tutorialText[_currentIndex], 2f, TextAlignmentOptions.TopLeft));
+        _typeTextCoroutine = StartCoroutine(TypeText(_tutorialText[_currentIndex], 2f, TextAlignmentOptions.TopLeft));
     }
 
     /// <summary>
@@ -62,9 +63,9 @@ public class MissionSelectTutorial : BaseTutorial
     {
         if (!_currentTextFinished)
         {
-            // This stops every coroutine on this object, including pending SetGameObjectActiveIn
-            // and ActivateFirstStepDelayed calls, so their delayed activations may never happen.
-            this.StopAllCoroutines();
+            // Stops only the typing, so pending SetGameObjectActiveIn, ActivateFirstStepDelayed and
+            // DismissTutorial calls still run.
+            this.StopCoroutine(_typeTextCoroutine);
             _currentText.text = _tutorialText[_currentIndex];
             _currentTextFinished = true;
             if (!forceAdvance)
@@ -87,7 +88,7 @@ public class MissionSelectTutorial : BaseTutorial
             _currentTextFinished = false;
             // _currentIndex is at least 1 here, so the 15-second branch never runs and the delay
             // is always 0.
-            StartCoroutine(TypeText(_tutorialText[_currentIndex], _currentIndex == 0 ? 15 : 0, TextAlignmentOptions.TopLeft));
+            _typeTextCoroutine = StartCoroutine(TypeText(_tutorialText[_currentIndex], _currentIndex == 0 ? 15 : 0, TextAlignmentOptions.TopLeft));
         }
     }
 

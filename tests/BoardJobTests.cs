@@ -432,6 +432,35 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
     }
 
+    // Job 41: level 1's story skipped while a line types, then Next tapped: the level still starts.
+    [Fact]
+    public void Level1TutorialSkippedWhileTyping() {
+        ToBoard(("T1CC", 1));
+        Do("tap IntroNext", "wait 1.5", "tap IntroNext", "wait 1.5", "tap IntroNext", "wait 0.3", "tap IntroSkip", "wait 0.1", "tap IntroNext", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(MusicManager.Instance.LevelMusic.activeSelf);
+    }
+
+    // Job 41: the controls tutorial (level 2, not seen): a tap that completes a typing line keeps the flipper button's
+    // hand animating.
+    [Fact]
+    public void ControlsTutorialTapWhileTyping() {
+        ToLevel(2);
+        Do("wait 10", "tap TutorialLeftFlipper", "wait 0.5", "tap TutorialRightFlipper", "wait 1");
+        Assert.True(GameObject.Find("TutorialRightFlipper").transform.GetChild(0).GetComponent<Animator>().enabled);
+        Do("tap TutorialSkip", "wait 2"); // clears the launcher's static callbacks for the next test
+    }
+
+    // Job 41: the objectives tutorial (level 7, seen before) skipped while a line types, then Next tapped: it still
+    // hands the level back.
+    [Fact]
+    public void ObjectivesTutorialSkippedWhileTyping() {
+        ToLevel(7, ("T1CC", 1), (GlobalDeclarations.Tutorial4_MissionExplainComplete, 1));
+        Do("wait 2", "tap ObjectivesNext", "wait 1.2", "tap ObjectivesNext", "tap ObjectivesSkip", "wait 0.4", "tap ObjectivesNext", "wait 2");
+        Assert.True(PauseMenuEnabled.IsPauseMenuEnabled);
+        Assert.True(MusicManager.Instance.LevelMusic.activeSelf);
+    }
+
     static void KillAll() {
         for (int i = 1; i <= MissionSystem.TotalEnemies; i++) Do("hit Invader" + i, "wait 0.5");
         Do("wait 8");

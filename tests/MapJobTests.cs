@@ -291,6 +291,16 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
+    public void Job42_MissionSelectTutorialSkippedWhileTypingCloses() {
+        Open(() => {
+            UnlockTo(2);
+            PlayerPrefs.SetInt("T1CC", 1);
+        });
+        Run("wait 3", "tap MissionSelectNext", "wait 0.3", "tap MissionSelectSkip", "wait 0.1", "tap MissionSelectNext", "wait 1");
+        Assert.False(Shown("MissionSelectTutorial"));
+    }
+
+    [Fact]
     public void Job42_MissionExplainTutorialRunsOnLevelSevensPopup() {
         Open(() => UnlockTo(7));
         Run("tap Level7", "wait 1.5");
