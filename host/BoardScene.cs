@@ -824,6 +824,7 @@ public static class BoardScene {
         t.DialogBubble = dialog;
         t.TutorialDialogBubble = tutorialBubble;
         t.ButtonPlay = Btn("TutorialNext", go, () => Live<ControlsTutorial>()?.AdvanceText());
+        t.ButtonPlay.SetActive(false); // hidden in the scene until a step shows it
         t.LeftFlipperButton = Btn("TutorialLeftFlipper", go, () => Live<ControlsTutorial>()?.AdvanceText());
         Anim(O("Hand", t.LeftFlipperButton), "Tap");
         t.RightFlipperButton = Btn("TutorialRightFlipper", go, () => Live<ControlsTutorial>()?.AdvanceText());
