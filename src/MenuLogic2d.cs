@@ -719,6 +719,12 @@ public class MenuLogic2d : TrickBehaviour2D
 			ResumeCountdown.SetActive(true);
 			animator.Play(animator.runtimeAnimatorController.animationClips[0].name, 0, 0);
 			yield return new WaitForSecondsRealtime(3);
+			// A pause pressed during the countdown keeps the game paused.
+			if (_isPaused)
+			{
+				ResumeCountdown.SetActive(false);
+				yield break;
+			}
 			GameLogic2d.AreFlippersDisabled = false;
 			ResumeCountdown.SetActive(false);
 		}

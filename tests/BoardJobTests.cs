@@ -427,6 +427,9 @@ public class BoardJobTests : IDisposable {
         Assert.False(Open("PausePanel"));
         Assert.Equal(1f, Time.timeScale);
         Assert.False(GameLogic2d.AreFlippersDisabled);
+        Do("tap PauseButton", "tap ResumeButton", "wait 1", "tap PauseButton", "wait 4");
+        Assert.True(Open("PausePanel"));
+        Assert.Equal(0f, Time.timeScale);
     }
 
     // Job 22: restart with a credit left: confirm, a credit spent, the level loaded afresh; with none, the
