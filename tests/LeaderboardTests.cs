@@ -1,5 +1,5 @@
 // LeaderboardsController's login against the leaderboard server stand-in on 127.0.0.1: an answer not in the login's
-// shape and a failed request each tell the popup, and no player is kept (job 38 logs in right and wrong).
+// shape and a failed request each tell the popup, and no player is kept (the map's login test logs in right and wrong).
 using StandIns;
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// One test a board job (shared/jobs.md 1-24 and 41), each driven through the host as a player drives it: the
-// host starts (in-memory PlayerPrefs), level 1 is picked on the map and played, and the job runs by host commands.
+// One test for each thing a player does on the board, each driven through the host as a player drives it: the
+// host starts (in-memory PlayerPrefs), level 1 is picked on the map and played, and the play runs by host commands.
 using System;
 using System.Linq;
 using DG.Tweening;
@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("game")]
-public class BoardJobTests : IDisposable {
+public class BoardPlayTests : IDisposable {
     public void Dispose() => Program.Stop();
 
     static void Do(params string[] lines) { foreach (var line in lines) Commands.Run(line); }
@@ -37,7 +37,7 @@ public class BoardJobTests : IDisposable {
     static GameObject Ball => BallGenerator2d.Instance.GetMainBall();
     static bool Open(string name) => GameObject.Find(name) != null;
 
-    // Job 1: level 1 chosen on the map loads its level, boards and missions; 3 balls, 4 with the holy ball bought; once
+    // Level 1 chosen on the map loads its level, boards and missions; 3 balls, 4 with the holy ball bought; once
     // the intro closes, the level's theme fades in.
     [Fact]
     public void StartLevel() {
@@ -55,7 +55,7 @@ public class BoardJobTests : IDisposable {
         Assert.True(music.volume < 0.15f);
     }
 
-    // Job 2: hold and release the launcher: the ball flies up, the 7 s ball saver runs.
+    // Hold and release the launcher: the ball flies up, the 7 s ball saver runs.
     [Fact]
     public void LaunchBall() {
         Play();
@@ -67,7 +67,7 @@ public class BoardJobTests : IDisposable {
         Assert.False(PowerPanelController.SaverBallRoot.activeSelf);
     }
 
-    // Job 3: touches on the screen's halves move the flippers.
+    // Touches on the screen's halves move the flippers.
     [Fact]
     public void Flippers() {
         Play();
@@ -92,7 +92,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(board.FlipperLeft.InitRotation.eulerAngles, board.FlipperLeft.Collider.transform.localRotation.eulerAngles);
     }
 
-    // Job 4: tilt pushes the ball, then needs 3 s to recharge.
+    // Tilt pushes the ball, then needs 3 s to recharge.
     [Fact]
     public void Tilt() {
         Play();
@@ -105,7 +105,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(tilted, body.velocity);
     }
 
-    // Job 5: a bumper hit scores its points, shown on the HUD.
+    // A bumper hit scores its points, shown on the HUD.
     [Fact]
     public void ScoreFromBoard() {
         Play();
@@ -116,7 +116,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(Score.ToString(), MenuLogic2d.Instance.gameCurrentScore.text);
     }
 
-    // Job 6: the ball kills an invader: kill counted for the mission, points scored, invader gone.
+    // The ball kills an invader: kill counted for the mission, points scored, invader gone.
     [Fact]
     public void KillInvader() {
         Play();
@@ -129,7 +129,7 @@ public class BoardJobTests : IDisposable {
         Assert.Null(GameObject.Find("Invader1"));
     }
 
-    // Job 6 with the ice ball: its kill freezes the other invaders, which thaw and move again after the freeze.
+    // An ice ball kill freezes the other invaders, which thaw and move again after the freeze.
     [Fact]
     public void IceBallFreezesInvaders() {
         Play(("Slot1", (int)GlobalDeclarations.PowerUps.IceBall), (GlobalDeclarations.PowerUpKey + (int)GlobalDeclarations.PowerUps.IceBall, 1));
@@ -140,7 +140,7 @@ public class BoardJobTests : IDisposable {
         Assert.True(!invader.FrozenGraphicsRoot.activeSelf && invader.ShouldMove);
     }
 
-    // Job 6 on level 7's board: the asteroid belt sends asteroids; the ball breaks one for the enemy score. The belt's
+    // On level 7's board: the asteroid belt sends asteroids; the ball breaks one for the enemy score. The belt's
     // lifetime holds for the asteroids it sends.
     [Fact]
     public void KillAsteroid() {
@@ -162,7 +162,7 @@ public class BoardJobTests : IDisposable {
         Do("tap ObjectivesSkip", "wait 6", "hold", "wait 1", "release");
     }
 
-    // Job 7: a wave of targets brings the worm boss; its hits score; beating it raises the board's stage, counts the mission in
+    // A wave of targets brings the worm boss; its hits score; beating it raises the board's stage, counts the mission in
     // PlayerPrefs and shows the banner; a collected energy ball counts in the energy total.
     [Fact]
     public void TargetsAndWormMission() {
@@ -184,7 +184,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1, PlayerPrefs.GetInt(GlobalDeclarations.TotalEnergy));
     }
 
-    // Job 8: three switches open the multiball gate; the gate gives a second ball; multiball ends at one ball.
+    // Three switches open the multiball gate; the gate gives a second ball; multiball ends at one ball.
     [Fact]
     public void Multiball() {
         Play();
@@ -204,7 +204,7 @@ public class BoardJobTests : IDisposable {
         Assert.False(BallGenerator2d.Instance.IsMultiBall);
     }
 
-    // Job 9: the ramp's entrance lifts the ball to the second floor, the exit brings it down.
+    // The ramp's entrance lifts the ball to the second floor, the exit brings it down.
     [Fact]
     public void SecondFloor() {
         Play();
@@ -223,7 +223,7 @@ public class BoardJobTests : IDisposable {
         Assert.Empty(SecondFloorExit.BallsInSecondFloor);
     }
 
-    // Job 10: collected coins count for the round and are added to the player's coins on a win.
+    // Collected coins count for the round and are added to the player's coins on a win.
     [Fact]
     public void CoinsKeptOnWin() {
         Play(("CoinAmmount", 50));
@@ -233,7 +233,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(52, InventoryManager.Instance.GetCoinAmount());
     }
 
-    // Job 11: the bonus switch starts the coin shower: coins rain on the board and count when collected.
+    // The bonus switch starts the coin shower: coins rain on the board and count when collected.
     [Fact]
     public void CoinShower() {
         Play();
@@ -248,7 +248,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(coins, UnityEngine.Object.FindObjectsOfType<Coin2d>().Length);
     }
 
-    // Job 12: switches grant energy, which fills the energy bar; at full energy the glow fires a missile that uses it
+    // Switches grant energy, which fills the energy bar; at full energy the glow fires a missile that uses it
     // up and kills an invader.
     [Fact]
     public void SwitchEnergyFiresMissile() {
@@ -268,7 +268,7 @@ public class BoardJobTests : IDisposable {
         Assert.False(Open("EnergyBarGlow"));
     }
 
-    // Job 12 on level 10, where invaders shoot: with bombs on the board the missile (strength 1) goes to every bomb,
+    // On level 10, where invaders shoot: with bombs on the board the missile (strength 1) goes to every bomb,
     // not to an invader.
     [Fact]
     public void MissileTakesBombs() {
@@ -281,7 +281,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(0, MissionSystem.KillCount);
     }
 
-    // Job 13: the ball drains: one ball fewer, the level's best score kept, the next ball comes to the launcher.
+    // The ball drains: one ball fewer, the level's best score kept, the next ball comes to the launcher.
     [Fact]
     public void BallLostNextBall() {
         Play();
@@ -294,7 +294,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
     }
 
-    // Job 14: the last ball lost: "Mission Failed" panel, the high score saved; with the holy ball bought, its fourth
+    // The last ball lost: "Mission Failed" panel, the high score saved; with the holy ball bought, its fourth
     // ball counts in the best score without continues.
     [Fact]
     public void LoseLevel() {
@@ -313,7 +313,7 @@ public class BoardJobTests : IDisposable {
             Do("hold", "wait 1", "release", "enter DeadZone", "wait 3");
     }
 
-    // Job 15: all invaders killed: win panel with the stars, then the map with the stars, best score and next level.
+    // All invaders killed: win panel with the stars, then the map with the stars, best score and next level.
     [Fact]
     public void WinLevel() {
         Play();
@@ -329,7 +329,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(score, progress.LoadLevelScore(1));
     }
 
-    // Job 16: continue after a loss with a token: more balls, the panel gone, the next ball at the launcher.
+    // Continue after a loss with a token: more balls, the panel gone, the next ball at the launcher.
     [Fact]
     public void ContinueWithToken() {
         Play(("CredTokenQty", 3));
@@ -341,7 +341,7 @@ public class BoardJobTests : IDisposable {
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<RobotArmAnimation>());
     }
 
-    // Jobs 17 and 36: the win panel's double coins shows the rewarded video; its reward counts the round's coins
+    // The win panel's double coins shows the rewarded video; its reward counts the round's coins
     // twice and opens the "Congrats!" popup.
     [Fact]
     public void DoubleCoinsAfterRewardedVideo() {
@@ -357,7 +357,7 @@ public class BoardJobTests : IDisposable {
         Assert.False(Open("DoubleCoinsButton"));
     }
 
-    // Job 18: a power-up equipped in slot 1 is used on the board: the ball turns into it, one fewer left.
+    // A power-up equipped in slot 1 is used on the board: the ball turns into it, one fewer left.
     [Fact]
     public void UsePowerUp() {
         Play(("Slot1", (int)GlobalDeclarations.PowerUps.FireBall), (GlobalDeclarations.PowerUpKey + (int)GlobalDeclarations.PowerUps.FireBall, 3));
@@ -366,7 +366,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(2, InventoryManager.GetBallAmount(GlobalDeclarations.PowerUps.FireBall));
     }
 
-    // Job 19: the holy-ball offer opens its popup and closes it again.
+    // The holy-ball offer opens its popup and closes it again.
     [Fact]
     public void HolyBallOffer() {
         Play();
@@ -377,7 +377,7 @@ public class BoardJobTests : IDisposable {
         Assert.True(GameObject.Find("HolyBallButton").GetComponent<UnityEngine.UI.Button>().interactable);
     }
 
-    // Job 20: the objective is shown on the HUD, in the banner and in the pause panel's list.
+    // The objective is shown on the HUD, in the banner and in the pause panel's list.
     [Fact]
     public void ObjectivesShown() {
         Play();
@@ -389,7 +389,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(GlobalStrings.GenericGoalText, MenuLogic2d.Instance.pausePanel.transform.Find("PauseMissions/Mission2/Label").GetComponent<UnityEngine.UI.Text>().text);
     }
 
-    // Job 20 on a level with missions (level 7): in the pause panel's list an objective not yet done has its fill's
+    // On a level with missions (level 7): in the pause panel's list an objective not yet done has its fill's
     // pulse off.
     [Fact]
     public void MissionsInPause() {
@@ -398,7 +398,7 @@ public class BoardJobTests : IDisposable {
         Assert.False(MenuLogic2d.Instance.pausePanel.transform.Find("PauseMissions/Mission1/BlockFill").GetComponent<AnimatorEnabler>().enabled);
     }
 
-    // Job 20 on level 9, with two objectives: a ball lost while the completed objective's text fades out shows the
+    // On level 9, with two objectives: a ball lost while the completed objective's text fades out shows the
     // ball count, and the next objective's text is shown again, not left faded out.
     [Fact]
     public void ObjectiveTextAfterBallLost() {
@@ -411,7 +411,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1f, text.color.a);
     }
 
-    // Job 21: pause stops the game; resume counts down 3 s and plays on.
+    // Pause stops the game; resume counts down 3 s and plays on.
     [Fact]
     public void PauseAndResume() {
         Play();
@@ -432,7 +432,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(0f, Time.timeScale);
     }
 
-    // Job 22: restart with a credit left: confirm, a credit spent, the level loaded afresh; with none, the
+    // Restart with a credit left: confirm, a credit spent, the level loaded afresh; with none, the
     // out-of-credits popup instead; after a loss, the lose panel's retry loads the level again.
     [Fact]
     public void Restart() {
@@ -461,7 +461,7 @@ public class BoardJobTests : IDisposable {
         Assert.False(Open("MissionFailedPanel"));
     }
 
-    // Job 23: back to the map from the pause panel after confirming.
+    // Back to the map from the pause panel after confirming.
     [Fact]
     public void BackToMap() {
         Play(("T2MSC", 1));
@@ -471,7 +471,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
 
-    // Job 24: the pause panel's camera shake button toggles the setting and saves it.
+    // The pause panel's camera shake button toggles the setting and saves it.
     [Fact]
     public void CameraShakeToggle() {
         Play();
@@ -483,7 +483,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(0, PlayerPrefs.GetInt(GlobalDeclarations.CameraShakeState, 1));
     }
 
-    // Job 41: a new player's level-1 tutorial, yes to the controls: every step through to the launcher; seen once.
+    // A new player's level-1 tutorial, yes to the controls: every step through to the launcher; seen once.
     [Fact]
     public void Level1Tutorial() {
         ToBoard();
@@ -499,7 +499,7 @@ public class BoardJobTests : IDisposable {
         Assert.Equal(1, BallGenerator2d.Instance.GetNumActiveBalls());
     }
 
-    // Job 41: level 1's story skipped while a line types, then Next tapped: the level still starts.
+    // Level 1's story skipped while a line types, then Next tapped: the level still starts.
     [Fact]
     public void Level1TutorialSkippedWhileTyping() {
         ToBoard(("T1CC", 1));
@@ -508,7 +508,7 @@ public class BoardJobTests : IDisposable {
         Assert.True(MusicManager.Instance.LevelMusic.activeSelf);
     }
 
-    // Job 41: the controls tutorial (level 2, not seen): a tap that completes a typing line keeps the flipper button's
+    // The controls tutorial (level 2, not seen): a tap that completes a typing line keeps the flipper button's
     // hand animating.
     [Fact]
     public void ControlsTutorialTapWhileTyping() {
@@ -518,7 +518,7 @@ public class BoardJobTests : IDisposable {
         Do("tap TutorialSkip", "wait 2"); // clears the launcher's static callbacks for the next test
     }
 
-    // Job 41: the objectives tutorial (level 7, seen before) skipped while a line types, then Next tapped: it still
+    // The objectives tutorial (level 7, seen before) skipped while a line types, then Next tapped: it still
     // hands the level back.
     [Fact]
     public void ObjectivesTutorialSkippedWhileTyping() {

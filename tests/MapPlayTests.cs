@@ -1,6 +1,6 @@
-// One test for each job of the main menu and map, the shop, ads, leaderboards and the map tutorials
-// (shared/jobs.md 25-35, 37-40, 42; the rewarded ad, 36, is shown on the board's win panel): the "MainMenu" scene built and opened as the host does, the job driven with the
-// host's commands, its result read from the game's own state.
+// One test for each thing a player does on the main menu and map, in the shop, with leaderboards and in the map
+// tutorials (the rewarded ad is shown on the board's win panel): the "MainMenu" scene built and opened as the host does,
+// the play driven with the host's commands, its result read from the game's own state.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 [Collection("game")]
-public class MapJobTests : IDisposable {
-    // Saved progress the job needs, then the host's start: in-memory PlayerPrefs, "MainMenu" opened.
+public class MapPlayTests : IDisposable {
+    // Saved progress the test needs, then the host's start: in-memory PlayerPrefs, "MainMenu" opened.
     static void Open(Action prefs = null) {
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
@@ -48,7 +48,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job25_SelectLevelShowsItsMissionsAndPlayLoadsTheBoard() {
+    public void SelectLevelShowsItsMissionsAndPlayLoadsTheBoard() {
         Open();
         Run("tap Level2");
         Assert.False(Shown("LevelStartPopUp")); // locked
@@ -64,7 +64,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job26_CreditsComeBackWhileTheMapIsOpen() {
+    public void CreditsComeBackWhileTheMapIsOpen() {
         Open(() => {
             PlayerPrefs.SetInt("CredQty", 2);
             PlayerPrefs.SetString("CredTime", DateTime.Now.AddMinutes(-15).Ticks.ToString());
@@ -76,7 +76,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job27_OutOfCreditsPlaysWithATokenOrOpensTheMiniShop() {
+    public void OutOfCreditsPlaysWithATokenOrOpensTheMiniShop() {
         Open(() => {
             PlayerPrefs.SetInt("CredQty", 0);
             PlayerPrefs.SetString("CredTime", DateTime.Now.Ticks.ToString());
@@ -97,7 +97,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job28_EquipAPowerUpIntoASlotBeforeALevel() {
+    public void EquipAPowerUpIntoASlotBeforeALevel() {
         Open(() => { UnlockTo(5); PlayerPrefs.SetInt(GlobalDeclarations.PowerUpKey + (int)GlobalDeclarations.PowerUps.SaverBall, 0); });
         Run("tap Level5", "tap Slot1Assign");
         Assert.True(Shown("PowerUpSelectionPopUp"));
@@ -112,7 +112,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job29_MissionStatsShowTheSavedCounts() {
+    public void MissionStatsShowTheSavedCounts() {
         Open(() => {
             PlayerPrefs.SetInt(GlobalDeclarations.CollectStars, 3);
             PlayerPrefs.SetInt(GlobalDeclarations.DefeatWorm, 2);
@@ -124,7 +124,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job30_StoreTabsListWhatTheReachedLevelUnlocks() {
+    public void StoreTabsListWhatTheReachedLevelUnlocks() {
         Open(() => UnlockTo(4));
         Run("tap ShopButton");
         Assert.True(Shown("CPack1/BuyButton"));
@@ -141,7 +141,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job31_RealMoneyPurchaseIsRefusedAndTheFailurePopupShows() {
+    public void RealMoneyPurchaseIsRefusedAndTheFailurePopupShows() {
         Open();
         Run("tap ShopButton", "tap CPack1/BuyButton");
         Assert.True(Shown("FailedGraphic"));
@@ -151,7 +151,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job32_CoinPurchaseRefillsCreditsAndTakesTheCoins() {
+    public void CoinPurchaseRefillsCreditsAndTakesTheCoins() {
         Open(() => {
             UnlockTo(4);
             PlayerPrefs.SetInt("CoinAmmount", 500);
@@ -164,7 +164,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job33_RestoreAnswersWithTheResultPopupAndRestoresNothingUnbought() {
+    public void RestoreAnswersWithTheResultPopupAndRestoresNothingUnbought() {
         Open();
         Run("tap ShopButton", "tap RestorePurchasesButton");
         Assert.True(Shown("SuccessGraphic"));
@@ -174,7 +174,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job34_PurchaseResultPopupTellsOfMissingCoinsAndCloses() {
+    public void PurchaseResultPopupTellsOfMissingCoinsAndCloses() {
         Open(() => {
             UnlockTo(4);
             PlayerPrefs.SetInt("CoinAmmount", 100);
@@ -191,7 +191,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job35_RobodexShowsEntriesUpToTheReachedLevel() {
+    public void RobodexShowsEntriesUpToTheReachedLevel() {
         Open(() => UnlockTo(4));
         Run("tap ShopButton", "tap RobodexTabButton");
         Assert.True(Shown("RobodexSaverBall/ItemBg"));
@@ -204,7 +204,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job37_ABoardMissionDoneSendsItsAnalyticsEvent() {
+    public void ABoardMissionDoneSendsItsAnalyticsEvent() {
         Open(() => {
             UnlockTo(2);
             PlayerPrefs.SetInt("T1CC", 1);
@@ -220,7 +220,7 @@ public class MapJobTests : IDisposable {
     [Theory]
     [InlineData(Program.LeaderboardPassword, true)]
     [InlineData("wrong", false)]
-    public void Job38_LogInKeepsThePlayerOnlyWithTheRightPassword(string password, bool loggedIn) {
+    public void LogInKeepsThePlayerOnlyWithTheRightPassword(string password, bool loggedIn) {
         Open();
         Run("tap LeaderboardButton", "tap LeaderboardLogIn", "type UsernameInput " + Program.LeaderboardUser,
             "type PasswordInput " + password, "tap LoginButton", "wait 1");
@@ -241,7 +241,7 @@ public class MapJobTests : IDisposable {
         .Select(t => t.Find("Title").GetComponent<TMPro.TMP_Text>().text + " " + t.Find("Score").GetComponent<TMPro.TMP_Text>().text).ToArray();
 
     [Fact]
-    public void Job39_LeaderboardsShowTheServersScores() {
+    public void LeaderboardsShowTheServersScores() {
         Open();
         Run("tap LeaderboardButton", "wait 3");
         Assert.False(Shown("LeaderboardLoading"));
@@ -255,7 +255,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job40_HighScoreIsPostedAfterLogInAndShowsOnTheBoard() {
+    public void HighScoreIsPostedAfterLogInAndShowsOnTheBoard() {
         Open(() => {
             PlayerPrefs.SetInt("SScores", 50000);
             PlayerPrefs.SetInt("MaxScoreNoCont", 50000);
@@ -271,7 +271,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job42_MissionSelectTutorialLeadsFromTheWonFirstLevelToTheNext() {
+    public void MissionSelectTutorialLeadsFromTheWonFirstLevelToTheNext() {
         Open(() => {
             UnlockTo(2);
             PlayerPrefs.SetInt("T1CC", 1);
@@ -291,7 +291,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job42_MissionSelectTutorialSkippedWhileTypingCloses() {
+    public void MissionSelectTutorialSkippedWhileTypingCloses() {
         Open(() => {
             UnlockTo(2);
             PlayerPrefs.SetInt("T1CC", 1);
@@ -301,7 +301,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job42_MissionExplainTutorialRunsOnLevelSevensPopup() {
+    public void MissionExplainTutorialRunsOnLevelSevensPopup() {
         Open(() => UnlockTo(7));
         Run("tap Level7", "wait 1.5");
         Assert.True(Shown("MissionExplainTutorial"));
@@ -312,7 +312,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job42_PowerUpEquipTutorialEquipsTheSaverBall() {
+    public void PowerUpEquipTutorialEquipsTheSaverBall() {
         Open(() => {
             UnlockTo(11);
             PlayerPrefs.SetInt("T5HBU", 1);
@@ -333,7 +333,7 @@ public class MapJobTests : IDisposable {
     }
 
     [Fact]
-    public void Job42_FireRobotThanksStoryShowsOnceLevelSixteenIsReached() {
+    public void FireRobotThanksStoryShowsOnceLevelSixteenIsReached() {
         Open(() => UnlockTo(16));
         Run("wait 4");
         Assert.Equal(GlobalStrings.FireRobotThanks[0], Tmp("FireRobotText").Trim());
