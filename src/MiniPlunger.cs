@@ -85,7 +85,7 @@ public class MiniPlunger : TrickBehaviour2D {
 			DoEffects(target.transform.position);
 			if (ChangeLayer) {
 				target.layer = 24;
-				ball2D.AdjustSpriteRenderersSortOrder(SortOrderVariation, SortingLayerOnRamp, 150);
+				ball2D.AdjustSpriteRenderersSortOrder(SortOrderVariation, SortingLayerOnRamp, GlobalDeclarations.BallSpriteOrder);
 				// The running total records added sort offsets, presumably so the ball can later
 				// reverse them.
 				ball2D.AccumulatedSortOrder += SortOrderVariation;

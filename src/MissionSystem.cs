@@ -441,7 +441,7 @@ public static class MissionSystem {
     private static int TargetsForCurrentLevel() {
         int level = Mathf.Max(1, PinballCadetMissionManager.CurrentTargetsLevel);
 
-        return Mathf.Min(12 + GlobalDeclarations.TargetsPerLevel * (level - 1), GlobalDeclarations.MaxNumberOfTargets);
+        return Mathf.Min(GlobalDeclarations.InitialNumberOfTargets + GlobalDeclarations.TargetsPerLevel * (level - 1), GlobalDeclarations.MaxNumberOfTargets);
     }
     #endregion
 }

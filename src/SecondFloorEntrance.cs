@@ -39,7 +39,7 @@ public class SecondFloorEntrance : TrickBehaviour2D
 			// Slows the ball to a fifth of its speed as it climbs onto the ramp.
 			ballScript.rigidbody2D.velocity *= 0.2f;
 			ballScript.SetTrailRenderersEnabled(false);
-			ballScript.AdjustSpriteRenderersSortOrder(SortOrderVariation, SortingLayerOnRamp, 150);
+			ballScript.AdjustSpriteRenderersSortOrder(SortOrderVariation, SortingLayerOnRamp, GlobalDeclarations.BallSpriteOrder);
 			// Remembers the total sort offset so the exit can undo it in one step, even after
 			// several entrances.
 			ballScript.AccumulatedSortOrder += SortOrderVariation;

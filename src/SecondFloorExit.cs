@@ -85,7 +85,7 @@ public class SecondFloorExit : TrickBehaviour2D
 		{
             // Subtracts the whole accumulated offset; for example, two ramps of +5 each give -10
             // here.
-            ballScript.AdjustSpriteRenderersSortOrder(-ballScript.AccumulatedSortOrder, SortOrderLayerAfterRamp, 150);
+            ballScript.AdjustSpriteRenderersSortOrder(-ballScript.AccumulatedSortOrder, SortOrderLayerAfterRamp, GlobalDeclarations.BallSpriteOrder);
             ballScript.AccumulatedSortOrder = 0;
 		}
 		

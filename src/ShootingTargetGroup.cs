@@ -95,7 +95,7 @@ public class ShootingTargetGroup : TrickBehaviour2D
 
         // Target count is 12 plus TargetsPerLevel for each level above 1, capped at
         // MaxNumberOfTargets. Example: at level 3 with 4 per level that is 20.
-        var totalTargetsForThisLevel = 12 + GlobalDeclarations.TargetsPerLevel * (PinballCadetMissionManager.CurrentTargetsLevel - 1);
+        var totalTargetsForThisLevel = GlobalDeclarations.InitialNumberOfTargets + GlobalDeclarations.TargetsPerLevel * (PinballCadetMissionManager.CurrentTargetsLevel - 1);
 
         _mustEnableWorm = true;
         if (totalTargetsForThisLevel > GlobalDeclarations.MaxNumberOfTargets)

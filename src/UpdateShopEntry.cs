@@ -31,7 +31,7 @@ public class UpdateShopEntry : MonoBehaviour
                     BuyButton.SetActive(false);
                     PurchasedButton.SetActive(true);
                     // Frame 4 is the sprite used for every purchased entry in these store scripts.
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[4];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Blue];
                 }
                 break;
             case PurchaseType.HolyBall:
@@ -39,7 +39,7 @@ public class UpdateShopEntry : MonoBehaviour
                 {
                     BuyButton.SetActive(false);
                     PurchasedButton.SetActive(true);
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[4];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Blue];
                 }
                 break;
         }

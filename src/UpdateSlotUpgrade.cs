@@ -37,7 +37,7 @@ public class UpdateSlotUpgrade : MonoBehaviour
             {
                 BuyButton.SetActive(true);
                 PurchasedButton.SetActive(false);
-                GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[2];
+                GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Yellow];
             }
             else
             {
@@ -46,7 +46,7 @@ public class UpdateSlotUpgrade : MonoBehaviour
                 // The same PurchasedButton doubles as the locked indicator, so its text must be
                 // set in every branch that shows it.
                 PurchasedButton.transform.Find("PurchasedText").GetComponent<Text>().text = GlobalStrings.PurchasePurchased;
-                GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[4];
+                GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Blue];
             }
         }
         else if (PurchaseType.Equals(PurchaseType.BaseUpgradeLevel3))
@@ -59,14 +59,14 @@ public class UpdateSlotUpgrade : MonoBehaviour
                 {
                     BuyButton.SetActive(true);
                     PurchasedButton.SetActive(false);
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[2];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Yellow];
                 }
                 else
                 {
                     BuyButton.SetActive(false);
                     PurchasedButton.SetActive(true);
                     PurchasedButton.transform.Find("PurchasedText").GetComponent<Text>().text = GlobalStrings.PurchasePurchased;
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[4];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Blue];
                 }
             }
         }
@@ -78,14 +78,14 @@ public class UpdateSlotUpgrade : MonoBehaviour
                 {
                     BuyButton.SetActive(true);
                     PurchasedButton.SetActive(false);
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[3];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Green];
                 }
                 else
                 {
                     BuyButton.SetActive(false);
                     PurchasedButton.SetActive(true);
                     PurchasedButton.transform.Find("PurchasedText").GetComponent<Text>().text = GlobalStrings.PurchasePurchased;
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[4];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Blue];
                 }
             }
             else
@@ -93,7 +93,7 @@ public class UpdateSlotUpgrade : MonoBehaviour
                 BuyButton.SetActive(false);
                 PurchasedButton.SetActive(true);
                 PurchasedButton.transform.Find("PurchasedText").GetComponent<Text>().text = GlobalStrings.PurchaseLocked;
-                GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[1];
+                GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Red];
             }
         }
         else
@@ -107,14 +107,14 @@ public class UpdateSlotUpgrade : MonoBehaviour
                 {
                     BuyButton.SetActive(true);
                     PurchasedButton.SetActive(false);
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[2];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Yellow];
                 }
                 else
                 {
                     BuyButton.SetActive(false);
                     PurchasedButton.SetActive(true);
                     PurchasedButton.transform.Find("PurchasedText").GetComponent<Text>().text = GlobalStrings.PurchasePurchased;
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[4];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Blue];
                 }
             }
             else if (PurchaseType.Equals(PurchaseType.ThirdSlot))
@@ -125,20 +125,20 @@ public class UpdateSlotUpgrade : MonoBehaviour
                     BuyButton.SetActive(false);
                     PurchasedButton.SetActive(true);
                     PurchasedButton.transform.Find("PurchasedText").GetComponent<Text>().text = GlobalStrings.PurchaseLocked;
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[1];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Red];
                 }
                 else if (current == 2)
                 {
                     BuyButton.SetActive(true);
                     PurchasedButton.SetActive(false);
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[3];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Green];
                 }
                 else if (current == 3)
                 {
                     BuyButton.SetActive(false);
                     PurchasedButton.SetActive(true);
                     PurchasedButton.transform.Find("PurchasedText").GetComponent<Text>().text = GlobalStrings.PurchasePurchased;
-                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[4];
+                    GetComponent<Image>().sprite = StoreIcons.Instance.StoreVerticalFrames[(int)StoreFramesIndexColors.Blue];
                 }
             }
         }

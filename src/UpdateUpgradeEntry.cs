@@ -29,7 +29,7 @@ public class UpdateUpgradeEntry : MonoBehaviour
         {
             BuyButton.SetActive(false);
             PurchasedButton.SetActive(true);
-            GetComponent<Image>().sprite = StoreIcons.Instance.StoreHorizontalFrames[4];
+            GetComponent<Image>().sprite = StoreIcons.Instance.StoreHorizontalFrames[(int)StoreFramesIndexColors.Blue];
         }
         else
         {
