@@ -21,7 +21,7 @@ public class AsteroidBelt : TrickBehaviour2D {
 	private void SpawnAsteroid() {
 		// SpawnPoints must be non-empty, or this index throws.
 		Vector3 position = SpawnPoints[_currentIndex].position;
-		GameObject clone = (GameObject) Instantiate(AsteroidSpawnPointTemplate, position, Quaternion.identity);
+		GameObject clone = Instantiate(AsteroidSpawnPointTemplate, position, Quaternion.identity);
 		clone.SetActive(true);
 
 		// The template must carry an AsteroidSpawnPoint; its settings are overwritten with the

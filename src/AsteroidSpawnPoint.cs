@@ -24,7 +24,7 @@ public class AsteroidSpawnPoint : TrickBehaviour2D {
 	}
 
 	public void SpawnAsteroid(Transform parent, Vector3 position) {
-		GameObject clone = (GameObject) Instantiate(EnemyManager.Instance.AsteroidTemplate, position, Quaternion.identity);
+		GameObject clone = Instantiate(EnemyManager.Instance.AsteroidTemplate, position, Quaternion.identity);
 		clone.SetActive(true);
 		clone.transform.parent = parent;
 

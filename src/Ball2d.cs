@@ -93,7 +93,7 @@ public class Ball2d : TrickBehaviour2D {
         _maskedSpriteOffset = _maskedSpriteRoot.Find("MaskedSprite").GetComponent<MaskedSpriteOffset>();
 
         _ballTexture = _maskedSpriteRoot.Find("MaskedSprite").GetComponent<SpriteRenderer>();
-        _effectsSpriteRenderer = (SpriteRenderer)GetComponent<SpriteRenderer>();
+        _effectsSpriteRenderer = GetComponent<SpriteRenderer>();
 
         _activeSprite = _normalBall;
         _mainBallSprite = _normalBall.GetComponent<SpriteRenderer>();

@@ -54,7 +54,7 @@ public class ConfigureUpgradeTab : StoreTabBase
                 shopButton.transform.Find("UpgradeBar/Level" + levelIndex).gameObject.SetActive(upgradeLevel >= levelIndex);
             }
 
-            ShopItem maxedOutShopItem = shopButton.GetComponent<UpdateUpgradeEntry>().ShopItem = shopItem;
+            shopButton.GetComponent<UpdateUpgradeEntry>().ShopItem = shopItem;
 
             rowIndex++;
         }

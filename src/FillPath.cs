@@ -78,7 +78,7 @@ public class FillPath : TrickBehaviour2D
 
             // E.g. 10 levels per chapter, chapter 2, max unlocked 14: start is 11, levelInPath is
             // 4, filled is 0.4.
-            filled = (float)(levelInPath) / (float)GlobalDeclarations.LevelsPerChapter;
+            filled = (float)levelInPath / GlobalDeclarations.LevelsPerChapter;
         }
 
         // Padding is added after the ratio. Image clamps fillAmount to 0..1, so a full chapter

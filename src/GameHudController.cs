@@ -120,10 +120,9 @@ public class GameHudController : TrickBehaviour2D {
             var newColor = MissionText.color;
             newColor.a = 0.0f;
             UnityEngine.Color current = MissionText.color;
-            UnityEngine.Color target = newColor;
             // Tweens a local copy and pushes each step to the label, fading alpha to zero over
             // textFadeDuration.
-            DOTween.To(() => current, x => current = x, target, textFadeDuration).SetId(MissionText).OnUpdate(() => UpdateTextColor(current));
+            DOTween.To(() => current, x => current = x, newColor, textFadeDuration).SetId(MissionText).OnUpdate(() => UpdateTextColor(current));
             // Waits 20% longer than the fade so the text is fully transparent before alpha is
             // reset.
             yield return new UnityEngine.WaitForSeconds(textFadeDuration * 1.2f);

@@ -21,19 +21,17 @@ public class GoalLabelDisplay : TrickBehaviour2D {
         _goalLabel.gameObject.SetActive(enabled);
         transform.DOKill(true);
         int from = _currentGoalState;
-        int to = goalState;
 
         DOTween
-            .To(() => from, x => from = x, to, 0.7f)
+            .To(() => from, x => from = x, goalState, 0.7f)
             .SetId(transform)
             .OnUpdate(() => UpdateScoreDisplay(from))
             .OnComplete(SetGoalState);
-        UnityEngine.Color from2 = GlobalDeclarations.RadarOriginalColor;
-        UnityEngine.Color to2 = GlobalDeclarations.RadarActiveColor;
+        UnityEngine.Color fromColor = GlobalDeclarations.RadarOriginalColor;
         DOTween
-            .To(() => from2, x => from2 = x, to2, 1.0f)
+            .To(() => fromColor, x => fromColor = x, GlobalDeclarations.RadarActiveColor, 1.0f)
             .SetId(transform)
-            .OnUpdate(() => UpdateRadarColor(from2))
+            .OnUpdate(() => UpdateRadarColor(fromColor))
             .OnComplete(RestoreRadarColor);
         // Recorded before the count tween completes; SetGoalState copies it into _currentGoalState
         // when the count ends.

@@ -50,8 +50,7 @@ public class IceBlock : TrickBehaviour2D {
 				// force vector.
 				var forceDirection = (-1f) * contactPoint.normal;
 				forceDirection = Vector3.Scale(forceDirection, GlobalDeclarations.IceBlockForceDirectionVector);
-				var forceVector = (Vector2) forceDirection;
-				collision.rigidbody.AddForce(forceVector, ForceMode2D.Impulse);
+				collision.rigidbody.AddForce(forceDirection, ForceMode2D.Impulse);
 				if (Life <= 0) {
 					var clip = animator.runtimeAnimatorController.animationClips[0];
 					animator.enabled = true;

@@ -48,7 +48,7 @@ public class InteractableBlock : TrickBehaviour2D {
 				forceDirection.x -= moreSideWaysForce;
 			}
 			forceDirection = Vector3.Scale(forceDirection, GlobalDeclarations.InteractiveBlockForceDirectionVector);
-			var forceVector = (Vector2) forceDirection;
+			var forceVector = forceDirection;
 			// The vertical part is clamped between the global downward and upward limits.
 			if (forceVector.y > GlobalDeclarations.InteractiveBlockMaxUpwardsForce) {
 				forceVector.y = GlobalDeclarations.InteractiveBlockMaxUpwardsForce;

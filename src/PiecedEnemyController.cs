@@ -98,7 +98,7 @@ public class PiecedEnemyController : TrickBehaviour2D
 
         // The fill fraction is current life over the starting total. Example: 30 of 120 gives
         // 0.25.
-        float lifePercent = (float)((float)_currentLife / (float)_totalLife);
+        float lifePercent = (float)_currentLife / _totalLife;
         _energyBar.fillAmount = lifePercent;
 
         if (PathController != null)

@@ -108,13 +108,11 @@ public class SimplePointPath : TrickBehaviour2D, IFollowPath
         if (walker != null)
             walker.transform.position = PathPoints[0].transform.position;
 
-        Transform[] followPath = PathPoints;
-
         if (walker != null)
         {
             try
             {
-                var version = walker.transform.DOPath(GetPathPointsAsVectorInternal(), PathDuration, PathType.CatmullRom, PathMode.Ignore, 7, Color.red)
+                walker.transform.DOPath(GetPathPointsAsVectorInternal(), PathDuration, PathType.CatmullRom, PathMode.Ignore, 7, Color.red)
                     .SetLookAt(0.01f)
                     .SetEase(Ease.Linear)
                     .SetLoops(Loop ? -1 : 1)

@@ -125,7 +125,7 @@ public class TrickPoolManager : TrickBehaviour2D
         if (replacementPrefab == null)
             targetSplatter = GetSplatter();
         else
-            targetSplatter = (GameObject)Instantiate(replacementPrefab);
+            targetSplatter = Instantiate(replacementPrefab);
 
         targetSplatter.SetActive(false);
         var splatter = targetSplatter.GetComponent<Splatter>();
