@@ -12,9 +12,9 @@ public class AutoCanvasScaler : TrickBehaviour2D
         float canvasScaler = 1080f / 1920f;
 
         // A wider screen shrinks the scale. For example, at 2:1 the scale is 0.5625 / 2 ≈ 0.28.
-        float cam = (float)Screen.width / (float)Screen.height;
+        float aspectRatio = (float)Screen.width / Screen.height;
 
-        canvasScaler /= cam;
+        canvasScaler /= aspectRatio;
 
         transform.localScale = new Vector3(canvasScaler, canvasScaler, canvasScaler);
     }

@@ -371,7 +371,7 @@ public class BoardStateManager : TrickBehaviour2D
     {
         // Any value above 2 is treated as blue and clamped to 3 for the array lookups, but the
         // multiplier still uses the raw value plus one.
-        int newStateTypeless = newState;
+        int clampedState = newState;
 
         switch(newState)
         {
@@ -386,7 +386,7 @@ public class BoardStateManager : TrickBehaviour2D
                 break;
             default: //Blue
                 SetFlippers(BlueActive, BlueInactive);
-                newStateTypeless = 3;
+                clampedState = 3;
                 break;
         }
 
@@ -398,7 +398,7 @@ public class BoardStateManager : TrickBehaviour2D
         GameObject mainBall = BallGenerator2d.Instance.GetMainBall();
         Ball2d.ForceScoreMultiplier(newState + 1, 0, mainBall != null ? mainBall.transform.position : Vector3.zero);
 
-        SetAll(newStateTypeless);
+        SetAll(clampedState);
     }
 
     public int GetBaseState()

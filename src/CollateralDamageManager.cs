@@ -201,14 +201,14 @@ public class CollateralDamageManager : TrickBehaviour2D {
 
 		// Fire additional projectiles to outside the board
 		int extraShots = ProjectileStrength - index;
-		int aux = -1;
+		int side = -1;
 		while (extraShots > 0) {
 			GameObject projectile = CreateProjectile(particleType, explosionPositions[index], null,
-				HelperMethods.GetRandomOutOfBoardPosition(aux));
+				HelperMethods.GetRandomOutOfBoardPosition(side));
 			extraShots--;
-			// aux starts at -1 and squaring turns it into 1 after the first shot, so only the
+			// side starts at -1 and squaring turns it into 1 after the first shot, so only the
 			// first extra shot receives -1.
-			aux *= aux;
+			side *= side;
 		}
 	}
 

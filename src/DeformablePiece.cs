@@ -185,8 +185,8 @@ public class DeformablePiece : CoreEnemy
         _dying = true;
         // Re-Activate Physics for the last piece
         rigidbody2D.constraints = RigidbodyConstraints2D.None;
-        ProCamera2D _proCamera2D = Camera.main.GetComponent<ProCamera2D>();
-        _proCamera2D.AddCameraTarget ( transform , 0.5f , 0.5f , 0f , default ( Vector2 ) );
+        ProCamera2D proCamera2D = Camera.main.GetComponent<ProCamera2D>();
+        proCamera2D.AddCameraTarget ( transform , 0.5f , 0.5f , 0f , default ( Vector2 ) );
         // Waits just short of the hit animation's length so the destroy animation follows without
         // a gap.
         yield return new WaitForSeconds ( delay * 0.95f );

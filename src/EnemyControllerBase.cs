@@ -112,9 +112,9 @@ public abstract class EnemyControllerBase : TrickBehaviour2D, IFreezeable
     /// <summary>
     /// Called by an enemy when it dies so the group can update its bookkeeping.
     /// </summary>
-    public abstract void NotifyDeath(BaseEnemy gameObject);
+    public abstract void NotifyDeath(BaseEnemy enemy);
 
-    public abstract void CloneIfNeeded(BaseEnemy gameObject);
+    public abstract void CloneIfNeeded(BaseEnemy enemy);
 
     public abstract void ChangeDirection();
 

@@ -293,7 +293,7 @@ public class GameLogic2d : TrickBehaviour2D {
 
 		// Tutorial 1 is completed only by winning level 1; any other level marks tutorial 2
 		// complete whenever this runs, win or not.
-		if (level.Equals(1)) {
+		if (level.Equals(GlobalDeclarations.ControlsTutorialLevel)) {
 			// If mission was successful, complete the tutorial 1
 			// Note* Only complete when the level is 1, complete when player has finished it
 			if (isLevelFinished) {
@@ -480,15 +480,14 @@ public class GameLogic2d : TrickBehaviour2D {
 		ScoreManager.Instance.DoScoreMaintenance();
 
 		if (!MissionSystem.IsMissionAccomplished()) {
-			int num = GetBallNumber() + 1;
-			int billNumber = num;
+			int ballNumber = GetBallNumber() + 1;
 			// GetBallNumber returns the actual ball pot (augmented with extra balls, we don't want that to show entirely on the UI)
-			if (num > InitialNumberOfBalls) {
+			if (ballNumber > InitialNumberOfBalls) {
 				// This is the actual ball pot count (old ball pot count is then returned, we don't want it to restart)
-				billNumber--;
+				ballNumber--;
 			}
 
-			string ballText = string.Format(GlobalStrings.BallCountText, billNumber, InitialNumberOfBalls);
+			string ballText = string.Format(GlobalStrings.BallCountText, ballNumber, InitialNumberOfBalls);
 			GameHudController.Instance.ShowCustomText(ballText, true);
 			MenuLogic2d.Instance.GameOverShow(InfiniteBalls ? 1 : _currentNumberOfBalls, GlobalDeclarations.CameraBlinkDuration);
 		} else {
@@ -533,7 +532,7 @@ public class GameLogic2d : TrickBehaviour2D {
 			_currentEnergy = MaxEnergy;
 		}
 
-		float amt = (float)_currentEnergy / (float)MaxEnergy;
+		float amt = (float)_currentEnergy / MaxEnergy;
 		MenuLogic2d.Instance.SetEnergy(amt);
 	}
 }

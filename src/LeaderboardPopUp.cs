@@ -159,13 +159,13 @@ public class LeaderboardPopUp : TrickBehaviour2D
 				return;
 			}
 
-			List<Transform> childrenTranform = new List<Transform>();
+			List<Transform> childrenTransform = new List<Transform>();
 			GameObject page = Pages[pageIndex];
 			foreach (Transform score in page.transform)
 			{
 				if(score.name == "RankEntry")
 				{
-					childrenTranform.Add(score);
+					childrenTransform.Add(score);
 					score.gameObject.SetActive(false);
 				}
 			}
@@ -183,7 +183,7 @@ public class LeaderboardPopUp : TrickBehaviour2D
 
 				// Every page needs at least ten children named "RankEntry". Fewer throws, and the
 				// catch below shows LoadFailed.
-				Transform tr = childrenTranform[index];
+				Transform tr = childrenTransform[index];
 				index++;
 
 				LeaderBoardEntry leaderBoardEntry = leaderBoardEntries[i];

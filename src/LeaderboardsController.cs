@@ -31,7 +31,7 @@ public class LeaderboardsController : TrickBehaviour2D {
 	public List<LeaderBoardEntry> WeeklyScores;
 	public List<LeaderBoardEntry> MonthlyScores;
 	private GlobalDeclarations.ServiceStatus _allTimeStatus;
-	private GlobalDeclarations.ServiceStatus _monthlytatus;
+	private GlobalDeclarations.ServiceStatus _monthlyStatus;
 	private GlobalDeclarations.ServiceStatus _weeklyStatus;
 	private Coroutine _loginCoroutine;
 	private Coroutine _alltimeCoroutine;
@@ -94,7 +94,7 @@ public class LeaderboardsController : TrickBehaviour2D {
 	/// </summary>
 	public void LoadLeaderboards() {
 		_allTimeStatus = GlobalDeclarations.ServiceStatus.NotLoaded;
-		_monthlytatus = GlobalDeclarations.ServiceStatus.NotLoaded;
+		_monthlyStatus = GlobalDeclarations.ServiceStatus.NotLoaded;
 		_weeklyStatus = GlobalDeclarations.ServiceStatus.NotLoaded;
 
 		LaunchScoreRetrieve(GlobalDeclarations.LeaderboardType.Alltime, 2.0f);
@@ -108,7 +108,7 @@ public class LeaderboardsController : TrickBehaviour2D {
 			case GlobalDeclarations.LeaderboardType.Alltime:
 				return _allTimeStatus == GlobalDeclarations.ServiceStatus.Error;
 			case GlobalDeclarations.LeaderboardType.Monthly:
-				return _monthlytatus == GlobalDeclarations.ServiceStatus.Error;
+				return _monthlyStatus == GlobalDeclarations.ServiceStatus.Error;
 			case GlobalDeclarations.LeaderboardType.Weekly:
 				return _weeklyStatus == GlobalDeclarations.ServiceStatus.Error;
 		}
@@ -180,7 +180,7 @@ public class LeaderboardsController : TrickBehaviour2D {
 			case GlobalDeclarations.LeaderboardType.Alltime:
 				return _allTimeStatus == GlobalDeclarations.ServiceStatus.Ready;
 			case GlobalDeclarations.LeaderboardType.Monthly:
-				return _monthlytatus == GlobalDeclarations.ServiceStatus.Ready;
+				return _monthlyStatus == GlobalDeclarations.ServiceStatus.Ready;
 			case GlobalDeclarations.LeaderboardType.Weekly:
 				return _weeklyStatus == GlobalDeclarations.ServiceStatus.Ready;
 		}
@@ -226,7 +226,7 @@ public class LeaderboardsController : TrickBehaviour2D {
 				_alltimeCoroutine = StartCoroutine(_RetrieveScoresFromService(leaderboardName, leaderboardType, delay));
 				break;
 			case GlobalDeclarations.LeaderboardType.Monthly:
-				_monthlytatus = GlobalDeclarations.ServiceStatus.NotLoaded;
+				_monthlyStatus = GlobalDeclarations.ServiceStatus.NotLoaded;
 				leaderboardName = GlobalDeclarations.MonthlyLeaderboardName;
 				CancelCoroutine(_monthlyCoroutine);
 				_monthlyCoroutine = StartCoroutine(_RetrieveScoresFromService(leaderboardName, leaderboardType, delay));
@@ -519,7 +519,7 @@ public class LeaderboardsController : TrickBehaviour2D {
 				_allTimeStatus = status;
 				break;
 			case GlobalDeclarations.LeaderboardType.Monthly:
-				_monthlytatus = status;
+				_monthlyStatus = status;
 				break;
 			case GlobalDeclarations.LeaderboardType.Weekly:
 				_weeklyStatus = status;

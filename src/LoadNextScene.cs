@@ -28,9 +28,9 @@ public class LoadNextScene : MonoBehaviour
     }
     void ProgreesLoad()
     {
-        var multiplier =.1f;
+        var progressOffset =.1f;
         // The 0.1 offset lets a held load reach the threshold: 0.9 + 0.1 = 1.0.
-        float progress = async.progress + multiplier;
+        float progress = async.progress + progressOffset;
         if (async.isDone || progress >= .98f)
         {
             // Only the first frame that qualifies schedules activation.

@@ -34,8 +34,8 @@ public class PostPass : TrickBehaviour2D {
 		var collisionRigidBody = contactPoint.collider.GetComponent<TrickBehaviour2D>().rigidbody2D;
 		// This is the squared speed over both axes, so the cutoff of 90 means a speed of about
 		// 9.49.
-		var xVelocity = collisionRigidBody.velocity.sqrMagnitude;
-		if(xVelocity < 90f) { return; }
+		var sqrSpeed = collisionRigidBody.velocity.sqrMagnitude;
+		if(sqrSpeed < 90f) { return; }
 		// Velocity is cleared so every qualifying ball leaves with the same ForceVector.
 		collisionRigidBody.velocity *= 0f;
 		collisionRigidBody.AddForce(ForceVector, ForceMode2D.Impulse);

@@ -9,7 +9,7 @@ public class PowerUpEquipTutorialEnabler : TrickBehaviour2D
     /// </summary>
     private void OnEnable()
     {
-        int levelNumZeroBased = GetComponent<LevelPanelManager>().LevelNumber;
+        int currentLevel = GetComponent<LevelPanelManager>().LevelNumber;
 
         if (MapTutorialsManager.Instance.ShouldEnablePowerUpEquipTutorial())
         {

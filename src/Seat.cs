@@ -85,28 +85,27 @@ public class Seat : TrickBehaviour2D {
         //calculate force vector for the seat to launch on collision!
         var _forceVector = -1 * contactPoint.normal;
         // Shifting x by 0.2 pushes the ball further toward the side of the seat it struck.
-        float _I = 0.2f;
+        float extraForce = 0.2f;
         if (contactPoint.point.x >= transform.position.x) {
-            _forceVector.x += _I;
+            _forceVector.x += extraForce;
         }
         else {
-            _forceVector.x -= _I;
+            _forceVector.x -= extraForce;
         }
 
         _forceVector = Vector2.Scale(_forceVector, GlobalDeclarations.InteractiveBlockForceDirectionVector);
 
-        var _clampForceVector = _forceVector;
         // Upward force is capped at the max, downward at half the max downward force.
-        if (_clampForceVector.y > GlobalDeclarations.InteractiveBlockMaxUpwardsForce) {
-            _clampForceVector.y = GlobalDeclarations.InteractiveBlockMaxUpwardsForce;
+        if (_forceVector.y > GlobalDeclarations.InteractiveBlockMaxUpwardsForce) {
+            _forceVector.y = GlobalDeclarations.InteractiveBlockMaxUpwardsForce;
         }
-        else if (_clampForceVector.y < GlobalDeclarations.InteractiveBlockMaxDownwardsForce * .5f) {
-            _clampForceVector.y = GlobalDeclarations.InteractiveBlockMaxDownwardsForce * .5f;
+        else if (_forceVector.y < GlobalDeclarations.InteractiveBlockMaxDownwardsForce * .5f) {
+            _forceVector.y = GlobalDeclarations.InteractiveBlockMaxDownwardsForce * .5f;
         }
 
         // Zeroing velocity first makes the rebound depend on this impulse alone.
         collision.rigidbody.velocity = Vector3.zero;
-        collision.rigidbody.AddForce(_clampForceVector, ForceMode2D.Impulse);
+        collision.rigidbody.AddForce(_forceVector, ForceMode2D.Impulse);
     }
 
     void RestoreHit() {

@@ -58,17 +58,15 @@ public class ShootingTarget : TrickBehaviour2D
 
         // The ball is pushed away from the hit, with an extra 0.2 sideways push away from the
         // target's centre.
-        Vector2 v = -1f * hit.normal;
+        Vector2 force = -1f * hit.normal;
         float extraForce = 0.2f;
 
         if (hit.point.x >= transform.position.x)
-            v.x += extraForce;
+            force.x += extraForce;
         else
-            v.x -= extraForce;
+            force.x -= extraForce;
 
-        v = Vector3.Scale(v, GlobalDeclarations.InteractiveBlockForceDirectionVector);
-
-        Vector2 force = v;
+        force = Vector3.Scale(force, GlobalDeclarations.InteractiveBlockForceDirectionVector);
 
         // The vertical part of the push is clamped between the downward and upward limits.
         if (force.y > GlobalDeclarations.InteractiveBlockMaxUpwardsForce)

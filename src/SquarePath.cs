@@ -55,17 +55,17 @@ public class SquarePath : TrickBehaviour2D, IFollowPath
 
         // Targets are written into a fresh array so an enemy moved forward is not moved again
         // later in the same pass. Dead and empty slots are not copied, which frees them.
-        var aux = new BaseEnemy[PathPoints.Count()];
+        var newPositions = new BaseEnemy[PathPoints.Count()];
         for (int i = 0; i < PathPoints.Count(); i++)
         {
             BaseEnemy currentEnemy = _pathWalkersPositions[i];
 
             if (currentEnemy != null && !currentEnemy.Dying())
             {
-                var finedIndex = (i + 1) >= PathPoints.Count() ? 0 : i + 1;
+                var nextIndex = (i + 1) >= PathPoints.Count() ? 0 : i + 1;
  
-                Vector3 moveToPosition = PathPoints[finedIndex].transform.position;
-                aux[finedIndex] = currentEnemy;
+                Vector3 moveToPosition = PathPoints[nextIndex].transform.position;
+                newPositions[nextIndex] = currentEnemy;
 
 
                 // The one-second tween is independent of DelayBetweenMoves. A shorter delay starts
@@ -74,7 +74,7 @@ public class SquarePath : TrickBehaviour2D, IFollowPath
             }
         }
 
-        _pathWalkersPositions = aux;
+        _pathWalkersPositions = newPositions;
     }
 
     bool IFollowPath.Loop

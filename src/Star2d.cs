@@ -41,10 +41,10 @@ public class Star2d : TrickBehaviour2D
             StarController.Instance.AddStarToList(this);
     }
 	
-	private void OnTriggerEnter2D(Collider2D __c)
+	private void OnTriggerEnter2D(Collider2D other)
     {
         // Only the first ball hit counts, so a star cannot be collected twice before it is reset.
-        if (!isCollected && __c.CompareTag("BALL"))
+        if (!isCollected && other.CompareTag("BALL"))
         {
             // Stops the pending idle animation so it cannot replace the collect animation.
             CancelInvoke();
